@@ -1,0 +1,54 @@
+using Game.Managers;
+using Garmerel.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Build zone: the interaction type is always Build, not configurable.
+/// </summary>
+public class CullmanZoneHandler : MonoBehaviour
+{
+    public string tagMask = "Player";
+
+    private float _renderRadius = 1f;
+
+    private void Awake()
+    {
+        Renderer component = GetComponent<Renderer>();
+        if (component != null)
+        {
+            // Half-diagonal of the renderer bounds, e.g. extents (1,1,1) give about 1.73.
+            _renderRadius = component.bounds.extents.magnitude;
+        }
+    }
+
+    public void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag(tagMask))
+        {
+            UpdateInteractionType();
+        }
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        if (other.CompareTag(tagMask))
+        {
+            ResetInteractionType();
+        }
+    }
+
+    public void UpdateInteractionType()
+    {
+        Singleton<GameManager>.Instance.player.interactionType.Set(EInteractionType.Build);
+        // Lifts the marker slightly above the zone's origin.
+        Vector3 targetPos = new Vector3(0f, 0.1f, 0f);
+        Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(base.transform.position + targetPos, _renderRadius);
+    }
+
+    public void ResetInteractionType()
+    {
+        // Clears the shared player state without checking which zone set it.
+        Singleton<GameManager>.Instance.player.interactionType.Set(EInteractionType.None);
+        Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+    }
+}

@@ -1,0 +1,69 @@
+using Game.UI;
+using UnityEngine;
+using Garmerel.Utils.Delegates;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using DG.Tweening;
+using Garmerel.Utils;
+
+/// <summary>
+/// Логика панели рецептов (Forge)
+/// </summary>
+public class ForgePopup : Popup {
+
+	[Header("View prefabs")]
+	[SerializeField]GameObject _recipeItemsPanelPrefab;
+	[SerializeField]GameObject _slideContent;
+	
+	[Header("Description")]
+	[SerializeField]Text _title;
+	[SerializeField]Text _recipesLabel;
+	[SerializeField]Text _recipesLabelCount;
+
+	GameObject _recipeItemsPanel;
+
+	int _recipesCount;
+	
+	/// <summary>
+	/// Labels are set before Load, so the count label shows the value from before Load sets it to
+	/// 5.
+	/// </summary>
+	void Start()
+	{
+		PrepareContent();
+		Load();
+	}
+
+	public override void Load (params object[] options)
+	{
+
+		// Fixed number of recipe panels; each Load instantiates that many more without clearing
+		// old ones.
+		_recipesCount = 5;
+		CreateRecipesItems();
+
+		base.Load (options);
+	}
+
+	void CreateRecipesItems()
+	{
+		for(int i = 0; i < _recipesCount; i++)
+		{
+			var go = (GameObject)Instantiate(_recipeItemsPanelPrefab);
+			RecipeItemsPanel rip;
+			// Setting parent directly keeps world position; scale is reset on the next line.
+			go.transform.parent = _slideContent.transform;
+			go.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+			rip = go.GetComponent<RecipeItemsPanel>();
+			rip.PrepareContent();
+		}
+	}
+
+	void PrepareContent()
+	{
+		_title.text = "#FORGE";
+		_recipesLabel.text = "#Recipes";
+		_recipesLabelCount.text = string.Format("{0}", _recipesCount);
+	}
+	
+}

@@ -1,0 +1,79 @@
+using Game.Components;
+using Garmerel.Utils;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// One entry in a loot table: how likely it is to be picked and how much drops.
+/// </summary>
+[Serializable]
+public class Loot
+{
+    public UI_Item inventoryItem;
+
+    public string uniqueName;
+
+    [Range(0f, 100f)]
+    public float spawnProbability;
+
+    public int dropAmount;
+
+    [Range(0f, 100f)]
+    public float dropChance;
+
+    public int CalculateSpawnAmount(float toolEfficiency)
+    {
+        // Weights for fail and success; e.g. dropChance 30 gives weights 70 and 30.
+        float num = 100f - dropChance;
+        float num2 = ChooseDifferentProbabilities(new float[]
+        {
+            num,
+            dropChance
+        });
+        // The "fail" bucket was picked, then a coin flip still gives the full dropAmount half the
+        // time.
+        if (Math.Abs(num2 - num) < 0.01f)
+        {
+            int num3 = UnityEngine.Random.Range(0, 2);
+            if (num3 == 0)
+            {
+                return 0;
+            }
+            return dropAmount;
+        }
+        else
+        {
+            // Rounds up, e.g. 3 at efficiency 0.5 gives 2.
+            return Mathf.CeilToInt(dropAmount * toolEfficiency);
+        }
+    }
+
+    /// <summary>
+    /// Returns the chosen weight itself, not its index.
+    /// </summary>
+    private float ChooseDifferentProbabilities(float[] probs)
+    {
+        float num = 0f;
+        foreach (var prob in probs)
+        {
+            num += prob;
+        }
+        float num2 = UnityEngine.Random.value * num;
+        for (var i = 0; i < probs.Length; ++i)
+        {
+            if (num2 < probs[i])
+            {
+                return probs[i];
+            }
+            num2 -= probs[i];
+        }
+        // Reached only when every weight is zero; returns 1.
+        return probs.Length - 1;
+    }
+
+
+    public void GeneratePickup()
+    {
+
+    }
+}

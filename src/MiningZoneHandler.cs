@@ -1,0 +1,60 @@
+using Game.Managers;
+using Garmerel.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Makes this resource the player's mining target while the player is inside the zone.
+/// </summary>
+public class MiningZoneHandler : MonoBehaviour
+{
+
+    public EMiningType miningType;
+
+    private MineableResource _mineableResource;
+
+    public string tagMask = "Player";
+
+    private float _renderRadius = 1f;
+
+    private void Awake()
+    {
+        // May be null when no MineableResource is on the same object.
+        _mineableResource = GetComponent<MineableResource>();
+        Renderer component = GetComponent<Renderer>();
+        if (component != null)
+        {
+            _renderRadius = component.bounds.extents.magnitude;
+        }
+    }
+
+    public void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag(tagMask))
+        {
+            UpdateMiningType();
+        }
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        if (other.CompareTag(tagMask))
+        {
+            ResetMiningType();
+        }
+    }
+
+    public void UpdateMiningType()
+    {
+        Singleton<GameManager>.Instance.player.mineableTarget = _mineableResource;
+        Singleton<GameManager>.Instance.player.miningType.Set(miningType);
+        // Lifts the marker higher than the interaction zones do.
+        Vector3 targetPos = new Vector3(0f, 0.2f, 0f);
+        Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(transform.position + targetPos, _renderRadius);
+    }
+
+    public void ResetMiningType()
+    {
+        Singleton<GameManager>.Instance.player.ResetMiningTarget();
+        Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+    }
+}

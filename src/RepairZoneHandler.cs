@@ -1,0 +1,41 @@
+using Game.Managers;
+using Garmerel.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Marker-only zone; it sets no interaction type.
+/// </summary>
+public class RepairZoneHandler : MonoBehaviour
+{
+    public string tagMask = "Player";
+
+    private float _renderRadius = 1f;
+
+    private void Awake()
+    {
+        Renderer component = GetComponent<Renderer>();
+        if (component != null)
+        {
+            // Radius comes from the renderer's half-diagonal, otherwise 1.
+            _renderRadius = component.bounds.extents.magnitude;
+        }
+    }
+
+    public void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag(tagMask))
+        {
+            Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(base.transform.position, _renderRadius);
+            // Shows the message on every entry.
+            Singleton<GameUIManager>.Instance.ShowInteractionMessage("Repair function coming soon", base.transform.position, Vector3.zero, 0.7f, 0.5f);
+        }
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        if (other.CompareTag(tagMask))
+        {
+            Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+        }
+    }
+}
