@@ -1,6 +1,5 @@
 using AI.Goap;
 using Game.Managers;
-using Game.Scripts.Enemy.Birds.Common;
 using Game.Scripts.Enemy.Birds.YoungBird;
 using UnityEngine;
 

@@ -132,7 +132,7 @@ using Random = System.Random;
                                    // matching craft list, so the explored check must come first.
                                    if (IsBlueprintType(pickedItem))
                                    {
-                                          var blueprintPopup = (BlueprintPopup)Singleton<UIManager>.Instance.Init(nameof(BlueprintPopup), rootCanvasName: "HUDCanvas");
+                                          var blueprintPopup = (BlueprintPopup)Singleton<UIManager>.Instance.Init(nameof(BlueprintPopup), canvasName: "HUDCanvas");
                                           blueprintPopup.Load(pickedItem, "NEW BLUEPRINT", "Accept");
                                           _blueprintAlertPopups.Add(blueprintPopup);
                                           Singleton<GameManager>.Instance.player.AddNewBlueprintID(pickedItem.itemID);
@@ -176,7 +176,7 @@ using Random = System.Random;
                                    {
                                           if (IsBlueprintType(uiItem))
                                           {
-                                                 var blueprintPopup = (BlueprintPopup)Singleton<UIManager>.Instance.Init(nameof(BlueprintPopup), rootCanvasName: "HUDCanvas");
+                                                 var blueprintPopup = (BlueprintPopup)Singleton<UIManager>.Instance.Init(nameof(BlueprintPopup), canvasName: "HUDCanvas");
                                                  blueprintPopup.Load(uiItem, "NEW BLUEPRINT", "Accept");
                                                  _blueprintAlertPopups.Add(blueprintPopup);
                                                  Singleton<GameManager>.Instance.player.AddNewBlueprintID(uiItem.itemID);

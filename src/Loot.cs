@@ -1,4 +1,3 @@
-using Game.Components;
 using Garmerel.Utils;
 using System;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.EasyBuildSystem.Scripts.Runtime.Common.Static;
 using Game.Managers;
 using Garmerel.Utils;
 using Garmerel.Utils.Optimizations;

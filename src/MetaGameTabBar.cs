@@ -1,8 +1,6 @@
 using Game.UI;
-using Game.UI.Panels;
 using Garmerel;
 using Garmerel.Utils;
-using Garmerel.Utils.Events.Guards;
 using UnityEngine;
 using UnityEngine.UI;
 

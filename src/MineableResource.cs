@@ -1,10 +1,8 @@
-using Game.Components;
 using Game.Managers;
 using Garmerel.Utils;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Systems;
 
 /// <summary>
 /// Resource that loses health on each tool hit and may add loot to the inventory.

@@ -45,7 +45,7 @@ public class UIBuildingItem : ButtonImageToggle
             GameManager.Instance.buildCameraMovement.enabled = true;
             GameManager.Instance.buildCameraZoom.enabled = true;
 
-            builder.ChangeMode(EasyBuildSystem.Scripts.Buildings.Enums.Builder.BuildMode.Off, true);
+            builder.ChangeMode(EasyBuildSystem.Scripts.Buildings.Enums.Builder.BuildMode.None, true);
             _rootController.RootController.Tooltip.Hide();
        }
        else
@@ -65,7 +65,7 @@ public class UIBuildingItem : ButtonImageToggle
             if (buildHolder != null)
             {
                 builder.SelectPrefab(buildHolder);
-                builder.ChangeMode(EasyBuildSystem.Scripts.Buildings.Enums.Builder.BuildMode.Enable, true); 
+                builder.ChangeMode(EasyBuildSystem.Scripts.Buildings.Enums.Builder.BuildMode.BUILD, true); 
             }
         }
     }

@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Zalreren;
 using Game.Settings;
 using Lean.Touch;
 using PixelCrushers;
 using PixelCrushers.QuestMachine;
 using Garmerel.Utils;
+using Optimizations = Garmerel.Utils.Optimizations;
 using UnityEngine;
 
 namespace Game.Managers
@@ -103,7 +103,7 @@ namespace Game.Managers
             AudioClip backgroundMusic = AudioManager.Instance.FindMusic("Nonchalant_Oceans");
             if (backgroundMusic != null)
             {
-                AudioManager.Instance.PlayMusic(backgroundMusic.name, loop: false, volume: 0.8f);
+                AudioManager.Instance.PlayMusic(backgroundMusic.name, isLooping: false, volume: 0.8f);
                 StartCoroutine(MusicLoop(backgroundMusic));
             }
 
@@ -396,7 +396,7 @@ namespace Game.Managers
                 yield return new WaitForSeconds(repeatAfter);
 
                 AudioManager.Instance.StopMusic(musicClip.name);
-                AudioManager.Instance.PlayMusic(musicClip.name, loop: false, volume: 0.8f);
+                AudioManager.Instance.PlayMusic(musicClip.name, isLooping: false, volume: 0.8f);
             }
         }
 

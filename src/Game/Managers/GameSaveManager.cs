@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using DefaultNamespace;
 using EasyBuildSystem.Scripts.Storage;
 using Garmerel.Utils;
 using UnityEngine;

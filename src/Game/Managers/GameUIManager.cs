@@ -498,7 +498,7 @@ namespace Game.Managers {
 
             // Leaving build mode clears the builder's current mode before the camera is restored.
             if (!tmpIsBuildMode) {
-                _baseBuilder.ChangeMode(BuildMode.NONE, true);
+                _baseBuilder.ChangeMode(BuildMode.None, true);
             }
 
             SetCameraMode(tmpIsBuildMode);

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using SensorToolkit;
 using PixelCrushers;
-using PixelCrushers.DialogueSystem;
 using PixelCrushers.QuestMachine;
 using Garmerel.Utils;
 
@@ -71,7 +69,7 @@ namespace Game.Managers
                     
                     // A succeeded node drops its recorded messages, so they are not replayed after
                     // the next load.
-                    if (nodeState == QuestNodeState.Success)
+                    if (nodeState == QuestNodeState.True)
                     {
                         ClearQuestMetadata(nodeName.value);
 
@@ -85,7 +83,7 @@ namespace Game.Managers
                     
                     // The Started state message is itself recorded first, so a replay restarts the
                     // node before its later messages.
-                    if (nodeState == QuestNodeState.Started)
+                    if (nodeState == QuestNodeState.Active)
                     {
                         _lastStartedNode = nodeName.value;
                         AddQuestMetadata(nodeName.value, messageArgs);

@@ -1,4 +1,3 @@
-using Game.UI.Anim;
 using Garmerel.Utils.Delegates.Shared;
 using UnityEngine;
 using System.Collections.Generic;

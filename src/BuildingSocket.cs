@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// A spot a dragged building piece snaps into. It holds one piece; the last collider to enter it
+/// is the piece TryConnect takes.
+/// </summary>
+public class BuildingSocket : MonoBehaviour
+{
+    [HideInInspector] public Collider lastTriggeredObject;
+
+    private Collider _connectedObject;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        lastTriggeredObject = other;
+    }
+
+    /// <summary>
+    /// Snaps the piece to the socket and ends its dragging; false when the socket is taken.
+    /// </summary>
+    public bool TryConnect()
+    {
+        if (_connectedObject != null) return false;
+        _connectedObject = lastTriggeredObject;
+        _connectedObject.transform.position = transform.position;
+        _connectedObject.transform.rotation = transform.rotation;
+        var mouseDrag = _connectedObject.GetComponent<MouseDrag>();
+        if (mouseDrag != null) mouseDrag.isControlled = false;
+        return true;
+    }
+}

@@ -1,0 +1,17 @@
+// Plain stand-in for Easy Build System's events: raised by BaseBuilder when a part is placed on a socket.
+using System;
+using EasyBuildSystem.Scripts.Buildings.Internal.Part;
+using EasyBuildSystem.Scripts.Buildings.Internal.Socket;
+
+namespace EasyBuildSystem.Scripts.Buildings.Events
+{
+    public static class Events
+    {
+        public static Action<BasePart, BaseSocket> OnPlacedPart;
+    }
+}
+
+// The add-on's runtime namespace that LootContainer names (it uses nothing from it).
+namespace Assets.EasyBuildSystem.Scripts.Runtime.Common.Static
+{
+}
