@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Camera that follows target from behind, distance back along its own heading and height above,
-/// easing toward that spot each frame and looking at the target.
+/// easing toward that spot each frame; it keeps its heading and looks the way that spot sees the
+/// target.
 /// </summary>
 public class SmoothFollow : MonoBehaviour
 {
@@ -14,8 +15,9 @@ public class SmoothFollow : MonoBehaviour
     private void LateUpdate()
     {
         if (target == null) return;
-        transform.position = Vector3.Lerp(transform.position, GetFollowPosition(), damping * Time.deltaTime);
-        transform.rotation = Quaternion.LookRotation(target.position - transform.position);
+        var offset = GetFollowOffset();
+        transform.position = Vector3.Lerp(transform.position, target.position + offset, damping * Time.deltaTime);
+        transform.rotation = Quaternion.LookRotation(-offset);
     }
 
     /// <summary>
@@ -23,13 +25,14 @@ public class SmoothFollow : MonoBehaviour
     /// </summary>
     public void PassFrame()
     {
-        transform.position = GetFollowPosition();
-        transform.rotation = Quaternion.LookRotation(target.position - transform.position);
+        var offset = GetFollowOffset();
+        transform.position = target.position + offset;
+        transform.rotation = Quaternion.LookRotation(-offset);
     }
 
-    private Vector3 GetFollowPosition()
+    private Vector3 GetFollowOffset()
     {
         var back = Quaternion.Euler(0f, transform.eulerAngles.y, 0f) * Vector3.back;
-        return target.position + back * distance + Vector3.up * height;
+        return back * distance + Vector3.up * height;
     }
 }

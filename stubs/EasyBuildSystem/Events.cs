@@ -11,7 +11,3 @@ namespace EasyBuildSystem.Scripts.Buildings.Events
     }
 }
 
-// The add-on's runtime namespace that LootContainer names (it uses nothing from it).
-namespace Assets.EasyBuildSystem.Scripts.Runtime.Common.Static
-{
-}

@@ -76,7 +76,3 @@ namespace PixelCrushers
     }
 }
 
-// The Dialogue System's namespace, imported by QuestMetadataManager; none of its types are used.
-namespace PixelCrushers.DialogueSystem
-{
-}

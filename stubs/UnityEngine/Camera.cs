@@ -20,8 +20,6 @@ namespace UnityEngine
         public float farClipPlane = 1000f;
         public RenderTexture targetTexture;
 
-        internal bool Usable => enabled && !m_Destroyed && gameObject.m_Live && gameObject.activeInHierarchy;
-
         // The first enabled camera tagged MainCamera.
         public static Camera main
         {
@@ -115,16 +113,15 @@ namespace UnityEngine
             var cameras = new List<Camera>();
             var renderers = new List<Renderer>();
             foreach (GameObject go in EngineLoop.s_Objects.ToArray())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.m_Components)
-                    {
-                        if (c is Camera cam && cam.enabled) cameras.Add(cam);
-                        if (c is Renderer r) renderers.Add(r);
-                    }
+                foreach (Component c in go.m_Components)
+                {
+                    if (c is Camera cam && cam.enabled && go.activeInHierarchy) cameras.Add(cam);
+                    if (c is Renderer r) renderers.Add(r);
+                }
             foreach (Renderer r in renderers)
             {
                 bool visible = false;
-                if (r.enabled && !r.m_Destroyed)
+                if (r.enabled && !r.m_Destroyed && r.gameObject.activeInHierarchy)
                     foreach (Camera cam in cameras)
                     {
                         Vector3 v = cam.WorldToViewportPoint(r.bounds.center);

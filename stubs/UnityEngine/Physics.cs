@@ -120,7 +120,6 @@ namespace UnityEngine
         // Spheres by centre and radius, the rest by their world bounds.
         static bool Overlap(Collider a, Bounds ba, Collider b, Bounds bb)
         {
-            if (!ba.Intersects(bb)) return false;
             bool sa = a is SphereCollider, sb = b is SphereCollider;
             if (sa && sb) return (ba.center - bb.center).sqrMagnitude <= (ba.extents.x + bb.extents.x) * (ba.extents.x + bb.extents.x);
             if (sa) return (bb.ClosestPoint(ba.center) - ba.center).sqrMagnitude <= ba.extents.x * ba.extents.x;
@@ -133,14 +132,20 @@ namespace UnityEngine
         {
             List<Collider> all = Colliders();
             Bounds[] bounds = all.ConvertAll(c => c.bounds).ToArray();
+            // Sweep along x: sorted by left edge, a pair can only touch while the next left edge is within the right edge.
+            int[] order = new int[all.Count];
+            for (int i = 0; i < order.Length; i++) order[i] = i;
+            Array.Sort(order, (i, j) => bounds[i].min.x.CompareTo(bounds[j].min.x));
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < all.Count; i++)
+            for (int x = 0; x < order.Length; x++)
             {
-                if (!all[i].isTrigger) continue;
-                for (int j = 0; j < all.Count; j++)
+                int i = order[x];
+                float right = bounds[i].max.x;
+                for (int y = x + 1; y < order.Length && bounds[order[y]].min.x <= right; y++)
                 {
+                    int j = order[y];
                     Collider a = all[i], b = all[j];
-                    if ((b.isTrigger && j <= i) || a.gameObject == b.gameObject || !Overlap(a, bounds[i], b, bounds[j])) continue;
+                    if ((!a.isTrigger && !b.isTrigger) || !bounds[i].Intersects(bounds[j]) || a.gameObject == b.gameObject || !Overlap(a, bounds[i], b, bounds[j])) continue;
                     now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             }
