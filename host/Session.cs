@@ -47,7 +47,7 @@ namespace Host
                     EngineLoop.Frames(1);
                     break;
                 case "drag":
-                    EventSystem.Drag(Find(words[1]), Find(words[2]));
+                    Drag(Find(words[1]), Find(words[2]));
                     EngineLoop.Frames(1);
                     break;
                 case "axis":
@@ -75,16 +75,48 @@ namespace Host
             return string.Empty;
         }
 
+        /// <summary>A UI drag through the event system; a world object is dragged with the mouse.</summary>
+        private static void Drag(GameObject from, GameObject to)
+        {
+            if (from.GetComponent<RectTransform>() != null)
+            {
+                EventSystem.Drag(from, to);
+                return;
+            }
+
+            Input.mousePosition = Camera.main.WorldToScreenPoint(from.transform.position);
+            Input.SetKey(KeyCode.Mouse0, true);
+            EngineLoop.Frames(1);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(to.transform.position);
+            EngineLoop.Frames(2);
+            Input.SetKey(KeyCode.Mouse0, false);
+        }
+
         private static float Number(string word)
         {
             return float.Parse(word, CultureInfo.InvariantCulture);
         }
 
-        private static GameObject Find(string path)
+        /// <summary>
+        /// The active object at a hierarchy path; a step "Name[2]" takes the third of the
+        /// same-named siblings (pooled rows share one name).
+        /// </summary>
+        public static GameObject Find(string path)
         {
-            var go = GameObject.Find(path);
-            if (go == null) throw new ArgumentException("no active object at " + path);
-            return go;
+            var steps = path.Split('/');
+            var level = Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToList();
+            Transform found = null;
+            foreach (var step in steps)
+            {
+                var open = step.EndsWith("]") ? step.LastIndexOf('[') : -1;
+                var name = open < 0 ? step : step.Substring(0, open);
+                var index = open < 0 ? 0 : int.Parse(step.Substring(open + 1, step.Length - open - 2));
+                found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).ElementAtOrDefault(index);
+                if (found == null) throw new ArgumentException("no active object at " + path);
+                level = Enumerable.Range(0, found.childCount).Select(found.GetChild).ToList();
+            }
+
+            return found.gameObject;
         }
 
         /// <summary>The player's state, then every visible text and button, by hierarchy path.</summary>

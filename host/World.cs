@@ -23,6 +23,8 @@ namespace Host
         {
             Root("EventSystem", typeof(EventSystem));
             CanvasRoot("Canvas");
+            // Before GameManager, so the HUD goes first when the scene unloads, while GameManager still stands.
+            var hudCanvas = CanvasRoot("HUDCanvas").transform;
             App();
             Root("UIManager", typeof(UIManager));
             var save = Root("GameSaveManager", typeof(GameSaveManager)).GetComponent<GameSaveManager>();
@@ -53,8 +55,8 @@ namespace Host
             var grid = Child("BlueprintGrid", world, typeof(BlueprintGrid)).GetComponent<BlueprintGrid>();
             grid.transform.position = new Vector3(30f, 0f, 0f);
             grid.camFocusPoint = Point("CamFocus", grid.transform, grid.transform.position);
-            Point("Socket1", grid.transform, grid.transform.position).gameObject.AddComponent<BaseSocket>();
-            var questSocket = Point("Socket2", grid.transform, grid.transform.position + new Vector3(2f, 0f, 0f)).gameObject;
+            Point("Socket2", grid.transform, grid.transform.position + new Vector3(2f, 0f, 0f)).gameObject.AddComponent<BaseSocket>();
+            var questSocket = Point("Socket1", grid.transform, grid.transform.position).gameObject;
             questSocket.AddComponent<BaseSocket>();
             Wire(questSocket.AddComponent<NotifyQuestStep>(), "message", "Build", "parameter", "Floor", "onlyData", true);
             grid.gameObject.SetActive(false);
@@ -79,16 +81,15 @@ namespace Host
             storage.Parts = Array.ConvertAll(settings.buildItems, item => item.buildPart);
             Wire(save, "_ebsStorage", storage);
 
-            BuildHud(game, cam.GetComponent<Camera>());
+            BuildHud(game, hudCanvas);
             Root("GameMetaUIManager", typeof(GameMetaUIManager));
             BuildZones(world);
             Activate();
         }
 
         /// <summary>The HUD canvas with GameUIManager and what it binds, the inventory and the minimap.</summary>
-        private static void BuildHud(GameManager game, Camera mainCamera)
+        private static void BuildHud(GameManager game, Transform canvas)
         {
-            var canvas = CanvasRoot("HUDCanvas").transform;
             var hud = Ui("HUD", canvas, typeof(CanvasGroup)).transform;
             var health = Ui<Image>("HealthBar", hud);
             health.rectTransform.sizeDelta = new Vector2(300f, 30f);
@@ -103,6 +104,8 @@ namespace Host
             messages.GetComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
             var messageLabel = Ui<Text>("Message", messages.transform);
             var inventoryButton = Btn("Inventory", hud);
+            var interaction = Btn("Interaction", hud);
+            var attack = Btn("Attack", hud);
             var inventoryPro = Root("UltimateInventoryPro", typeof(UI_Inventory));
             inventoryPro.GetComponent<UI_Inventory>().AllItems = Resources.Load<AllItems>("Items/AllItems");
 
@@ -133,8 +136,8 @@ namespace Host
                 "_floorBasePart", Resources.Load<BasePart>("Build/Floor"), "_stolbBasePart", Resources.Load<BasePart>("Build/Pillar"),
                 "_wallBasePart", Resources.Load<BasePart>("Build/Wall"), "_stairBasePart", Resources.Load<BasePart>("Build/Stair"),
                 "_trapBasePart", Resources.Load<BasePart>("Build/Trap"),
-                "_interactionBtn", Btn("Interaction", hud), "interactionClickRate", 0.5f,
-                "attackBtn", Btn("Attack", hud), "attackClickRate", 0.5f,
+                "_interactionBtn", interaction, "_interactionImage", Icon(interaction), "interactionClickRate", 0.5f,
+                "attackBtn", attack, "_attackImage", Icon(attack), "attackClickRate", 0.5f,
                 "_ultimateInventoryPro", inventoryPro, "_uiInventory", inventoryPro.GetComponent<UI_Inventory>(),
                 "_inventoryBtn", inventoryButton, "messageCanvas", messages, "messageCanvasRect", messages.GetComponent<RectTransform>(),
                 "messageLabel", messageLabel, "messageLabelRect", messageLabel.rectTransform,
@@ -144,11 +147,6 @@ namespace Host
                 "_inventoryNotificationImage", Ui<Image>("Notification", inventoryButton.transform),
                 "hungerIcon", Ui<Image>("HungerIcon", hud), "thirstIcon", Ui<Image>("ThirstIcon", hud),
                 "_needsCriticalColor", Color.red);
-            foreach (var name in new[] { "Interaction", "Attack" })
-            {
-                hud.Find(name).GetComponent<Image>().sprite = new Sprite { name = "ico_btn_" + name.ToLowerInvariant() };
-            }
-
         }
 
         /// <summary>One of each zone and trigger object, a short walk from the spawn point and apart.</summary>
@@ -189,11 +187,11 @@ namespace Host
             Point("QuestDronePoint1", world, new Vector3(-20f, 0f, -20f));
             Point("QuestLoot1", world, new Vector3(-22f, 0f, -22f));
 
-            // A building piece dragged with the mouse onto a socket (MouseDrag, BuildingSocket).
-            var socket = Trigger("BuildingSocket", world, new Vector3(-8f, 0f, -16f), typeof(BuildingSocket));
+            // A building piece dragged with the mouse onto a socket (MouseDrag, BuildingSocket), in the start view.
+            var socket = Trigger("BuildingSocket", world, new Vector3(-5f, 2.25f, 3f), typeof(BuildingSocket));
             socket.layer = 9;
             var piece = Child("BuildingPiece", world, typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(MouseDrag));
-            piece.transform.position = new Vector3(-4f, 2.25f, -16f);
+            piece.transform.position = new Vector3(5f, 2.25f, 3f);
             piece.GetComponent<MeshFilter>().mesh = new Mesh();
             Wire(piece.GetComponent<MouseDrag>(), "targetLayerMask", (LayerMask) (1 << 9), "isControlled", true);
         }
@@ -208,6 +206,13 @@ namespace Host
         private static Button Btn(string name, Transform parent)
         {
             return Ui(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+        }
+
+        private static Image Icon(Button button)
+        {
+            var image = button.GetComponent<Image>();
+            image.sprite = new Sprite { name = "ico_btn_" + button.name.ToLowerInvariant() };
+            return image;
         }
 
         private static Transform Point(string name, Transform parent, Vector3 position)

@@ -1,0 +1,34 @@
+using System.IO;
+using Game.Managers;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The save files beside the data folder: nothing to read on a first start, and the app
+    // settings written on pause come back on the next start.
+    public class SaveTests
+    {
+        [Fact]
+        public void FirstStartReadsNothingAndAppSettingsRoundTripThroughPause()
+        {
+            Play.Start("Loading");
+            Play.Run("frames 1");
+            Assert.Null(GameSaveManager.Instance.GetSaveData("playerData"));
+            Assert.Null(AnalyticsSaveManager.Instance.GetSaveData("sessionData"));
+            Assert.Null(AppSaveManager.Instance.GetSaveData("videoData"));
+            Assert.False(App.Instance.UserSettings.isShadowsOn);
+
+            App.Instance.UserSettings.isShadowsOn = true;
+            Play.Run("resume");
+            Assert.False(File.Exists(Play.DataDir + "_app.data"));
+            Play.Run("pause");
+            Assert.True(File.Exists(Play.DataDir + "_app.data"));
+
+            Play.Start("Loading", keepData: true);
+            Play.Run("frames 1");
+            Assert.True(App.Instance.UserSettings.isShadowsOn);
+            Assert.False(App.Instance.UserSettings.isPostProcessingOn);
+            Assert.Equal(true, AppSaveManager.Instance.GetSaveData("videoData")["isShadowsOn"]);
+        }
+    }
+}
