@@ -79,5 +79,136 @@ namespace Game.Tests
             Assert.Equal(0, Inventory.GetInventoryItemAmount(4));
             Assert.Contains("You crafted", Session.Screen());
         }
+
+        private const string Menu = "Canvas/MetaGameRootPanel(Clone)/";
+
+        private static string OpenMenu(string tab = null)
+        {
+            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Inventory", "wait 1");
+            if (tab != null) Play.Run("tap " + Menu + "Tabs/" + tab, "wait 1");
+            return Session.Screen();
+        }
+
+        [Fact]
+        public void MenuOpensOnInventorySwitchesTabsClosesAndMarksNews()
+        {
+            var player = World();
+            var notification = GameObject.Find(Menu + "Tabs/Journal/Notification").GetComponent<UnityEngine.UI.Image>();
+            Assert.Equal("ico_notification", notification.sprite.name);
+            player.AddNewBlueprintID(20);
+            Assert.Equal("ico_notification", GameObject.Find(Menu + "Tabs/Craft/Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.False(player.engine.GetComponent<PlayerInput>().enabled && false);
+
+            var screen = OpenMenu();
+            Assert.Contains(Menu + "Title: Inventory", screen);
+            Assert.Contains("InventoryPanel(Clone)/Root/Delete/Label: Delete", screen);
+            Assert.False(player.engine.GetComponent<PlayerInput>().enabled);
+            Play.Run("tap " + Menu + "Tabs/Craft", "wait 1");
+            screen = Session.Screen();
+            Assert.Contains(Menu + "Title: Craft", screen);
+            Assert.Contains("CraftPanel(Clone)/Root/ItemInfo/Title: Axe", screen);
+            Assert.DoesNotContain("InventoryPanel(Clone)/Root/Delete", screen);
+            Play.Run("tap " + Menu + "Tabs/Journal", "wait 1");
+            screen = Session.Screen();
+            Assert.Contains("JournalPanel(Clone)/Root/Quests/Title: Quests", screen);
+            Assert.DoesNotContain("CraftPanel(Clone)/Root/ItemInfo", screen);
+
+            Play.Run("tap " + Menu + "Back", "wait 1");
+            screen = Session.Screen();
+            Assert.DoesNotContain("MetaGameRootPanel", screen);
+            Assert.DoesNotContain("JournalPanel(Clone)/Root", screen);
+            Assert.True(player.engine.GetComponent<PlayerInput>().enabled);
+        }
+
+        [Fact]
+        public void InventoryShowsInfoUsesConsumablesDropsToASackAndEquips()
+        {
+            var player = World();
+            Give("Berries", 2);
+            Give("Helmet");
+            player.hunger.Set(50f);
+            OpenMenu();
+            const string panel = "Canvas/InventoryPanel(Clone)/Root/";
+            Assert.Contains(panel + "Needs/Hunger/Value: 50%", Session.Screen());
+            Play.Run("tap " + panel + "Inventory/Content/InventoryItem");
+            var screen = Session.Screen();
+            Assert.Contains(panel + "ItemInfo/Title: Berries", screen);
+            Assert.Contains(panel + "ItemInfo/Use/Label", screen);
+
+            Play.Run("tap " + panel + "ItemInfo/Use");
+            Assert.Equal(70f, player.hunger.Get());
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(10));
+            Assert.Contains(panel + "Needs/Hunger/Value: 70%", Session.Screen());
+
+            Play.Run("tap " + panel + "Delete", "frames 1");
+            Assert.Equal(0, Inventory.GetInventoryItemAmount(10));
+            var sack = Object.FindObjectsOfType<SackZoneHandler>().Single(s => s.nestedItem != null && s.nestedItem.GetComponent<UI_Item>().itemID == 10);
+            Assert.True(Vector3.Distance(sack.transform.position, Pos(player)) < 0.01f);
+
+            var equipped = new System.Collections.Generic.List<UI_Item>();
+            EventManager.OnChanged_EquipmentUiSlot += equipped.Add;
+            var helmet = Inventory.Slots.First(s => s.Item != null && s.Item.itemID == 20);
+            EventSystem.Drag(helmet.gameObject, GameObject.Find(panel + "Equipment/Head"));
+            Play.Run("frames 1");
+            EventManager.OnChanged_EquipmentUiSlot -= equipped.Add;
+            Assert.Equal(0, Inventory.GetInventoryItemAmount(20));
+            Assert.Equal(20, GameObject.Find(panel + "Equipment/Head").GetComponentInChildren<UI_Item>().itemID);
+            Assert.Contains(equipped, i => i != null && i.itemID == 20);
+        }
+
+        [Fact]
+        public void CraftTabCraftsByHandAndClearsTheNewBlueprintMark()
+        {
+            var player = World();
+            player.handCraftItems.Add(Inventory.FindItem(35));
+            player.AddNewBlueprintID(35);
+            Give("Wood", 2);
+            Give("Stone", 2);
+            OpenMenu("Craft");
+            const string panel = "Canvas/CraftPanel(Clone)/Root/";
+            var items = GameObject.Find(panel + "Items/Content").GetComponentsInChildren<UICraftItem>();
+            var pick = items.First(i => i.UIItem != null && i.UIItem.itemID == 35);
+            Assert.Equal("ico_notification", pick.transform.Find("Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            EventSystem.Tap(pick.gameObject);
+            Play.Run("frames 1");
+            Assert.False(player.IsBlueprintNew(35));
+            Assert.Equal("fully_transparent", pick.transform.Find("Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Contains(panel + "ItemInfo/Title: Pick", Session.Screen());
+            Play.Run("tap " + panel + "CraftButton/Craft", "wait 0.5");
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(35));
+            Assert.Equal(0, Inventory.GetInventoryItemAmount(1) + Inventory.GetInventoryItemAmount(3));
+        }
+
+        [Fact]
+        public void JournalListsTheGiversQuestsWithObjectivesAndClearsTheNewMark()
+        {
+            World();
+            Assert.True(GameManager.Instance.HasNewNodeByQuestID("Quest1"));
+            var screen = OpenMenu("Journal");
+            const string panel = "Canvas/JournalPanel(Clone)/Root/";
+            Assert.Contains(panel + "Quests/Content/QuestStatusButton/Title: After the crash", screen);
+            Assert.Contains(panel + "Quests/Content/QuestStatusButton/State: new", screen);
+            Assert.Contains(panel + "Objectives/Content/ObjectiveStatus/Title: Kill the bird", screen);
+            Assert.Contains(panel + "Description/Text: Deal with the bird", screen);
+            Play.Run("tap " + panel + "Quests/Content/QuestStatusButton", "frames 1");
+            Assert.False(GameManager.Instance.HasNewNodeByQuestID("Quest1"));
+            Assert.Contains(panel + "Quests/Content/QuestStatusButton/State: progress", Session.Screen());
+        }
+
+        [Fact]
+        public void OptionsKeepTheTogglesInTheUserSettingsApplyShadowsAndResumeCloses()
+        {
+            World();
+            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Options", "wait 0.5");
+            const string popup = "HUDCanvas/OptionsMenuPopup(Clone)/Root/";
+            Play.Run("tap " + popup + "Shadows", "tap " + popup + "PostEffect");
+            Assert.True(App.Instance.UserSettings.isShadowsOn);
+            Assert.True(App.Instance.UserSettings.isPostProcessingOn);
+            Assert.Equal(ShadowQuality.HardOnly, QualitySettings.shadows);
+            Play.Run("tap " + popup + "Shadows");
+            Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+            Play.Run("tap " + popup + "Resume", "wait 0.6");
+            Assert.DoesNotContain("OptionsMenuPopup", Session.Screen());
+        }
     }
 }
