@@ -105,7 +105,9 @@ namespace UnityEngine
         // Destroys every object and clears the engine's static state.
         public static void Reset()
         {
-            foreach (GameObject go in s_Objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            // An OnDestroy may create objects (a singleton found missing); later passes destroy those too.
+            for (int pass = 0; pass < 3 && s_Objects.Count > 0; pass++)
+                foreach (GameObject go in s_Objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();

@@ -97,7 +97,6 @@ namespace Game.Tests
             Assert.Equal("ico_notification", notification.sprite.name);
             player.AddNewBlueprintID(20);
             Assert.Equal("ico_notification", GameObject.Find(Menu + "Tabs/Craft/Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
-            Assert.False(player.engine.GetComponent<PlayerInput>().enabled && false);
 
             var screen = OpenMenu();
             Assert.Contains(Menu + "Title: Inventory", screen);
@@ -133,9 +132,9 @@ namespace Game.Tests
             Play.Run("tap " + panel + "Inventory/Content/InventoryItem");
             var screen = Session.Screen();
             Assert.Contains(panel + "ItemInfo/Title: Berries", screen);
-            Assert.Contains(panel + "ItemInfo/Use/Label", screen);
+            Assert.Contains("[button] " + panel + "Use", screen);
 
-            Play.Run("tap " + panel + "ItemInfo/Use");
+            Play.Run("tap " + panel + "Use");
             Assert.Equal(70f, player.hunger.Get());
             Assert.Equal(1, Inventory.GetInventoryItemAmount(10));
             Assert.Contains(panel + "Needs/Hunger/Value: 70%", Session.Screen());

@@ -112,10 +112,11 @@ namespace Game.Tests
         {
             World();
             var audio = AudioManager.Instance;
-            // Placeholder clips have no length; a real track lasts a while.
-            audio.FindMusic("Nonchalant_Oceans").length = 61f;
+            // The placeholder track lasts 10 s: it plays, pauses for a minute, then plays again.
             Assert.True(audio.mainMusicSource.isPlaying);
-            Play.Run("wait 62");
+            Play.Run("wait 11");
+            Assert.False(audio.mainMusicSource.isPlaying);
+            Play.Run("wait 60");
             Assert.True(audio.mainMusicSource.isPlaying);
 
             Assert.True(audio.StopMusic("Nonchalant_Oceans"));
