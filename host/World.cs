@@ -9,6 +9,7 @@ using Game.Settings;
 using Game.UI;
 using Lean.Touch;
 using PixelCrushers.QuestMachine;
+using SensorToolkit;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -162,8 +163,12 @@ namespace Host
                 "interactionType", EInteractionType.Build);
             Spawn("World/Tree", new Vector3(0f, 0f, 8f));
             Spawn("World/Bush", new Vector3(0f, 0f, 16f));
-            Wire(Trigger("MockZone", world, new Vector3(-8f, 0f, 0f), typeof(MockZoneHandler)).GetComponent<MockZoneHandler>(),
-                "interactionType", EInteractionType.Hack, "questMessage", "Hack", "questParameter", "MockZone");
+            var mock = Trigger("MockZone", world, new Vector3(-8f, 0f, 0f), typeof(MockZoneHandler), typeof(TriggerSensor))
+                .GetComponent<MockZoneHandler>();
+            Wire(mock, "interactionType", EInteractionType.Hack, "questMessage", "Hack", "questParameter", "MockZone");
+            // Its sensor calls the handler from outside, as the scene file wires it.
+            mock.GetComponent<TriggerSensor>().onDetected.AddListener(mock.UpdateInteractionType);
+            mock.GetComponent<TriggerSensor>().onLostDetection.AddListener(mock.ResetInteractionType);
             Trigger("RepairZone", world, new Vector3(-16f, 0f, 0f), typeof(RepairZoneHandler));
             Trigger("CullmanZone", world, new Vector3(-24f, 0f, 0f), typeof(CullmanZoneHandler));
             var sack = Spawn("World/Sack", new Vector3(0f, 0f, -8f));

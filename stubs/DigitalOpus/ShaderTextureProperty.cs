@@ -1,8 +1,7 @@
-// Plain stand-in for Mesh Baker's ShaderTextureProperty (DigitalOpus.MB.Core): a shader texture property's name.
+// Plain stand-in for Mesh Baker's ShaderTextureProperty (DigitalOpus.MB.Core): only named as a parameter type.
 namespace DigitalOpus.MB.Core
 {
     public class ShaderTextureProperty
     {
-        public string name;
     }
 }

@@ -83,14 +83,16 @@ public class UI_Slot : MonoBehaviour, IDragHandler, IEndDragHandler, IDropHandle
         equipment.inventory.Move(eventData.pointerDrag.GetComponentInParent<UI_Slot>(), this);
     }
 
-    // The item leaves the slot into a sack spawned at the player's feet, which holds it.
+    // The item leaves the slot into a sack dropped two steps ahead of the player (out of its reach, so
+    // walking into the sack picks the item up again), which holds it.
     public void DropItemToSack()
     {
         var item = Get();
         if (item == null) return;
         var game = Singleton<GameManager>.Instance;
+        var player = equipment.inventory.player.transform;
         var sack = ObjectPool.Spawn(game.gameSettings.sackPoolItem.prefab, game.lootContainersParent,
-            equipment.inventory.player.transform.position);
+            player.position + player.forward * 2f);
         item.transform.SetParent(sack.transform, false);
         sack.GetComponent<SackZoneHandler>().nestedItem = item.gameObject;
     }

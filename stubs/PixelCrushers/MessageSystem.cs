@@ -11,7 +11,6 @@ namespace PixelCrushers
 
     public class MessageArgs
     {
-        public object sender;
         public string message;
         public string parameter;
         public object[] values;
@@ -61,7 +60,7 @@ namespace PixelCrushers
         {
             // A destroyed component stops hearing, as it would in the engine.
             _listeners.RemoveAll(l => l.handler is UnityEngine.Object o && o == null);
-            var args = new MessageArgs { sender = sender, message = message, parameter = parameter, values = values };
+            var args = new MessageArgs { message = message, parameter = parameter, values = values };
             // Delivered over a copy, so handlers may add or remove listeners meanwhile; one removed
             // during the delivery no longer hears it.
             foreach (var l in _listeners.ToArray())

@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; set; } = Path.GetFullPath("persistent");
-        public static string version { get; set; } = "1.0";
+        public static string version { get; } = "1.0";
         public static string LastOpenedUrl { get; private set; }
 
         public static void OpenURL(string url)
@@ -43,16 +43,8 @@ namespace UnityEngine
         static string Get(string key) => Values.TryGetValue(key, out string v) ? v : null;
 
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Get(key) ?? defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Save();
-        }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

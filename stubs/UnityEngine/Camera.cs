@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public class Camera : Behaviour
@@ -58,7 +58,7 @@ namespace UnityEngine
         }
     }
 
-    public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
+    public enum MotionVectorGenerationMode { ForceNoMotion }
 
     public class Renderer : Component
     {
@@ -72,7 +72,6 @@ namespace UnityEngine
         public ReflectionProbeUsage reflectionProbeUsage;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Visible;
         // A unit cube under the transform.
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale));
 
@@ -81,7 +80,6 @@ namespace UnityEngine
             get => m_Materials.Length > 0 ? m_Materials[0] : null;
             set { m_Materials = new[] { value }; m_Instanced = false; }
         }
-        public Material[] sharedMaterials { get => m_Materials; set { m_Materials = value; m_Instanced = false; } }
 
         // Reading material makes this renderer's own copy of its materials, as the engine does.
         public Material material
@@ -91,7 +89,6 @@ namespace UnityEngine
                 if (m_Materials.Length == 0) m_Materials = new[] { new Material(Shader.Find("Standard")) };
                 return materials[0];
             }
-            set => sharedMaterial = value;
         }
         public Material[] materials
         {
@@ -104,7 +101,6 @@ namespace UnityEngine
                 }
                 return m_Materials;
             }
-            set => sharedMaterials = value;
         }
 
         // Sends OnBecameVisible / OnBecameInvisible when a renderer enters or leaves every enabled camera's view.

@@ -82,7 +82,6 @@ namespace UnityEngine
             RunDestroys();
             Input.EndFrame();
             Time.s_Time += Time.deltaTime;
-            Time.s_UnscaledTime += Time.unscaledDeltaTime;
             Time.frameCount++;
         }
 
@@ -112,7 +111,7 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
-            Time.s_Time = Time.s_UnscaledTime = 0;
+            Time.s_Time = 0;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Input.Reset();
@@ -184,14 +183,11 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double s_Time, s_UnscaledTime;
+        internal static double s_Time;
         public static float timeScale = 1f;
         public static float unscaledDeltaTime => 1f / 30f;
         public static float deltaTime => unscaledDeltaTime * timeScale;
-        public static float fixedDeltaTime => deltaTime;
         public static float time => (float)s_Time;
-        public static float unscaledTime => (float)s_UnscaledTime;
-        public static float realtimeSinceStartup => (float)s_UnscaledTime;
         public static int frameCount { get; internal set; }
     }
 }

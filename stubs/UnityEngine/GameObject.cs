@@ -16,12 +16,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true, typeof(Transform)) { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         // A prefab template (live == false) is kept out of the scene and gets no messages.
         internal GameObject(string name, bool live, Type transformType)
         {
@@ -36,7 +31,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -76,7 +70,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component[] GetComponents(Type type) => m_Components.FindAll(type.IsInstanceOfType).ToArray();
         public T[] GetComponents<T>() => Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
@@ -139,7 +132,6 @@ namespace UnityEngine
             GameObject[] all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
     }
 
     public class Component : Object
@@ -147,18 +139,10 @@ namespace UnityEngine
         [NonSerialized] internal GameObject m_GameObject;
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.transform;
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public bool CompareTag(string t) => m_GameObject.tag == t;
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
-        public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 
@@ -175,6 +159,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) mb.Sync();
             }
         }
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
     }
 }

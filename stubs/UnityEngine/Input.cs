@@ -1,20 +1,14 @@
-// Plain stand-in for the engine (UnityEngine): Input with axes, keys, mouse and touches set by the host, and the mouse messages.
-using System;
+// Plain stand-in for the engine (UnityEngine): Input with axes, keys and mouse set by the host, and the mouse messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2
+        Space = 32, LeftShift = 304, Mouse0 = 323
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -27,31 +21,25 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
-        static Touch[] s_Touches = new Touch[0];
         static GameObject s_MouseTarget;
 
         public static Vector3 mousePosition { get; set; }
 
-        // Host hooks. Mouse buttons are KeyCode.Mouse0..Mouse2.
+        // Host hooks. Mouse buttons are KeyCode.Mouse0 + button.
         public static void SetAxis(string axisName, float value) => s_Axes[axisName] = value;
         public static void SetKey(KeyCode key, bool down)
         {
             if (down && s_Held.Add(key)) s_Down.Add(key);
             else if (!down && s_Held.Remove(key)) s_Up.Add(key);
         }
-        public static void SetTouches(params Touch[] touches) => s_Touches = touches;
 
         public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetKey(KeyCode key) => s_Held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static int touchCount => s_Touches.Length;
-        public static Touch[] touches => s_Touches;
-        public static Touch GetTouch(int index) => s_Touches[index];
 
         // OnMouseDown on the collider under the mouse, OnMouseDrag while held, OnMouseUp on release.
         internal static void SendMouseMessages()
@@ -80,7 +68,6 @@ namespace UnityEngine
             s_Axes.Clear();
             s_Held.Clear();
             EndFrame();
-            s_Touches = new Touch[0];
             s_MouseTarget = null;
             mousePosition = Vector3.zero;
         }

@@ -53,7 +53,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in m_Coroutines.ToArray()) if (co.m_Routine == routine) co.Stop();
         }
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in m_Coroutines.ToArray()) co.Stop();
@@ -157,8 +156,6 @@ namespace UnityEngine
                     if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract) { found = m; break; }
             return s_Cache[(type, name)] = found;
         }
-
-        internal static bool Has(Component c, string name) => Find(c.GetType(), name) != null;
 
         // Calls the message on one behaviour; an exception is logged, as the engine does, and the frame goes on.
         internal static void Send(MonoBehaviour mb, string name, object arg = null)

@@ -142,7 +142,12 @@ namespace Game.Tests
             Play.Run("tap " + panel + "Delete", "frames 1");
             Assert.Equal(0, Inventory.GetInventoryItemAmount(10));
             var sack = Object.FindObjectsOfType<SackZoneHandler>().Single(s => s.nestedItem != null && s.nestedItem.GetComponent<UI_Item>().itemID == 10);
-            Assert.True(Vector3.Distance(sack.transform.position, Pos(player)) < 0.01f);
+            // The sack lies ahead of the player; walking into it gives the item back.
+            Assert.Equal(Pos(player) + player.engine.transform.forward * 2f, sack.transform.position);
+            player.engine.transform.position = sack.transform.position;
+            Play.Run("frames 2");
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(10));
+            Assert.False(sack.gameObject.activeSelf);
 
             var equipped = new System.Collections.Generic.List<UI_Item>();
             EventManager.OnChanged_EquipmentUiSlot += equipped.Add;
@@ -153,6 +158,11 @@ namespace Game.Tests
             Assert.Equal(0, Inventory.GetInventoryItemAmount(20));
             Assert.Equal(20, GameObject.Find(panel + "Equipment/Head").GetComponentInChildren<UI_Item>().itemID);
             Assert.Contains(equipped, i => i != null && i.itemID == 20);
+            Assert.True(player.engine.transform.Find("Model/Helmet").gameObject.activeSelf);
+            EventSystem.Drag(GameObject.Find(panel + "Equipment/Head"), helmet.gameObject);
+            Play.Run("frames 1");
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(20));
+            Assert.False(player.engine.transform.Find("Model/Helmet").gameObject.activeSelf);
         }
 
         [Fact]

@@ -47,14 +47,13 @@ namespace Game.Tests
             Goto(player, "MockZone");
             Assert.True(Marker(player));
             Assert.Equal(Color.green, player.targetRenderer.meshRenderer.material.color);
-            GameObject.Find("MockZone").GetComponent<MockZoneHandler>().UpdateInteractionType();
             Assert.Equal(EInteractionType.Hack, player.interactionType.Get());
 
             Goto(player, "RepairZone");
             Assert.Contains("Repair function coming soon", Session.Screen());
 
             var sack = GameObject.Find("Sack");
-            sack.GetComponent<SackZoneHandler>().OnZoneEnter();
+            Goto(player, "Sack");
             Play.Run("frames 1");
             Assert.Equal(1, Inventory.GetInventoryItemAmount(1));
             Assert.True(sack == null || !sack.activeInHierarchy);

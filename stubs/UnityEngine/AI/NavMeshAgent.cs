@@ -12,9 +12,6 @@ namespace UnityEngine.AI
         [NonSerialized] bool m_HasPath;
         [NonSerialized] Vector3 m_Velocity;
 
-        public Vector3 destination { get => m_Destination; set => SetDestination(value); }
-        public bool hasPath => m_HasPath;
-        public bool pathPending => false;
         public Vector3 velocity => m_Velocity;
         public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
 
@@ -25,12 +22,6 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
-        }
 
         // Called by the frame loop after Update: a straight step of speed * deltaTime, turning to face it.
         internal void Step()

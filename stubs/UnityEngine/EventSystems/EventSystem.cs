@@ -40,8 +40,7 @@ namespace UnityEngine.EventSystems
         {
             if (!IsHit(go)) return;
             Vector2 pos = go.transform.position;
-            var data = new PointerEventData(current) { position = pos, pressPosition = pos, pointerEnter = go };
-            data.pointerCurrentRaycast.gameObject = go;
+            var data = new PointerEventData(current) { position = pos, pressPosition = pos };
             s_PointerOver = go;
             try
             {
@@ -61,16 +60,12 @@ namespace UnityEngine.EventSystems
             if (!IsHit(to)) to = null;
             Vector2 start = from.transform.position;
             Vector2 end = to != null ? (Vector2) to.transform.position : start;
-            var data = new PointerEventData(current) { position = start, pressPosition = start, pointerDrag = from, pointerEnter = from };
-            data.pointerCurrentRaycast.gameObject = from;
+            var data = new PointerEventData(current) { position = start, pressPosition = start, pointerDrag = from };
             s_PointerOver = from;
             try
             {
                 Execute<IBeginDragHandler>(from, h => h.OnBeginDrag(data));
                 data.position = end;
-                data.delta = end - start;
-                data.pointerEnter = to;
-                data.pointerCurrentRaycast.gameObject = to;
                 s_PointerOver = to;
                 Execute<IDragHandler>(from, h => h.OnDrag(data));
                 if (to != null)

@@ -17,11 +17,6 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
-
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -30,9 +25,6 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position;
         public Vector2 pressPosition;
-        public Vector2 delta;
-        public GameObject pointerEnter;
         public GameObject pointerDrag;
-        public RaycastResult pointerCurrentRaycast;
     }
 }

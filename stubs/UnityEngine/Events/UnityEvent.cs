@@ -1,8 +1,7 @@
 // Plain stand-in for the engine (UnityEngine.Events): UnityAction delegates and UnityEvent with runtime
-// listeners (in order, duplicates kept) and serialized persistent calls (target object + method name).
+// listeners (in order, duplicates kept) and calls set in a view (target object + method name).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -37,54 +36,18 @@ namespace UnityEngine.Events
             Calls.Remove(call);
         }
 
-        public void RemoveAllListeners()
+        // As in the engine, the view's calls (methods without arguments here) run first, then the runtime
+        // listeners; a GameObject target means its first component with that method.
+        protected Delegate[] PrepareInvoke()
         {
-            Calls.Clear();
-        }
-
-        // As in the engine, persistent (Inspector) calls run first, then runtime listeners.
-        protected Delegate[] PrepareInvoke(params object[] args)
-        {
-            if (m_PersistentCalls != null)
+            foreach (PersistentCall call in m_PersistentCalls ?? new PersistentCall[0])
             {
-                foreach (PersistentCall call in m_PersistentCalls)
-                {
-                    InvokePersistent(call, args);
-                }
+                object target = call.target is GameObject go
+                    ? Array.Find(go.GetComponents<Component>(), c => c.GetType().GetMethod(call.methodName, Type.EmptyTypes) != null)
+                    : call.target;
+                target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(target, null);
             }
             return Calls.ToArray();
-        }
-
-        private static void InvokePersistent(PersistentCall call, object[] args)
-        {
-            if (call == null || call.target == null || string.IsNullOrEmpty(call.methodName)) return;
-            object target = call.target;
-            if (target is GameObject)
-            {
-                target = null;
-                foreach (Component c in ((GameObject) call.target).GetComponents<Component>())
-                {
-                    if (FindMethod(c.GetType(), call.methodName) != null)
-                    {
-                        target = c;
-                        break;
-                    }
-                }
-                if (target == null) return;
-            }
-            MethodInfo method = FindMethod(target.GetType(), call.methodName);
-            if (method == null) return;
-            method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : args, null);
-        }
-
-        private static MethodInfo FindMethod(Type type, string name)
-        {
-            for (; type != null; type = type.BaseType)
-            {
-                MethodInfo m = type.GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (m != null) return m;
-            }
-            return null;
         }
     }
 
@@ -108,7 +71,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (Delegate call in PrepareInvoke(arg0)) ((UnityAction<T0>) call)(arg0);
+            foreach (Delegate call in PrepareInvoke()) ((UnityAction<T0>) call)(arg0);
         }
     }
 }

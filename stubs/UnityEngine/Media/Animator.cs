@@ -1,5 +1,5 @@
 // Plain stand-in for the engine (UnityEngine): Animator keeps its parameters (triggers as bools, as the
-// engine reports them), layer weights by the layer names set on it, and the last state crossed to per layer.
+// engine reports them), layer weights by the layer names set on it, and the last state crossed to.
 using System;
 using System.Collections.Generic;
 
@@ -13,15 +13,12 @@ namespace UnityEngine
         [NonSerialized] private Dictionary<string, int> _ints = new Dictionary<string, int>();
         [NonSerialized] private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         [NonSerialized] private Dictionary<int, float> _weights = new Dictionary<int, float>();
-        [NonSerialized] private Dictionary<int, string> _states = new Dictionary<int, string>();
 
         // The state most recently played or crossed to, on any layer.
         public string LastState { get; private set; }
 
         public void SetFloat(string name, float value) { _floats[name] = value; }
-        public float GetFloat(string name) { float v; return _floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetInteger(string name, int value) { _ints[name] = value; }
-        public int GetInteger(string name) { int v; return _ints.TryGetValue(name, out v) ? v : 0; }
         public void SetBool(string name, bool value) { _bools[name] = value; }
         public bool GetBool(string name) { bool v; return _bools.TryGetValue(name, out v) && v; }
         public void SetTrigger(string name) { _bools[name] = true; }
@@ -36,28 +33,14 @@ namespace UnityEngine
             _weights[layerIndex] = weight;
         }
 
-        // The base layer weighs 1 until set, as in the engine; the others 0.
-        public float GetLayerWeight(int layerIndex)
-        {
-            float v;
-            return _weights.TryGetValue(layerIndex, out v) ? v : (layerIndex == 0 ? 1f : 0f);
-        }
-
         public void Play(string stateName, int layer = -1)
         {
-            _states[Math.Max(layer, 0)] = stateName;
             LastState = stateName;
         }
 
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1)
         {
             Play(stateName, layer);
-        }
-
-        public string GetLastState(int layer)
-        {
-            string v;
-            return _states.TryGetValue(layer, out v) ? v : null;
         }
     }
 }

@@ -1,7 +1,6 @@
 // Plain stand-in for the engine (UnityEngine): media assets (sprites, textures, materials, shaders, meshes)
 // and their holders; nothing is drawn, they keep their values.
 using System.Collections.Generic;
-using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
@@ -45,12 +44,6 @@ namespace UnityEngine
         public Material(Shader shader)
         {
             m_Shader = shader;
-        }
-
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
         }
 
         public Color color
@@ -149,9 +142,9 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-    public enum LightProbeUsage { Off, BlendProbes, UseProxyVolume = 4, CustomProvided }
-    public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+    public enum ShadowCastingMode { Off, On }
+    public enum LightProbeUsage { Off }
+    public enum ReflectionProbeUsage { Off }
 }
 
 namespace UnityEngine.Video

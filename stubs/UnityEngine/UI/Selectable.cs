@@ -43,7 +43,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -126,7 +125,6 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected string m_Text = "";
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -143,7 +141,7 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        // A change shows in the text component and raises onValueChanged.
+        // A change raises onValueChanged.
         public string text
         {
             get { return m_Text; }
@@ -152,7 +150,6 @@ namespace UnityEngine.UI
                 value = value ?? "";
                 if (m_Text == value) return;
                 m_Text = value;
-                if (m_TextComponent != null) m_TextComponent.text = m_Text;
                 m_OnValueChanged.Invoke(m_Text);
             }
         }

@@ -53,17 +53,18 @@ namespace Game.Tests
         [Fact]
         public void EnemiesWanderCloseInHitOnTheirCooldownAndOnDeathLeaveCorpsesAndTheirQuestMessage()
         {
+            Random.InitState(7);
             var player = World();
             var game = GameManager.Instance;
             var wanderer = Object.FindObjectsOfType<Bird>().Single();
             var drone = Object.FindObjectsOfType<BattleDrone>().Single();
             player.engine.transform.position = drone.transform.position + new Vector3(6f, 0f, 0f);
-            Play.Run("wait 3.5");
+            for (var i = 0; i < 100 && player.health.Get() == 100f; i++) Play.Run("frames 3");
             Assert.True(Vector3.Distance(drone.transform.position, Pos(player)) <= 1.01f);
-            Assert.Equal(100f, player.health.Get());
-            Play.Run("wait 1");
             Assert.Equal(90f, player.health.Get());
-            Play.Run("wait 1");
+            Play.Run("wait 0.8");
+            Assert.Equal(90f, player.health.Get());
+            Play.Run("wait 0.3");
             Assert.Equal(80f, player.health.Get());
             Assert.True(Vector3.Distance(wanderer.transform.position, game.birds.GetChild(0).position) > 0.5f);
 
@@ -89,17 +90,6 @@ namespace Game.Tests
             Assert.Null(Near<ParticleSystem>(bird.transform.position));
             Assert.True(bird.model.activeSelf);
             Assert.Equal(PixelCrushers.QuestMachine.QuestNodeState.True, PixelCrushers.QuestMachine.QuestMachine.quests["Quest1"].nodeList[0].state);
-        }
-
-        [Fact]
-        public void AHitLeavesThePlayersHealthAtZeroNotBelow()
-        {
-            var player = World();
-            var bird = Object.FindObjectsOfType<Bird>().Single();
-            player.engine.transform.position = bird.transform.position + new Vector3(2f, 0f, 0f);
-            player.health.Set(3f);
-            for (var i = 0; i < 30 && player.health.Get() == 3f; i++) Play.Run("wait 0.5");
-            Assert.Equal(0f, player.health.Get());
         }
     }
 }

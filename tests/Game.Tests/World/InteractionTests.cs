@@ -1,4 +1,6 @@
-using System.Linq;
+using System.Collections.Generic;
+using EasyBuildSystem.Scripts.Buildings.Enums.Builder;
+using PixelCrushers;
 using Game.Managers;
 using Host;
 using UnityEngine;
@@ -8,11 +10,18 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Jobs 7-9: the loot, workbench and build popups opened by the interaction button.
+    // Job 9, building, and job 7's blueprint branch: popups opened by the interaction button.
     public class InteractionTests
     {
         const string Chest = "HUDCanvas/ChestPopup(Clone)/Root/";
-        const string Craft = "HUDCanvas/CraftPopup(Clone)/Root/";
+        const string Blueprint = "HUDCanvas/BlueprintPopup(Clone)/Root/";
+        const string Build = "HUDCanvas/BuildPopup(Clone)/Root/";
+
+        public class Heard : IMessageHandler
+        {
+            public readonly List<string> Messages = new List<string>();
+            public void OnMessage(MessageArgs args) => Messages.Add(args.message + " " + args.parameter);
+        }
 
         static void Interact(PlayerContainer player, string zone)
         {
@@ -20,60 +29,90 @@ namespace Game.Tests
             Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 1");
         }
 
+        // Job 7's blueprint branch: a blueprint in a chest unlocks its recipe once, with a notice.
         [Fact]
-        public void ChestShowsItsLootTakesOneOrAllUnlocksABlueprintAndSendsTakeLoot()
+        public void ChestBlueprintUnlocksItsRecipeWithANoticeAndAKnownOneGivesNothing()
         {
             var player = World();
             var chest = GameObject.Find("Chest").GetComponent<LootContainer>();
+            chest.generatedLoot.RemoveAll(item => item.GetComponent<UI_Item>().itemID == 32);
             chest.RequiredLoot.Add(new RequiredLoot { itemId = 20, isBlueprint = true });
-            var loot = chest.generatedLoot.Select(item => item.GetComponent<UI_Item>()).Where(item => item.itemID != 32).ToList();
-            var counts = loot.GroupBy(item => item.itemID).ToDictionary(g => g.Key, g => g.Sum(item => item.itemAmount));
             Interact(player, "Chest");
-
             var screen = Session.Screen();
-            Assert.Contains(Chest + "Container/Content/ContainerSlot/" + loot[0].name, screen);
-            Assert.Equal(loot, chest.UiContainer.containerSlots.Where(item => item != null).Select(item => item.GetComponent<UI_Item>()));
-            Assert.Contains("NEW BLUEPRINT", screen);
-            Assert.Contains("BlueprintPopup(Clone)/Root/Blueprint/Title: Helmet", screen);
+            Assert.Contains(Blueprint + "Title: NEW BLUEPRINT", screen);
+            Assert.Contains(Blueprint + "Blueprint/Title: Helmet", screen);
+            Assert.Contains(Blueprint + "Blueprint/Description: Can be crafted on workbench", screen);
+            Assert.Contains(Blueprint + "CraftMachine/Title: Workbench", screen);
             Assert.Contains(player.workbenchCraftItems, item => item.itemID == 20);
             Assert.True(player.IsBlueprintNew(20));
-            // The chest's quest handler sent TakeLoot "Chest": the quest loot goes, the interaction resets.
-            Assert.False(chest.gameObject.activeSelf);
-            Assert.Equal(EInteractionType.None, player.interactionType.Get());
+            Assert.Equal(0, Inventory.GetInventoryItemAmount(20));
+            Play.Run("tap " + Blueprint + "Accept", "wait 1", "tap " + Chest + "Back", "wait 1");
+            Assert.DoesNotContain("Popup(Clone)", Session.Screen());
 
-            Play.Run("tap HUDCanvas/BlueprintPopup(Clone)/Root/Accept", "wait 1",
-                "drag " + Chest + "Container/Content/ContainerSlot " + Chest + "Inventory/Content/ContainerDestinationItem[2]", "frames 1");
-            Assert.Equal(loot[0].itemAmount, Inventory.GetInventoryItemAmount(loot[0].itemID));
-            Assert.Same(loot[0], Inventory.SlotById(2).Item);
-            Play.Run("tap " + Chest + "TakeAll", "wait 1");
-            foreach (var count in counts) Assert.Equal(count.Value, Inventory.GetInventoryItemAmount(count.Key));
-            Assert.DoesNotContain("ChestPopup", Session.Screen());
+            // The TakeLoot quest message took the chest away; set back, it opens with a known blueprint.
+            chest.gameObject.SetActive(true);
+            chest.RequiredLoot.Add(new RequiredLoot { itemId = 20, isBlueprint = true });
+            player.engine.transform.position = Vector3.zero;
+            Play.Run("frames 2");
+            Interact(player, "Chest");
+            Assert.Contains(Chest + "TakeAll", Session.Screen());
+            Assert.DoesNotContain("BlueprintPopup", Session.Screen());
+            Assert.Single(player.workbenchCraftItems);
         }
 
         [Fact]
-        public void WorkbenchListsItsRecipesCraftsWithResourcesAndAlertsWhenShort()
+        public void BuildPopupSelectsAPartPlacesItOnSocketsTakesResourcesAndGivesTheCameraBack()
         {
             var player = World();
-            player.workbenchCraftItems.Add(Inventory.FindItem(20));
-            Give("Metal", 3);
-            Interact(player, "Workbench");
-            Play.Run("tap " + Craft + "Items/Content/CraftItem", "frames 1");
+            var game = GameManager.Instance;
+            var builder = GameUIManager.Instance.BuildConstructor;
+            var heard = new Heard();
+            MessageSystem.AddListener(heard, "Build", string.Empty);
+            Give("Wood", 5);
+            Interact(player, "BuildZone");
+            Assert.Same(game.baseBuildingGrid.camFocusPoint, game.smoothFollowCamera.target);
+            Assert.False(game.smoothFollowCamera.enabled);
+            Assert.Equal(0f, GameUIManager.Instance.hudCanvasGroup.alpha);
             var screen = Session.Screen();
-            Assert.Contains(Craft + "ItemInfo/Title: Helmet", screen);
-            Assert.Contains(Craft + "Resources/Resource0/Condition: 3/2", screen);
-            Assert.DoesNotContain(Craft + "Resources/Resource1", screen);
-            Assert.Contains("[button] " + Craft + "CraftButton/Craft", screen);
-            Assert.DoesNotContain("Not enough resources", screen);
+            foreach (var part in new[] { "Floor", "Pillar", "Wall", "Stair", "Trap" }) Assert.Contains(Build + "Items/Content/BuildingItem/Title: " + part, screen);
 
-            Play.Run("tap " + Craft + "CraftButton/Craft", "wait 1");
-            Assert.Equal(1, Inventory.GetInventoryItemAmount(20));
-            Assert.Equal(1, Inventory.GetInventoryItemAmount(4));
-            Assert.Contains("AlertPopup(Clone)/Root/Description: You crafted => Helmet", Session.Screen());
-            // The alert covers the popup, which is left showing the spent resources and the alert label.
-            var root = Object.FindObjectOfType<CraftPopup>().transform.Find("Root");
-            Assert.Equal("1/2", root.Find("Resources/Resource0/Condition").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.True(root.Find("Alert").gameObject.activeSelf);
-            Assert.False(root.Find("CraftButton").gameObject.activeSelf);
+            // The HUD's part buttons select a part; its build button places it on the socket in view,
+            // whose NotifyQuestStep (Build/Floor) sends its quest message.
+            Play.Run("tap HUDCanvas/HUD/BuildItems/Pillar", "tap HUDCanvas/HUD/BuildItems/Build");
+            Assert.Equal(BuildMode.BUILD, builder.CurrentMode);
+            Assert.StartsWith("Pillar", game.buildingParent.GetChild(0).name);
+            Assert.Equal(new[] { "Build Floor" }, heard.Messages);
+
+            Play.Run("tap " + Build + "Items/Content/BuildingItem", "frames 1");
+            screen = Session.Screen();
+            Assert.Contains(Build + "Tooltip/Title: Floor", screen);
+            Assert.Contains(Build + "Tooltip/Description: A floor to build on", screen);
+            Assert.Contains(Build + "Tooltip/Resources/Resource0/Condition: 5/4", screen);
+            Assert.Equal("Floor", builder.SelectedPrefab.name);
+            Play.Run("tap " + Build + "Tooltip/Confirm/Apply", "frames 1");
+            Assert.Equal(2, game.buildingParent.childCount);
+            Assert.Equal(GameObject.Find("BlueprintGrid/Socket2").transform.position, game.buildingParent.GetChild(1).position);
+            Assert.Equal(BuildMode.None, builder.CurrentMode);
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(1));
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(44));
+            Assert.Single(heard.Messages);
+            // Short of wood the apply button stays hidden.
+            Play.Run("tap " + Build + "Items/Content/BuildingItem", "frames 1");
+            Assert.Contains(Build + "Tooltip/Resources/Resource0/Condition: 1/4", Session.Screen());
+            Assert.DoesNotContain(Build + "Tooltip/Confirm/Apply", Session.Screen());
+
+            Play.Run("tap " + Build + "Close", "wait 1");
+            Assert.DoesNotContain("BuildPopup", Session.Screen());
+            Assert.Same(player.engine.transform, game.smoothFollowCamera.target);
+            Assert.True(game.smoothFollowCamera.enabled);
+            Assert.Equal(1f, GameUIManager.Instance.hudCanvasGroup.alpha);
+            Assert.False(game.baseBuildingGrid.gameObject.activeSelf);
+            Assert.Equal(BuildMode.None, builder.CurrentMode);
+
+            // The HUD's build-mode button opens the popup again, its items rebuilt from the pool.
+            Play.Run("tap HUDCanvas/HUD/BuildMode", "wait 1");
+            Assert.Contains(Build + "Items/Content/BuildingItem/Title: Trap", Session.Screen());
+            Assert.Same(game.baseBuildingGrid.camFocusPoint, game.smoothFollowCamera.target);
         }
     }
 }

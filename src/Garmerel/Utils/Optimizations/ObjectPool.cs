@@ -86,13 +86,14 @@ namespace Garmerel.Utils.Optimizations
                 list = new List<GameObject>();
                 _pooled[prefab] = list;
             }
-            GameObject obj;
-            if (list.Count > 0)
+            // A pooled copy destroyed with its last parent (compares equal to null) is passed over.
+            GameObject obj = null;
+            while (obj == null && list.Count > 0)
             {
                 obj = list[list.Count - 1];
                 list.RemoveAt(list.Count - 1);
             }
-            else
+            if (obj == null)
             {
                 obj = CreateCopy(prefab, root);
             }

@@ -1,0 +1,84 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using System.Threading;
+using Host;
+using Xunit;
+using static Game.Tests.WorldTests;
+
+namespace Game.Tests
+{
+    // Job 22: the analytics events as they reach the backend stand-in's stat.logger.
+    public class AnalyticsTests
+    {
+        private string _log;
+
+        // The log CI's backend writes to (BACKEND_LOG); without one, a backend started here on the
+        // port the BackendSettings asset names, for this test only.
+        private Process StartBackend([CallerFilePath] string source = "")
+        {
+            _log = Environment.GetEnvironmentVariable("BACKEND_LOG");
+            if (!string.IsNullOrEmpty(_log)) return null;
+            var root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", ".."));
+            var bin = Path.Combine(Path.GetTempPath(), "gt-backend-bin");
+            Process.Start("dotnet", $"build \"{root}/stubs/Backend/Backend.csproj\" -o \"{bin}\" -v q").WaitForExit();
+            _log = Path.Combine(Path.GetTempPath(), "gt-backend-" + Guid.NewGuid().ToString("N") + ".log");
+            File.WriteAllText(_log, string.Empty);
+            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{bin}/Backend.dll\" 5055") { RedirectStandardOutput = true });
+            backend.OutputDataReceived += (s, e) => { if (e.Data != null) File.AppendAllText(_log, e.Data + "\n"); };
+            backend.BeginOutputReadLine();
+            Thread.Sleep(1000);
+            return backend;
+        }
+
+        // The events of this play (its platform id) of the given kind that reached the backend,
+        // waiting up to tries tenths of a second for one to arrive.
+        private JsonElement[] Events(string kind, string platformId, int tries = 50)
+        {
+            var found = new JsonElement[0];
+            for (var i = 0; i < tries && found.Length == 0; i++)
+            {
+                Thread.Sleep(100);
+                found = File.ReadAllLines(_log).Where(l => l.StartsWith("{") && l.Contains(platformId))
+                    .Select(l => JsonDocument.Parse(l).RootElement).Where(e => e.TryGetProperty(kind, out _))
+                    .Select(e => e.GetProperty(kind)[0]).ToArray();
+            }
+            return found;
+        }
+
+        [Fact]
+        public void ASessionTempGoesEachMinuteAndThePreviousSessionAfterAPauseOverFiveMinutes()
+        {
+            var backend = StartBackend();
+            try
+            {
+                World();
+                var user = AuthenticationManager.Instance.UserData;
+                user.platformId = Guid.NewGuid().ToString("N");
+                // Ten times the speed, so the minute passes in fewer frames.
+                UnityEngine.Time.timeScale = 10f;
+                Play.Run("wait 59");
+                Assert.Empty(Events("session_temp", user.platformId, 5));
+                Play.Run("wait 1.1");
+                Assert.Equal(0, Events("session_temp", user.platformId).Single().GetProperty("session_id").GetInt32());
+
+                // A short pause keeps the session; one over five minutes sends the saved one.
+                Play.Run("pause", "resume", "pause");
+                Assert.Contains(user.platformId, File.ReadAllText(Play.DataDir + "_analyticsBeta.data"));
+                user.pauseEnterStamp -= 6 * 60 * 1000;
+                Play.Run("resume");
+                var session = Events("sessions", user.platformId).Single();
+                Assert.Equal(0, session.GetProperty("session_id").GetInt32());
+                Assert.Equal(user.duration, session.GetProperty("duration").GetInt64());
+                Assert.Equal(1u, user.sessionId);
+            }
+            finally
+            {
+                backend?.Kill();
+            }
+        }
+    }
+}
