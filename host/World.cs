@@ -30,10 +30,13 @@ namespace Host
             Root("UIManager", typeof(UIManager));
             var save = Root("GameSaveManager", typeof(GameSaveManager)).GetComponent<GameSaveManager>();
             foreach (var type in new[] { typeof(AppSaveManager), typeof(AuthenticationManager), typeof(AnalyticsSaveManager),
-                typeof(AnalyticsManager), typeof(QuestMetadataManager), typeof(DialogueManager), typeof(SceneLoader) })
+                typeof(AnalyticsManager), typeof(QuestMetadataManager), typeof(DialogueManager) })
             {
                 Root(type.Name, type);
             }
+
+            // The loader outlives the scene it loads away from (a death's Repeat), as the engine keeps it.
+            Object.DontDestroyOnLoad(Root("SceneLoader", typeof(SceneLoader)));
 
             Spawn("Audio/AudioManager", Vector3.zero);
             var game = Root("GameManager", typeof(GameManager)).GetComponent<GameManager>();

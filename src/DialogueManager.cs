@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using Game.Data;
 using Game.Managers;
 using Garmerel.Utils;
@@ -16,10 +17,21 @@ public class DialogueManager : Singleton<DialogueManager>, IMessageHandler
     [SerializeField] private float _bubbleDuration = 4f;
     [SerializeField] private float _bubbleHideDuration = 0.5f;
 
-    public void Init()
+    // Messages heard before Init (a save's replay while the scene starts) wait until the world is ready.
+    private readonly List<MessageArgs> _pending = new List<MessageArgs>();
+    private bool _isReady;
+
+    protected override void OnAwake()
     {
         MessageSystem.AddListener(this, "ApplyDialogue", string.Empty);
         MessageSystem.AddListener(this, "ApplyBubble", string.Empty);
+    }
+
+    public void Init()
+    {
+        _isReady = true;
+        foreach (var messageArgs in _pending) OnMessage(messageArgs);
+        _pending.Clear();
     }
 
     private void OnDestroy()
@@ -30,6 +42,12 @@ public class DialogueManager : Singleton<DialogueManager>, IMessageHandler
 
     public void OnMessage(MessageArgs messageArgs)
     {
+        if (!_isReady)
+        {
+            _pending.Add(messageArgs);
+            return;
+        }
+
         switch (messageArgs.message)
         {
             case "ApplyDialogue":

@@ -42,6 +42,7 @@ namespace Game.Tests
             screen = Play.Run("tap " + Repeat, "wait 0.5", "screen");
             Assert.Contains("IntroCanvas/AlertPopup(Clone)/Root/Title: Your game is outdated", screen);
             Assert.Null(Object.FindObjectOfType<GameManager>());
+            Assert.Equal(100f, SceneLoader.Instance.Progress);
             Assert.True(GameManager.IsGameWasRestarted);
             Assert.False(GameManager.IsReplicatorReached);
             Assert.False(File.Exists(SaveFile));

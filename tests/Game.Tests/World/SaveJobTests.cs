@@ -35,6 +35,7 @@ namespace Game.Tests
             var drone = Object.FindObjectOfType<QuestDrone>();
             Assert.True(Vector3.Distance(new Vector3(-4f, 0f, -4f), drone.transform.position) < 0.5f);
             Assert.Equal("QuestDronePoint1", drone.OnPositionReachParameter);
+            Assert.Contains("Follow me!", Session.Screen());
             Assert.Null(GameObject.Find("QuestDronePoint1"));
             Assert.DoesNotContain(Object.FindObjectsOfType<Enemy>(), e => e.OnDeathQuestParameter == "QuestBirdSpawn1");
         }
