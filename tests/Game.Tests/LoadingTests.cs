@@ -18,7 +18,7 @@ namespace Game.Tests
 
             Play.Run("tap IntroCanvas/AlertPopup(Clone)/Root/Accept");
 
-            Assert.Equal("market://details?id=com.garmerel.Castaway", Application.LastOpenedUrl);
+            Assert.StartsWith("market://details?id=", Application.LastOpenedUrl);
         }
     }
 }

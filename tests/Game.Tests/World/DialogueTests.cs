@@ -31,9 +31,9 @@ namespace Game.Tests
             Assert.Null(Portrait("RightCharacter"));
 
             screen = Play.Run("tap " + Popup + "Continue", "screen");
-            Assert.Contains(Popup + "Title: Castaway", screen);
+            Assert.Contains(Popup + "Title: Survivor", screen);
             Assert.Contains(Popup + "Description: Barely. Where am I?", screen);
-            Assert.Equal("portrait_castaway", Portrait("RightCharacter"));
+            Assert.Equal("portrait_survivor", Portrait("RightCharacter"));
             Assert.Null(Portrait("LeftCharacter"));
 
             screen = Play.Run("tap " + Popup + "Continue", "screen");
