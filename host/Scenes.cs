@@ -90,17 +90,16 @@ namespace Host
         /// <summary>Sets a serialized field (private ones too), as the scene file would.</summary>
         private static void Set(object target, string field, object value)
         {
-            var type = target.GetType();
-            while (type != null)
+            Field(target, field).SetValue(target, value);
+        }
+
+        /// <summary>A field of the object's type or of a base type, private ones too.</summary>
+        public static FieldInfo Field(object target, string field)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
             {
                 var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-
-                type = type.BaseType;
+                if (info != null) return info;
             }
 
             throw new MissingFieldException(target.GetType().Name, field);

@@ -21,7 +21,6 @@ namespace DG.Tweening
         private Action<float> _set;
         private Action _onComplete;
         private float _elapsed;
-        private bool _playing = true;
         internal bool done;
 
         public Tween OnComplete(Action action)
@@ -36,9 +35,9 @@ namespace DG.Tweening
             return this;
         }
 
+        // Tweens already play from their creation.
         public Tween Play()
         {
-            _playing = true;
             return this;
         }
 
@@ -79,7 +78,7 @@ namespace DG.Tweening
 
         internal void Step(float dt)
         {
-            if (!_playing || done) return;
+            if (done) return;
             if (TargetLost)
             {
                 Kill();

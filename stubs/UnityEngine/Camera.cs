@@ -25,8 +25,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in EngineLoop.s_Objects)
-                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
+                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+                    if (go.GetComponent<Camera>() is Camera c && c.enabled) return c;
                 return null;
             }
         }
@@ -73,7 +73,7 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         // A unit cube under the transform.
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale));
+        public virtual Bounds bounds => new Bounds(transform.position, transform.lossyScale);
 
         public Material sharedMaterial
         {

@@ -88,7 +88,7 @@ namespace UnityEngine
             return copy;
         }
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>();
@@ -105,19 +105,12 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> p in map) if (p.Key is Component) CopyFields(p.Key, p.Value, map, 0);
             root.name = src.name + "(Clone)";
             Transform t = root.transform;
+            if (parent != null) t.SetParent(parent, false);
             if (position.HasValue)
             {
-                if (parent != null) t.SetParent(parent, false);
                 t.position = position.Value;
                 t.rotation = rotation.Value;
             }
-            else if (worldStays)
-            {
-                t.position = src.transform.position;
-                t.rotation = src.transform.rotation;
-                t.SetParent(parent, true);
-            }
-            else if (parent != null) t.SetParent(parent, false);
             if (parent == null || parent.gameObject.m_Live)
             {
                 foreach (GameObject g in EngineLoop.Subtree(root))

@@ -66,8 +66,7 @@ namespace UnityEngine
             Physics.UpdateTriggers();
             RunStarts();
             SendAll("Update");
-            foreach (GameObject go in s_Objects.ToArray())
-                if (go.activeInHierarchy) foreach (Component c in go.m_Components.ToArray()) if (c is AI.NavMeshAgent agent) agent.Step();
+            foreach (AI.NavMeshAgent agent in Object.FindObjectsOfType<AI.NavMeshAgent>()) agent.Step();
             foreach (Coroutine co in s_Coroutines.ToArray()) if (co.Ready) co.Step();
             Tweens?.Invoke();
             SendAll("LateUpdate");

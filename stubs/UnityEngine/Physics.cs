@@ -95,14 +95,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> Colliders()
-        {
-            var list = new List<Collider>();
-            foreach (GameObject go in EngineLoop.s_Objects)
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.m_Components) if (c is Collider col && col.enabled) list.Add(col);
-            return list;
-        }
+        static Collider[] Colliders() => Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled);
 
         // Spheres by centre and radius, the rest by their world bounds.
         static bool Overlap(Collider a, Bounds ba, Collider b, Bounds bb)
@@ -117,10 +110,10 @@ namespace UnityEngine
         // Sends OnTriggerEnter / OnTriggerExit to both objects (and their rigidbodies' objects) when a pair with a trigger starts or stops overlapping.
         internal static void UpdateTriggers()
         {
-            List<Collider> all = Colliders();
-            Bounds[] bounds = all.ConvertAll(c => c.bounds).ToArray();
+            Collider[] all = Colliders();
+            Bounds[] bounds = Array.ConvertAll(all, c => c.bounds);
             // Sweep along x: sorted by left edge, a pair can only touch while the next left edge is within the right edge.
-            int[] order = new int[all.Count];
+            int[] order = new int[all.Length];
             for (int i = 0; i < order.Length; i++) order[i] = i;
             Array.Sort(order, (i, j) => bounds[i].min.x.CompareTo(bounds[j].min.x));
             var now = new HashSet<(Collider, Collider)>();

@@ -38,19 +38,13 @@ namespace UnityEngine
             Object asset;
             if (json.TryGetProperty("type", out JsonElement typeName) && !json.TryGetProperty("components", out _))
             {
-                Type type = FindType(typeName.GetString(), typeof(Object));
-                asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+                asset = (Object)Activator.CreateInstance(FindType(typeName.GetString(), typeof(Object)), true);
                 asset.name = Path.GetFileName(path);
-                s_Cache[path] = asset;
                 Cloner.FillNulls(asset);
                 SetFields(asset, json, null, pending);
             }
-            else
-            {
-                var go = BuildObject(json, null, Path.GetFileName(path), pending, null);
-                asset = go;
-                s_Cache[path] = asset;
-            }
+            else asset = BuildObject(json, null, Path.GetFileName(path), pending, null);
+            s_Cache[path] = asset;
             foreach (Action set in pending) set();
             return asset;
         }
@@ -113,8 +107,7 @@ namespace UnityEngine
             foreach (JsonProperty p in json.EnumerateObject())
             {
                 if (p.Name == "type") continue;
-                JsonElement value = p.Value.Clone();
-                pending.Add(() => SetMember(target, p.Name, value, root));
+                pending.Add(() => SetMember(target, p.Name, p.Value, root));
             }
         }
 
@@ -196,10 +189,7 @@ namespace UnityEngine
             }
             if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
             if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0f);
-            if (t == typeof(Vector4)) return new Vector4(f[0], f[1], f[2], f[3]);
-            if (t == typeof(Quaternion)) return f.Length == 3 ? Quaternion.Euler(f[0], f[1], f[2]) : new Quaternion(f[0], f[1], f[2], f[3]);
             if (t == typeof(Color)) return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1f);
-            if (t == typeof(Rect)) return new Rect(f[0], f[1], f[2], f[3]);
             Type e2 = Cloner.ElementType(t);
             if (e2 == null) throw new InvalidOperationException("Resources: can't read an array as " + t.Name);
             var items = new List<object>();

@@ -1,64 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
 using AI.Goap;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // The bird's goals and actions on a goal-driven agent: which action runs, and re-planning.
+    // The World's bird on its goal-driven agent: which action runs, and re-planning when its time is up.
     public class GoapTests
     {
         private static GoapAction Current(GoapAgent agent) => (GoapAction) Play.Get(agent, "_currentAction");
 
-        private static GoapAgent Bird(out GameObject player)
-        {
-            Play.Start("Loading");
-            player = new GameObject("PlayerModel");
-            var agent = new GameObject("Bird").AddComponent<GoapAgent>();
-            agent.dataSet.SetData("isPlayerDied", false);
-            agent.dataSet.SetData("InPlayerZone", false);
-            agent.goals.Add("ALIVE", new StayAliveGoal("STAY_ALIVE"));
-            agent.goals.Add("KILL_PLAYER", new KillPlayerGoal("KillPlayer"));
-            agent.possibleActions.Add(new BirdStayAlive(agent));
-            agent.possibleActions.Add(new BirdKill(agent));
-            agent.possibleActions.Add(new BirdMoveToPlayer(agent));
-            agent.possibleActions.Add(new BirdAttackPlayer(agent));
-            return agent;
-        }
-
         [Fact]
         public void FarPlayerMeansWanderingNearPlayerMeansTheCheapestApproach()
         {
-            var agent = Bird(out var player);
-            player.transform.position = new Vector3(20, 0, 0);
-            Play.Run("frames 1");
-            Assert.IsType<BirdStayAlive>(Current(agent));
+            var player = World();
+            var bird = Object.FindObjectsOfType<Bird>().Single();
+            Assert.IsType<BirdStayAlive>(Current(bird));
 
-            var near = Bird(out player);
-            player.transform.position = new Vector3(5, 0, 0);
-            Play.Run("frames 1");
-            var approach = Current(near);
+            // The wander runs its second, then the approach beats the dearer kill.
+            player.engine.transform.position = bird.transform.position + new Vector3(5f, 0f, 0f);
+            Play.Run("wait 1");
+            var approach = Current(bird);
             Assert.IsType<BirdMoveToPlayer>(approach);
-            Assert.NotSame(near.possibleActions[2], approach);
-            Assert.Same(player, approach.target);
+            Assert.NotSame(bird.possibleActions[2], approach);
+            Assert.Same(player.engine.gameObject, approach.target);
         }
 
         [Fact]
         public void InZoneTheCheaperAttackRunsItsTimeThenTheAgentApproachesAgain()
         {
-            var agent = Bird(out var player);
-            agent.dataSet.SetData("InPlayerZone", true);
-            player.transform.position = new Vector3(2, 0, 0);
-            Play.Run("frames 1");
-            var attack = Current(agent);
+            var player = World();
+            var bird = Object.FindObjectsOfType<Bird>().Single();
+            player.engine.transform.position = bird.transform.position + new Vector3(2f, 0f, 0f);
+            for (var i = 0; i < 150 && !(Current(bird) is BirdAttackPlayer); i++) Play.Run("frames 1");
+            var attack = Current(bird);
             Assert.IsType<BirdAttackPlayer>(attack);
-            Assert.False(agent.dataSet.Meets(new System.Collections.Generic.Dictionary<string, object> { { "InPlayerZone", true } }));
+            Assert.False(bird.dataSet.Meets(new Dictionary<string, object> { { "InPlayerZone", true } }));
 
             // Out of reach the attack performs nothing but still runs its four seconds.
-            player.transform.position = new Vector3(6, 0, 0);
+            player.engine.transform.position = bird.transform.position + new Vector3(6f, 0f, 0f);
             Play.Run("wait 3.9");
-            Assert.Same(attack, Current(agent));
+            Assert.Same(attack, Current(bird));
             Play.Run("wait 0.2");
-            Assert.IsType<BirdMoveToPlayer>(Current(agent));
+            Assert.IsType<BirdMoveToPlayer>(Current(bird));
             Assert.Null(attack.target);
         }
     }

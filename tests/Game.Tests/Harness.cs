@@ -1,8 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using Host;
+using PixelCrushers;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -15,14 +16,29 @@ namespace Game.Tests
     // scene file would hold for controls that have no view of their own.
     public static class Play
     {
-        public static string DataDir { get; private set; }
+        // The save files sit beside the data folder, so each play gets a folder of its own to hold both.
+        private static string _folder;
 
-        // keepData plays again on the same data folder, as the next start of the app would.
+        public static string DataDir => Path.Combine(_folder, "data");
+
+        static Play()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Delete(_folder);
+        }
+
+        // keepData plays again on the same data folder, as the next start of the app would;
+        // otherwise the last play's folder goes once the engine has been reset.
         public static void Start(string scene, bool keepData = false)
         {
-            if (!keepData || DataDir == null)
-                DataDir = Path.Combine(Path.GetTempPath(), "gt-" + Guid.NewGuid().ToString("N"), "data");
+            var old = _folder;
+            if (!keepData || _folder == null) _folder = Path.Combine(Path.GetTempPath(), "gt-" + Guid.NewGuid().ToString("N"));
             Session.Start(scene, DataDir);
+            if (old != _folder) Delete(old);
+        }
+
+        private static void Delete(string folder)
+        {
+            if (folder != null && Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
         public static string Run(params string[] lines)
@@ -48,27 +64,9 @@ namespace Game.Tests
         }
 
         // Sets a serialized field as the scene file would, private ones too.
-        public static T Set<T>(T target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (info == null) continue;
-                info.SetValue(target, value);
-                return target;
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        public static void Set(object target, string field, object value) => Scenes.Field(target, field).SetValue(target, value);
 
-        public static object Get(object target, string field)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (info != null) return info.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        public static object Get(object target, string field) => Scenes.Field(target, field).GetValue(target);
 
         public static GameObject Open(string view, Transform parent = null)
         {
@@ -76,5 +74,20 @@ namespace Game.Tests
             if (parent != null) go.transform.SetParent(parent, false);
             return go;
         }
+    }
+
+    // Hears quest messages by name and keeps "message parameter" in order, until disposed.
+    public class Heard : IMessageHandler, IDisposable
+    {
+        public readonly List<string> All = new List<string>();
+
+        public Heard(params string[] messages)
+        {
+            foreach (var message in messages) MessageSystem.AddListener(this, message, string.Empty);
+        }
+
+        public void OnMessage(MessageArgs args) => All.Add(args.message + " " + args.parameter);
+
+        public void Dispose() => MessageSystem.RemoveListener(this);
     }
 }

@@ -4,15 +4,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The save files beside the data folder: nothing to read on a first start, and the app
-    // settings written on pause come back on the next start.
+    // The save files beside the data folder: nothing to read on a first start of the World, and the
+    // app settings written on pause (not on resume) come back on the next start.
     public class SaveTests
     {
         [Fact]
         public void FirstStartReadsNothingAndAppSettingsRoundTripThroughPause()
         {
-            Play.Start("Loading");
-            Play.Run("frames 1");
+            WorldTests.World();
             Assert.Null(GameSaveManager.Instance.GetSaveData("playerData"));
             Assert.Null(AnalyticsSaveManager.Instance.GetSaveData("sessionData"));
             Assert.Null(AppSaveManager.Instance.GetSaveData("videoData"));
@@ -24,8 +23,7 @@ namespace Game.Tests
             Play.Run("pause");
             Assert.True(File.Exists(Play.DataDir + "_app.data"));
 
-            Play.Start("Loading", keepData: true);
-            Play.Run("frames 1");
+            WorldTests.World(keepData: true);
             Assert.True(App.Instance.UserSettings.isShadowsOn);
             Assert.False(App.Instance.UserSettings.isPostProcessingOn);
             Assert.Equal(true, AppSaveManager.Instance.GetSaveData("videoData")["isShadowsOn"]);

@@ -12,26 +12,23 @@ namespace Game.Tests
     // Jobs 7-8 and 10-14: the loot, craft and menu screens of the World scene.
     public class WorldMenuTests
     {
-        private static void Interact(PlayerContainer player, string zone)
-        {
-            Goto(player, zone);
-            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.5");
-        }
-
         [Fact]
         public void ChestShowsTheRolledLootTakesOneOrAllAndReportsTakeLoot()
         {
+            // Three passes, each picking Wood (2), Stone (2) or a Blueprint (1) from the chest's table.
+            Random.InitState(11);
             var player = World();
             var chest = GameObject.Find("Chest").GetComponent<LootContainer>();
+            Assert.All(chest.generatedLoot, i => Assert.Contains(i.GetComponent<UI_Item>().itemID, new[] { 1, 3, 32 }));
+            Assert.InRange(chest.generatedLoot.Count, 3, 6);
             var rolled = chest.generatedLoot.Select(i => i.GetComponent<UI_Item>()).Where(i => i.itemID != 32).ToList();
             Assert.NotEmpty(rolled);
-            var taken = new System.Collections.Generic.List<string>();
-            PixelCrushers.MessageSystem.AddListener(new Listener(taken), "TakeLoot", "Chest");
+            using var heard = new Heard("TakeLoot");
 
             Interact(player, "Chest");
             var popup = Object.FindObjectOfType<ChestPopup>();
             Assert.Equal(rolled.Count, popup.UiContainerItems.Count(s => s.Get() != null));
-            Assert.Equal(new[] { "Chest" }, taken);
+            Assert.Equal(new[] { "TakeLoot Chest" }, heard.All);
 
             var first = popup.UiContainerItems.First(s => s.Get() != null);
             var id = first.Get().itemID;
@@ -46,13 +43,6 @@ namespace Game.Tests
             Assert.Equal(total, Inventory.GetInventoryItemAmount(1) + Inventory.GetInventoryItemAmount(3));
             Assert.Empty(chest.generatedLoot);
             Assert.True(popup == null);
-        }
-
-        private class Listener : PixelCrushers.IMessageHandler
-        {
-            private readonly System.Collections.Generic.List<string> _seen;
-            public Listener(System.Collections.Generic.List<string> seen) { _seen = seen; }
-            public void OnMessage(PixelCrushers.MessageArgs args) => _seen.Add(args.parameter);
         }
 
         [Fact]

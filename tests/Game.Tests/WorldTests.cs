@@ -30,6 +30,13 @@ namespace Game.Tests
             Play.Run("frames 2");
         }
 
+        // Goes to a zone and taps the interaction button, past its click rate, and lets the popup open.
+        public static void Interact(PlayerContainer player, string zone)
+        {
+            Goto(player, zone);
+            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.5");
+        }
+
         [Fact]
         public void StartSpawnsPlayerUnitsMusicMinimapAndOffersTheQuests()
         {
@@ -114,6 +121,8 @@ namespace Game.Tests
             var audio = AudioManager.Instance;
             // The placeholder track lasts 10 s: it plays, pauses for a minute, then plays again.
             Assert.True(audio.mainMusicSource.isPlaying);
+            // Ten times the speed, so the minute passes in fewer frames.
+            Time.timeScale = 10f;
             Play.Run("wait 11");
             Assert.False(audio.mainMusicSource.isPlaying);
             Play.Run("wait 60");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SensorToolkit;
 using PixelCrushers;
 using PixelCrushers.QuestMachine;
 using Garmerel.Utils;
@@ -81,7 +82,7 @@ namespace Game.Managers
                         }
                     }
                     
-                    // The Active state message is itself recorded first, so a replay restarts the
+                    // The Started state message is itself recorded first, so a replay restarts the
                     // node before its later messages.
                     if (nodeState == QuestNodeState.Active)
                     {

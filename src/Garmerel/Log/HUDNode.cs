@@ -15,7 +15,7 @@ namespace Garmerel.Log
         [SerializeField]
         private HUDWidget _widget;
 
-        public bool IsWidgetShown { get; private set; }
+        private bool _isWidgetShown;
 
         private void Awake()
         {
@@ -25,29 +25,29 @@ namespace Garmerel.Log
 
         private void Update()
         {
-            if (IsWidgetShown)
+            if (_isWidgetShown)
                 _widget.Draw();
         }
 
         private void OnClickBtn()
         {
-            if (!IsWidgetShown)
+            if (!_isWidgetShown)
                 ShowWidget();
             else if (type == NodeType.Toggle)
                 DismissWidget();
         }
 
-        public void ShowWidget()
+        private void ShowWidget()
         {
             _widget.ParentNode = this;
             _widget.gameObject.SetActive(true);
             _widget.Initialize();
-            IsWidgetShown = true;
+            _isWidgetShown = true;
         }
 
         public void DismissWidget()
         {
-            IsWidgetShown = false;
+            _isWidgetShown = false;
             _widget.OnDismiss();
             _widget.gameObject.SetActive(false);
         }

@@ -84,28 +84,14 @@ namespace UnityEngine.EventSystems
         private static bool IsHit(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return false;
-            bool groupsDone = false;
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 Canvas canvas = t.GetComponent<Canvas>();
                 if (canvas != null && !canvas.enabled) return false;
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (!groupsDone && group != null && group.enabled)
-                {
-                    if (!group.blocksRaycasts) return false;
-                    groupsDone = group.ignoreParentGroups;
-                }
+                if (group != null && group.enabled && !group.blocksRaycasts) return false;
             }
             return true;
-        }
-
-        private static GameObject FindHandler<T>(GameObject go) where T : class, IEventSystemHandler
-        {
-            for (Transform t = go.transform; t != null; t = t.parent)
-            {
-                if (Handlers<T>(t.gameObject).Count > 0) return t.gameObject;
-            }
-            return null;
         }
 
         private static List<T> Handlers<T>(GameObject go) where T : class, IEventSystemHandler
@@ -122,10 +108,12 @@ namespace UnityEngine.EventSystems
         // Sends to the nearest object up the parents that handles T.
         private static void Execute<T>(GameObject go, Action<T> send) where T : class, IEventSystemHandler
         {
-            GameObject target = FindHandler<T>(go);
-            if (target != null)
+            for (Transform t = go.transform; t != null; t = t.parent)
             {
-                foreach (T handler in Handlers<T>(target)) send(handler);
+                List<T> handlers = Handlers<T>(t.gameObject);
+                if (handlers.Count == 0) continue;
+                foreach (T handler in handlers) send(handler);
+                return;
             }
         }
     }

@@ -11,7 +11,6 @@ namespace UnityEngine
         [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
 
         public float alpha
         {
@@ -29,11 +28,6 @@ namespace UnityEngine
         {
             get { return m_BlocksRaycasts; }
             set { m_BlocksRaycasts = value; }
-        }
-
-        public bool ignoreParentGroups
-        {
-            get { return m_IgnoreParentGroups; }
         }
     }
 }

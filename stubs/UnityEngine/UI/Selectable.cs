@@ -16,16 +16,14 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        // Interactable itself and in every enclosing canvas group (up to one that ignores its parents).
+        // Interactable itself and in every enclosing canvas group.
         public virtual bool IsInteractable()
         {
             if (!m_Interactable) return false;
             for (Transform t = transform; t != null; t = t.parent)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group == null || !group.enabled) continue;
-                if (!group.interactable) return false;
-                if (group.ignoreParentGroups) break;
+                if (group != null && group.enabled && !group.interactable) return false;
             }
             return true;
         }
@@ -87,9 +85,6 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private float m_MinValue;
-        [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -99,13 +94,13 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
+        // Kept in the slider's default range, 0 to 1.
         public virtual float value
         {
             get { return m_Value; }
             set
             {
-                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-                if (m_WholeNumbers) v = Mathf.Round(v);
+                float v = Mathf.Clamp01(value);
                 if (m_Value == v) return;
                 m_Value = v;
                 m_OnValueChanged.Invoke(v);

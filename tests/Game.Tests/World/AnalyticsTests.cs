@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Threading;
 using Host;
@@ -16,21 +15,20 @@ namespace Game.Tests
     {
         private string _log;
 
-        // The log CI's backend writes to (BACKEND_LOG); without one, a backend started here on the
-        // port the BackendSettings asset names, for this test only.
-        private Process StartBackend([CallerFilePath] string source = "")
+        // The log CI's backend writes to (BACKEND_LOG); without one, a backend (built beside the tests)
+        // started here on the port the BackendSettings asset names, for this test only.
+        private Process StartBackend()
         {
             _log = Environment.GetEnvironmentVariable("BACKEND_LOG");
             if (!string.IsNullOrEmpty(_log)) return null;
-            var root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", ".."));
-            var bin = Path.Combine(Path.GetTempPath(), "gt-backend-bin");
-            Process.Start("dotnet", $"build \"{root}/stubs/Backend/Backend.csproj\" -o \"{bin}\" -v q").WaitForExit();
             _log = Path.Combine(Path.GetTempPath(), "gt-backend-" + Guid.NewGuid().ToString("N") + ".log");
             File.WriteAllText(_log, string.Empty);
-            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{bin}/Backend.dll\" 5055") { RedirectStandardOutput = true });
+            var dll = Path.Combine(AppContext.BaseDirectory, "Backend.dll");
+            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" 5055") { RedirectStandardOutput = true, RedirectStandardError = true });
             backend.OutputDataReceived += (s, e) => { if (e.Data != null) File.AppendAllText(_log, e.Data + "\n"); };
             backend.BeginOutputReadLine();
-            Thread.Sleep(1000);
+            // Its first line says it listens.
+            backend.StandardError.ReadLine();
             return backend;
         }
 
@@ -77,7 +75,12 @@ namespace Game.Tests
             }
             finally
             {
-                backend?.Kill();
+                if (backend != null)
+                {
+                    backend.Kill();
+                    backend.WaitForExit();
+                    File.Delete(_log);
+                }
             }
         }
     }

@@ -45,7 +45,8 @@ namespace Game.Tests
             Assert.Equal(0f, bird.health.Get());
             Assert.True(bird.isDead);
         }
-            private static SpriteRenderer Icon(Enemy enemy) => enemy.transform.Find("MinimapIcon").GetComponent<SpriteRenderer>();
+
+        private static SpriteRenderer Icon(Enemy enemy) => enemy.transform.Find("MinimapIcon").GetComponent<SpriteRenderer>();
 
         private static T Near<T>(Vector3 position) where T : Component =>
             GameManager.Instance.lootContainersParent.GetComponentsInChildren<T>().FirstOrDefault(c => Vector3.Distance(c.transform.position, position) < 0.01f);

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using EasyBuildSystem.Scripts.Buildings.Enums.Builder;
-using PixelCrushers;
 using Game.Managers;
 using Host;
 using UnityEngine;
@@ -16,18 +14,6 @@ namespace Game.Tests
         const string Chest = "HUDCanvas/ChestPopup(Clone)/Root/";
         const string Blueprint = "HUDCanvas/BlueprintPopup(Clone)/Root/";
         const string Build = "HUDCanvas/BuildPopup(Clone)/Root/";
-
-        public class Heard : IMessageHandler
-        {
-            public readonly List<string> Messages = new List<string>();
-            public void OnMessage(MessageArgs args) => Messages.Add(args.message + " " + args.parameter);
-        }
-
-        static void Interact(PlayerContainer player, string zone)
-        {
-            Goto(player, zone);
-            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 1");
-        }
 
         // Job 7's blueprint branch: a blueprint in a chest unlocks its recipe once, with a notice.
         [Fact]
@@ -66,8 +52,7 @@ namespace Game.Tests
             var player = World();
             var game = GameManager.Instance;
             var builder = GameUIManager.Instance.BuildConstructor;
-            var heard = new Heard();
-            MessageSystem.AddListener(heard, "Build", string.Empty);
+            using var heard = new Heard("Build");
             Give("Wood", 5);
             Interact(player, "BuildZone");
             Assert.Same(game.baseBuildingGrid.camFocusPoint, game.smoothFollowCamera.target);
@@ -81,7 +66,7 @@ namespace Game.Tests
             Play.Run("tap HUDCanvas/HUD/BuildItems/Pillar", "tap HUDCanvas/HUD/BuildItems/Build");
             Assert.Equal(BuildMode.BUILD, builder.CurrentMode);
             Assert.StartsWith("Pillar", game.buildingParent.GetChild(0).name);
-            Assert.Equal(new[] { "Build Floor" }, heard.Messages);
+            Assert.Equal(new[] { "Build Floor" }, heard.All);
 
             Play.Run("tap " + Build + "Items/Content/BuildingItem", "frames 1");
             screen = Session.Screen();
@@ -95,7 +80,7 @@ namespace Game.Tests
             Assert.Equal(BuildMode.None, builder.CurrentMode);
             Assert.Equal(1, Inventory.GetInventoryItemAmount(1));
             Assert.Equal(1, Inventory.GetInventoryItemAmount(44));
-            Assert.Single(heard.Messages);
+            Assert.Single(heard.All);
             // Short of wood the apply button stays hidden.
             Play.Run("tap " + Build + "Items/Content/BuildingItem", "frames 1");
             Assert.Contains(Build + "Tooltip/Resources/Resource0/Condition: 1/4", Session.Screen());

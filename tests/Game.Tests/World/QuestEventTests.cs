@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using System.Reflection;
 using Game.Managers;
 using Host;
-using PixelCrushers;
 using PixelCrushers.QuestMachine;
 using UnityEngine;
 using Xunit;
@@ -13,23 +10,7 @@ namespace Game.Tests
     // Job 18: the quest events of the World scene, from the startup quest to the spaceship.
     public class QuestEventTests
     {
-        // Hears messages by name and keeps "message parameter" in order.
-        public class Heard : IMessageHandler, System.IDisposable
-        {
-            public readonly List<string> All = new List<string>();
-
-            public Heard(params string[] messages)
-            {
-                foreach (var message in messages) MessageSystem.AddListener(this, message, string.Empty);
-            }
-
-            public void OnMessage(MessageArgs args) => All.Add(args.message + " " + args.parameter);
-
-            public void Dispose() => MessageSystem.RemoveListener(this);
-        }
-
-        private static Transform MapTarget() => (Transform) typeof(MiniMapCanvasRenderer)
-            .GetField("_targetTransform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameUIManager.Instance.miniMapCanvasRenderer);
+        private static Transform MapTarget() => (Transform) Play.Get(GameUIManager.Instance.miniMapCanvasRenderer, "_targetTransform");
 
         private static QuestNodeState Node(int index) => QuestMachine.quests["Quest1"].nodeList[index].state;
 
@@ -101,7 +82,6 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Fire"));
 
             Goto(player, "MockZone");
-            GameObject.Find("MockZone").GetComponent<MockZoneHandler>().UpdateInteractionType();
             Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction");
             Assert.Equal("Hack MockZone", heard.All[4]);
             Assert.Null(player.interactionAction);

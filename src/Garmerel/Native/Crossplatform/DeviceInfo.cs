@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Garmerel.Native.Crossplatform
 {
-    // The installed build's version name and numeric version code (set by the host, as the store build would carry it).
+    // The installed build's version name and its numeric version code.
     public static class DeviceInfo
     {
         public static string BundleVersion
@@ -10,6 +10,6 @@ namespace Garmerel.Native.Crossplatform
             get { return Application.version; }
         }
 
-        public static int VersionCode { get; set; } = 1;
+        public static int VersionCode { get; } = 1;
     }
 }
