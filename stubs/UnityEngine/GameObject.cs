@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum SendMessageOptions { DontRequireReceiver }
+
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
@@ -31,6 +33,9 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy);
+
+        // Calls the method on every behaviour of the active object; one without it is passed over.
+        public void SendMessage(string methodName, SendMessageOptions options) => Messages.SendToObject(this, methodName);
 
         public void SetActive(bool value)
         {

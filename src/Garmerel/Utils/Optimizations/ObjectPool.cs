@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace Garmerel.Utils.Optimizations
@@ -112,7 +111,7 @@ namespace Garmerel.Utils.Optimizations
                 t.localRotation = rotation;
             }
             obj.SetActive(active);
-            Send(obj, "OnPoolSpawn");
+            obj.SendMessage("OnPoolSpawn", SendMessageOptions.DontRequireReceiver);
             return obj;
         }
 
@@ -127,7 +126,7 @@ namespace Garmerel.Utils.Optimizations
                 return;
             }
             _spawned.Remove(obj);
-            Send(obj, "OnPoolRecycle");
+            obj.SendMessage("OnPoolRecycle", SendMessageOptions.DontRequireReceiver);
             obj.SetActive(false);
             obj.transform.SetParent(root, false);
             _pooled[prefab].Add(obj);
@@ -148,17 +147,6 @@ namespace Garmerel.Utils.Optimizations
             obj.name = prefab.name;
             obj.transform.SetParent(root, false);
             return obj;
-        }
-
-        private static void Send(GameObject obj, string message)
-        {
-            foreach (MonoBehaviour component in obj.GetComponents<MonoBehaviour>())
-            {
-                MethodInfo method = component.GetType().GetMethod(message,
-                    BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (method != null)
-                    method.Invoke(component, null);
-            }
         }
     }
 }
