@@ -2,7 +2,8 @@ using UnityEngine;
 
 namespace Garmerel.Native.Crossplatform
 {
-    // The installed build's version name and its numeric version code.
+    // The installed build's version name (the engine's Application.version) and its numeric version
+    // code, a build setting that a build or a test may set.
     public static class DeviceInfo
     {
         public static string BundleVersion
@@ -10,6 +11,6 @@ namespace Garmerel.Native.Crossplatform
             get { return Application.version; }
         }
 
-        public static int VersionCode { get; } = 1;
+        public static int VersionCode { get; set; } = 1;
     }
 }
