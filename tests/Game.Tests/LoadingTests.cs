@@ -19,6 +19,8 @@ namespace Game.Tests
             Play.Run("tap IntroCanvas/AlertPopup(Clone)/Root/Accept");
 
             Assert.StartsWith("market://details?id=", Application.LastOpenedUrl);
+            Play.Run("wait 1");
+            Assert.Empty(Session.Screen());
         }
     }
 }

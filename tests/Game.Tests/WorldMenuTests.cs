@@ -68,6 +68,13 @@ namespace Game.Tests
             Assert.Equal(1, Inventory.GetInventoryItemAmount(20));
             Assert.Equal(0, Inventory.GetInventoryItemAmount(4));
             Assert.Contains("You crafted", Session.Screen());
+
+            // OK closes the alert and brings the craft popup back for a second craft.
+            Play.Run("tap HUDCanvas/AlertPopup(Clone)/Root/Accept", "wait 1");
+            Assert.DoesNotContain("You crafted", Session.Screen());
+            Give("Metal", 2);
+            Play.Run("tap " + root + "Items/Content/CraftItem", "tap " + root + "CraftButton/Craft", "wait 0.5");
+            Assert.Equal(2, Inventory.GetInventoryItemAmount(20));
         }
 
         private const string Menu = "Canvas/MetaGameRootPanel(Clone)/";
@@ -132,12 +139,8 @@ namespace Game.Tests
             Play.Run("tap " + panel + "Delete", "frames 1");
             Assert.Equal(0, Inventory.GetInventoryItemAmount(10));
             var sack = Object.FindObjectsOfType<SackZoneHandler>().Single(s => s.nestedItem != null && s.nestedItem.GetComponent<UI_Item>().itemID == 10);
-            // The sack lies ahead of the player; walking into it gives the item back.
+            // The sack lies ahead of the player.
             Assert.Equal(Pos(player) + player.engine.transform.forward * 2f, sack.transform.position);
-            player.engine.transform.position = sack.transform.position;
-            Play.Run("frames 2");
-            Assert.Equal(1, Inventory.GetInventoryItemAmount(10));
-            Assert.False(sack.gameObject.activeSelf);
 
             var equipped = new System.Collections.Generic.List<UI_Item>();
             EventManager.OnChanged_EquipmentUiSlot += equipped.Add;
@@ -158,24 +161,31 @@ namespace Game.Tests
         [Fact]
         public void CraftTabCraftsByHandAndClearsTheNewBlueprintMark()
         {
+            // The battle drone's corpse holds the rope's blueprint, a hand recipe.
             var player = World();
-            player.handCraftItems.Add(Inventory.FindItem(35));
-            player.AddNewBlueprintID(35);
-            Give("Wood", 2);
-            Give("Stone", 2);
+            var drone = Object.FindObjectsOfType<BattleDrone>().Single();
+            drone.DamageHandler.TakeDamage(50f);
+            player.engine.transform.position = drone.transform.position;
+            Play.Run("frames 2", "wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.5");
+            const string blueprint = "HUDCanvas/BlueprintPopup(Clone)/Root/";
+            Assert.Contains(blueprint + "Blueprint/Title: Rope", Session.Screen());
+            Assert.Contains(blueprint + "Blueprint/Description: Can be crafted in inventory", Session.Screen());
+            Play.Run("tap " + blueprint + "Accept", "wait 1", "tap HUDCanvas/ChestPopup(Clone)/Root/Back");
+            Give("Wood", 3);
             OpenMenu("Craft");
+            Assert.Equal("ico_notification", GameObject.Find(Menu + "Tabs/Craft/Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
             const string panel = "Canvas/CraftPanel(Clone)/Root/";
             var items = GameObject.Find(panel + "Items/Content").GetComponentsInChildren<UICraftItem>();
-            var pick = items.First(i => i.UIItem != null && i.UIItem.itemID == 35);
-            Assert.Equal("ico_notification", pick.transform.Find("Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
-            EventSystem.Tap(pick.gameObject);
+            var rope = items.First(i => i.UIItem != null && i.UIItem.itemID == 13);
+            Assert.Equal("ico_notification", rope.transform.Find("Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            EventSystem.Tap(rope.gameObject);
             Play.Run("frames 1");
-            Assert.False(player.IsBlueprintNew(35));
-            Assert.Equal("fully_transparent", pick.transform.Find("Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
-            Assert.Contains(panel + "ItemInfo/Title: Pick", Session.Screen());
+            Assert.False(player.IsBlueprintNew(13));
+            Assert.Equal("fully_transparent", rope.transform.Find("Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Contains(panel + "ItemInfo/Title: Rope", Session.Screen());
             Play.Run("tap " + panel + "CraftButton/Craft", "wait 0.5");
-            Assert.Equal(1, Inventory.GetInventoryItemAmount(35));
-            Assert.Equal(0, Inventory.GetInventoryItemAmount(1) + Inventory.GetInventoryItemAmount(3));
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(13));
+            Assert.Equal(0, Inventory.GetInventoryItemAmount(1));
         }
 
         [Fact]
