@@ -43,18 +43,28 @@ namespace Host
                     EngineLoop.Frames((int) Math.Ceiling(Number(words[1]) / Time.deltaTime));
                     break;
                 case "tap":
-                    EventSystem.Tap(Find(words[1]));
-                    EngineLoop.Frames(1);
-                    break;
                 case "drag":
-                    Drag(Find(words[1]), Find(words[2]));
+                    GameObject from, to = null;
+                    try
+                    {
+                        from = Find(words[1]);
+                        if (words[0] == "drag") to = Find(words[2]);
+                    }
+                    catch (ArgumentException e)
+                    {
+                        return e.Message + "\n";
+                    }
+
+                    if (to == null) EventSystem.Tap(from);
+                    else Drag(from, to);
                     EngineLoop.Frames(1);
                     break;
                 case "axis":
                     Input.SetAxis(words[1], Number(words[2]));
                     break;
                 case "key":
-                    Input.SetKey((KeyCode) Enum.Parse(typeof(KeyCode), words[2], true), words[1] == "down");
+                    if (!Enum.TryParse(words[2], true, out KeyCode key)) return "unknown key: " + words[2] + "\n";
+                    Input.SetKey(key, words[1] == "down");
                     break;
                 case "pause":
                     EngineLoop.ApplicationPause(true);

@@ -103,7 +103,9 @@ namespace Host
             Wire(bar, "backgroundTransform", health.rectTransform, "fillAmount", 1f);
             var overlay = Ui<Image>("DamageOverlay", hud);
             overlay.color = new Color(1f, 0f, 0f, 0f);
+            // Inactive, as the scene file holds it: GameUIManager reads build mode from it being inactive.
             var buildItems = Ui("BuildItems", hud).GetComponent<RectTransform>();
+            buildItems.gameObject.SetActive(false);
             var messages = Ui<Canvas>("MessageCanvas", canvas);
             messages.GetComponent<RectTransform>().sizeDelta = new Vector2(1920f, 1080f);
             var messageLabel = Ui<Text>("Message", messages.transform);
@@ -186,9 +188,6 @@ namespace Host
             Trigger("Water", world, new Vector3(-16f, 0f, 8f), typeof(Liquid));
             Trigger("Fire", world, new Vector3(-24f, 0f, 8f), typeof(Heat));
             Trigger("CrashSite", world, new Vector3(8f, 0f, -8f), typeof(DialogueListener)).GetComponent<DialogueListener>().uniqueID = "CrashSite";
-            var survivor = Child("Survivor", world, typeof(BubbleListener)).GetComponent<BubbleListener>();
-            Wire(survivor, "uniqueID", "Survivor", "offset", new Vector3(0f, 2f, 0f));
-            survivor.transform.position = new Vector3(-8f, 0f, -8f);
 
             Point("QuestBirdSpawn1", world, new Vector3(0f, 0f, 30f));
             Point("QuestDroneSpawn1", world, new Vector3(-4f, 0f, -4f));

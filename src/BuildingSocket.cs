@@ -1,19 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// A spot a dragged building piece snaps into. It holds one piece; the last collider to enter it
-/// is the piece TryConnect takes.
+/// A spot a dragged building piece snaps into. It holds one piece; the collider MouseDrag sets as
+/// lastTriggeredObject is the piece TryConnect takes.
 /// </summary>
 public class BuildingSocket : MonoBehaviour
 {
     [HideInInspector] public Collider lastTriggeredObject;
 
     private Collider _connectedObject;
-
-    private void OnTriggerEnter(Collider other)
-    {
-        lastTriggeredObject = other;
-    }
 
     /// <summary>
     /// Snaps the piece to the socket and ends its dragging; false when the socket is taken.

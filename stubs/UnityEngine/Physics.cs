@@ -65,7 +65,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public bool useGravity = true;
     }
 
     public struct Ray

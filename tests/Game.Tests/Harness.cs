@@ -44,7 +44,14 @@ namespace Game.Tests
         public static string Run(params string[] lines)
         {
             var sb = new StringBuilder();
-            foreach (var line in lines) sb.Append(Session.Run(line));
+            foreach (var line in lines)
+            {
+                // A mistyped command only prints in the host; here it fails the test at once.
+                var output = Session.Run(line);
+                if (output.StartsWith("no active object") || output.StartsWith("unknown")) throw new ArgumentException(output);
+                sb.Append(output);
+            }
+
             return sb.ToString();
         }
 

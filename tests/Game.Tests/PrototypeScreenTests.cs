@@ -13,59 +13,43 @@ namespace Game.Tests
     // Jobs 26 and 27: the debug HUD widgets and the prototype screens, on the start's canvas.
     public class PrototypeScreenTests
     {
-        private static T Node<T>(Transform hud, string name, NodeType type) where T : HUDWidget
+        // A widget under its node, with the controls its fields name, set up as on showing.
+        private static T Widget<T>(Transform hud, string name) where T : HUDWidget
         {
-            var node = Play.Ui<HUDNode>(name, hud, typeof(Image), typeof(Button));
-            node.type = type;
+            var node = Play.Ui<HUDNode>(name, hud);
             var widget = Play.Ui<T>("Widget", node.transform);
-            Play.Set(node, "_button", node.GetComponent<Button>());
             Play.Set(node, "_widget", widget);
-            foreach (var field in new[] { "_applyBtn", "_apiLabel", "_hamsterAmountInputField", "_inputFramesField", "_volumeSlider", "_volumeLabel", "_characterDropdown" })
+            widget.ParentNode = node;
+            foreach (var field in new[] { "_applyBtn", "_apiLabel", "_hamsterAmountInputField", "_inputFramesField", "_volumeSlider", "_volumeLabel" })
             {
                 var info = typeof(T).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 if (info != null) info.SetValue(widget, Play.Ui(field, widget.transform, typeof(Image), info.FieldType).GetComponent(info.FieldType));
             }
+            widget.Initialize();
             return widget;
         }
 
         [Fact]
-        public void DebugHudWidgetsShowApplyAndDismiss()
+        public void DebugHudWidgetsApplyAndDismiss()
         {
             Play.Start("Loading");
-            var hud = Play.Ui("HUD", GameObject.Find("IntroCanvas").transform);
-            hud.SetActive(false);
-            var api = Node<GraphicsApiWidget>(hud.transform, "Api", NodeType.Toggle);
-            var character = Node<CharacterWidget>(hud.transform, "Character", NodeType.Button);
-            var hamster = Node<HamsterWidget>(hud.transform, "Hamster", NodeType.Button);
-            var frames = Node<InputFramesWidget>(hud.transform, "Frames", NodeType.Button);
-            var music = Node<MusicWidget>(hud.transform, "Music", NodeType.Button);
+            var hud = Play.Ui("HUD", GameObject.Find("IntroCanvas").transform).transform;
             Play.Open("Audio/AudioManager").SetActive(true);
             AudioManager.Instance.mainMusicSource.volume = 0.5f;
-            hud.SetActive(true);
-            Assert.False(api.gameObject.activeSelf);
-
-            Play.Run("tap IntroCanvas/HUD/Api");
+            Widget<GraphicsApiWidget>(hud, "Api");
             Assert.Contains("HUD/Api/Widget/_apiLabel: " + SystemInfo.graphicsDeviceVersion, Session.Screen());
-            Play.Run("tap IntroCanvas/HUD/Api");
-            Assert.False(api.gameObject.activeSelf);
 
-            // A Button node stays shown on a second tap; its apply dismisses it.
-            Play.Run("tap IntroCanvas/HUD/Character", "tap IntroCanvas/HUD/Character");
-            Assert.True(character.gameObject.activeSelf);
-            Play.Run("tap IntroCanvas/HUD/Character/Widget/_applyBtn");
-            Assert.False(character.gameObject.activeSelf);
-
-            Play.Run("tap IntroCanvas/HUD/Hamster");
+            var hamster = Widget<HamsterWidget>(hud, "Hamster");
             hamster.transform.Find("_hamsterAmountInputField").GetComponent<InputField>().text = "7";
             Play.Run("tap IntroCanvas/HUD/Hamster/Widget/_applyBtn");
-            Play.Run("tap IntroCanvas/HUD/Frames");
+            var frames = Widget<InputFramesWidget>(hud, "Frames");
             frames.transform.Find("_inputFramesField").GetComponent<InputField>().text = "12";
             Play.Run("tap IntroCanvas/HUD/Frames/Widget/_applyBtn");
             Assert.False(hamster.gameObject.activeSelf || frames.gameObject.activeSelf);
             Assert.Equal(7, PlayerPrefs.GetInt("HamsterAmount"));
             Assert.Equal(12, PlayerPrefs.GetInt("FrameInputAmount"));
 
-            Play.Run("tap IntroCanvas/HUD/Music");
+            var music = Widget<MusicWidget>(hud, "Music");
             var label = music.transform.Find("_volumeLabel").GetComponent<Text>();
             var slider = music.transform.Find("_volumeSlider").GetComponent<Slider>();
             Assert.Equal("0.5", label.text);

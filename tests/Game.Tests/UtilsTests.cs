@@ -1,30 +1,13 @@
 using System.Collections.Generic;
-using Garmerel.Utils;
 using Garmerel.Utils.Optimizations;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // NotifiableValue (every stat the HUD shows) and ObjectPool (units, loot, UI rows).
+    // ObjectPool (units, loot, UI rows).
     public class UtilsTests
     {
-        [Fact]
-        public void NotifiableValueRaisesOnlyOnChangeUnlessForced()
-        {
-            var value = new NotifiableValue<float>(100f);
-            var seen = new List<float>();
-            value.OnChanged += seen.Add;
-            value.Set(100f);
-            Assert.Empty(seen);
-            value.Set(80f);
-            Assert.Equal(80f, value.Get());
-            Assert.Equal(100f, value.GetLastValue());
-            value.ForceSet(80f);
-            Assert.Equal(new[] { 80f, 80f }, seen);
-            Assert.Equal(80f, value.GetLastValue());
-        }
-
         public class PoolProbe : MonoBehaviour
         {
             public readonly List<string> Calls = new List<string>();

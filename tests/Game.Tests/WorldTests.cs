@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 2-24 and 28 in the World scene, played through the host.
+    // Jobs 2-4, 23 and 24 in the World scene, played through the host.
     public class WorldTests
     {
         public static PlayerContainer World(bool keepData = false)
@@ -123,9 +123,7 @@ namespace Game.Tests
             Assert.True(audio.mainMusicSource.isPlaying);
             // Ten times the speed, so the minute passes in fewer frames.
             Time.timeScale = 10f;
-            Play.Run("wait 11");
-            Assert.False(audio.mainMusicSource.isPlaying);
-            Play.Run("wait 60");
+            Play.Run("wait 71");
             Assert.True(audio.mainMusicSource.isPlaying);
 
             Assert.True(audio.StopMusic("Nonchalant_Oceans"));

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace AI.Goap
 {
-    // What an agent knows about its world, by key.
+    /// <summary>
+    /// What an agent knows about its world, by key.
+    /// </summary>
     public class DataSet
     {
         private readonly Dictionary<string, object> _data = new Dictionary<string, object>();

@@ -4,9 +4,11 @@ using UnityEngine;
 
 namespace AI.Goap
 {
-    // One thing an agent can do: it may run when its preconditions hold and its target is within
-    // requiredRange; it runs for maxRunTime seconds (the delay given, unless set), performing while
-    // the target stays in range.
+    /// <summary>
+    /// One thing an agent can do: it may run when its preconditions hold and its target is within
+    /// requiredRange; it runs for maxRunTime seconds (the delay given, unless set), performing while
+    /// the target stays in range.
+    /// </summary>
     public abstract class GoapAction
     {
         protected GoapAgent agent;

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace AI.Goap
 {
-    // Goal-driven agent: it runs a copy of the action that best serves its goals (the goal with the highest
-    // multiplier first, then the cheapest runnable action) and chooses again when that action's time is up.
+    /// <summary>
+    /// Goal-driven agent: it runs a copy of the action that best serves its goals (the goal with the highest
+    /// multiplier first, then the cheapest runnable action) and chooses again when that action's time is up.
+    /// </summary>
     public class GoapAgent : MonoBehaviour
     {
         public DataSet dataSet;

@@ -1,6 +1,8 @@
 namespace AI.Goap
 {
-    // A goal the agent's actions name by key; the higher its multiplier, the more it matters.
+    /// <summary>
+    /// A goal the agent's actions name by key; the higher its multiplier, the more it matters.
+    /// </summary>
     public abstract class GoapGoal
     {
         public string key;

@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Optimizations = Garmerel.Utils.Optimizations;
 using Game.Settings;
 using Lean.Touch;
 using PixelCrushers;
 using PixelCrushers.QuestMachine;
 using Garmerel.Utils;
-using Optimizations = Garmerel.Utils.Optimizations;
 using UnityEngine;
 
 namespace Game.Managers

@@ -82,7 +82,7 @@ namespace Game.Managers
                         }
                     }
                     
-                    // The Started state message is itself recorded first, so a replay restarts the
+                    // The Active state message is itself recorded first, so a replay restarts the
                     // node before its later messages.
                     if (nodeState == QuestNodeState.Active)
                     {

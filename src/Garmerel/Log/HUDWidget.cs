@@ -2,14 +2,15 @@ using UnityEngine;
 
 namespace Garmerel.Log
 {
-    // A panel of the debug HUD, shown and drawn by its node.
+    /// <summary>
+    /// A panel of the debug HUD, dismissed through its node.
+    /// </summary>
     public abstract class HUDWidget : MonoBehaviour
     {
-        public HUDNode ParentNode { get; internal set; }
+        public HUDNode ParentNode { get; set; }
 
         public abstract void Initialize();
 
-        // Called each frame while the widget is shown.
         public abstract void Draw();
 
         public virtual void OnDismiss()

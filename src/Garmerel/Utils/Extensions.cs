@@ -3,7 +3,9 @@ using System.Globalization;
 
 namespace Garmerel.Utils
 {
-    // Time helpers: Java-style millisecond stamps and their MySQL date texts (UTC).
+    /// <summary>
+    /// Time helpers: Java-style millisecond stamps and their MySQL date texts (UTC).
+    /// </summary>
     public static class Extensions
     {
         public static long GetTimestampMs()

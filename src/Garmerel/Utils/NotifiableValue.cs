@@ -4,7 +4,9 @@ using UnityEngine;
 
 namespace Garmerel.Utils
 {
-    // A value that tells its listeners when it changes.
+    /// <summary>
+    /// A value that tells its listeners when it changes.
+    /// </summary>
     [Serializable]
     public class NotifiableValue<T>
     {

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Garmerel.Utils
 {
-    // Base of the one-per-scene managers: Instance is the live one, found in the scene or made on first use.
+    /// <summary>
+    /// Base of the one-per-scene managers: Instance is the live one, found in the scene or made on first use.
+    /// </summary>
     public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         private static T _instance;

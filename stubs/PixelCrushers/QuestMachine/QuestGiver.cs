@@ -16,7 +16,7 @@ namespace PixelCrushers.QuestMachine
 {
     public class QuestGiver : MonoBehaviour
     {
-        public string questAsset = "Quests/StartupQuests";
+        public string questAsset;
         public List<Quest> questList = new List<Quest>();
 
         public List<Quest> QuestsToShow => questList.FindAll(q => q.GetState() != QuestState.WaitingToStart);

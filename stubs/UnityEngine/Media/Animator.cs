@@ -1,5 +1,5 @@
 // Plain stand-in for the engine (UnityEngine): Animator keeps its parameters (triggers as bools, as the
-// engine reports them), layer weights by the layer names set on it, and the last state crossed to.
+// engine reports them) and layer weights by the layer names set on it.
 using System;
 using System.Collections.Generic;
 
@@ -13,9 +13,6 @@ namespace UnityEngine
         [NonSerialized] private Dictionary<string, int> _ints = new Dictionary<string, int>();
         [NonSerialized] private Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         [NonSerialized] private Dictionary<int, float> _weights = new Dictionary<int, float>();
-
-        // The state most recently played or crossed to, on any layer.
-        public string LastState { get; private set; }
 
         public void SetFloat(string name, float value) { _floats[name] = value; }
         public void SetInteger(string name, int value) { _ints[name] = value; }
@@ -33,14 +30,8 @@ namespace UnityEngine
             _weights[layerIndex] = weight;
         }
 
-        public void Play(string stateName, int layer = -1)
-        {
-            LastState = stateName;
-        }
-
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1)
         {
-            Play(stateName, layer);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Game.Tests
         private string _log;
 
         // The log CI's backend writes to (BACKEND_LOG); without one, a backend (built beside the tests)
-        // started here on the port the BackendSettings asset names, for this test only.
+        // started here on port 5055, for this test only.
         private Process StartBackend()
         {
             _log = Environment.GetEnvironmentVariable("BACKEND_LOG");

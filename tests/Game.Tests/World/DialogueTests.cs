@@ -1,5 +1,4 @@
 using Host;
-using PixelCrushers;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,7 +6,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Job 20: the quest's dialogue at a DialogueListener, and dialogue bubbles.
+    // Job 20: the quest's dialogue at a DialogueListener, and the quest drone's bubble.
     public class DialogueTests
     {
         private const string Popup = "HUDCanvas/DialoguePopup(Clone)/Root/";
@@ -48,20 +47,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABubbleShowsItsTextOverTheNamedListenerAndGoesAfterItsTime()
+        public void TheQuestDroneSaysFollowMeInABubbleOverItThatGoesAfterItsTime()
         {
             var player = World();
-            var survivor = GameObject.Find("Survivor").GetComponent<BubbleListener>();
-            player.engine.transform.position = survivor.transform.position + new Vector3(0f, 0f, -6f);
-            Play.Run("wait 1");
-            MessageSystem.SendMessage(null, "ApplyBubble", "Survivor", "Over here!");
-            Play.Run("frames 1");
-            Assert.Contains("HUDCanvas/Bubbles/DialogueBubble/Text: Over here!", Session.Screen());
+            player.engine.transform.position = CombatTests.QuestBird.transform.position + new Vector3(2f, 0f, 0f);
+            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Attack", "wait 0.6", "tap HUDCanvas/HUD/Attack", "frames 1");
+            Assert.Contains("HUDCanvas/Bubbles/DialogueBubble/Text: Follow me!", Session.Screen());
+            var drone = Object.FindObjectOfType<QuestDrone>().GetComponent<BubbleListener>();
             var bubble = GameObject.Find("HUDCanvas/Bubbles/DialogueBubble").GetComponent<RectTransform>();
-            var over = (Vector2) Camera.main.WorldToViewportPoint(survivor.transform.position + survivor.offset);
+            var over = (Vector2) Camera.main.WorldToViewportPoint(drone.transform.position + drone.offset);
             Assert.True(Vector2.Distance(over, bubble.anchorMin) < 0.01f);
             Play.Run("wait 4.5");
-            Assert.DoesNotContain("Over here!", Session.Screen());
+            Assert.DoesNotContain("Follow me!", Session.Screen());
         }
     }
 }

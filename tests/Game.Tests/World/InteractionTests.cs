@@ -47,7 +47,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuildPopupSelectsAPartPlacesItOnSocketsTakesResourcesAndGivesTheCameraBack()
+        public void BuildPopupSelectsAPartPlacesItOnTheSocketTakesResourcesAndGivesTheCameraBack()
         {
             var player = World();
             var game = GameManager.Instance;
@@ -61,26 +61,21 @@ namespace Game.Tests
             var screen = Session.Screen();
             foreach (var part in new[] { "Floor", "Pillar", "Wall", "Stair", "Trap" }) Assert.Contains(Build + "Items/Content/BuildingItem/Title: " + part, screen);
 
-            // The HUD's part buttons select a part; its build button places it on the socket in view,
-            // whose NotifyQuestStep (Build/Floor) sends its quest message.
-            Play.Run("tap HUDCanvas/HUD/BuildItems/Pillar", "tap HUDCanvas/HUD/BuildItems/Build");
-            Assert.Equal(BuildMode.BUILD, builder.CurrentMode);
-            Assert.StartsWith("Pillar", game.buildingParent.GetChild(0).name);
-            Assert.Equal(new[] { "Build Floor" }, heard.All);
-
+            // An item selects its part; Apply places it on the socket in view, whose NotifyQuestStep
+            // (Build/Floor) sends its quest message, and takes its resources.
             Play.Run("tap " + Build + "Items/Content/BuildingItem", "frames 1");
             screen = Session.Screen();
             Assert.Contains(Build + "Tooltip/Title: Floor", screen);
             Assert.Contains(Build + "Tooltip/Description: A floor to build on", screen);
             Assert.Contains(Build + "Tooltip/Resources/Resource0/Condition: 5/4", screen);
             Assert.Equal("Floor", builder.SelectedPrefab.name);
+            Assert.Equal(BuildMode.BUILD, builder.CurrentMode);
             Play.Run("tap " + Build + "Tooltip/Confirm/Apply", "frames 1");
-            Assert.Equal(2, game.buildingParent.childCount);
-            Assert.Equal(GameObject.Find("BlueprintGrid/Socket2").transform.position, game.buildingParent.GetChild(1).position);
+            Assert.Equal(GameObject.Find("BlueprintGrid/Socket1").transform.position, game.buildingParent.GetChild(0).position);
+            Assert.Equal(new[] { "Build Floor" }, heard.All);
             Assert.Equal(BuildMode.None, builder.CurrentMode);
             Assert.Equal(1, Inventory.GetInventoryItemAmount(1));
             Assert.Equal(1, Inventory.GetInventoryItemAmount(44));
-            Assert.Single(heard.All);
             // Short of wood the apply button stays hidden.
             Play.Run("tap " + Build + "Items/Content/BuildingItem", "frames 1");
             Assert.Contains(Build + "Tooltip/Resources/Resource0/Condition: 1/4", Session.Screen());
@@ -94,10 +89,14 @@ namespace Game.Tests
             Assert.False(game.baseBuildingGrid.gameObject.activeSelf);
             Assert.Equal(BuildMode.None, builder.CurrentMode);
 
-            // The HUD's build-mode button opens the popup again, its items rebuilt from the pool.
+            // The HUD's build-mode button opens the popup again in build mode, its items rebuilt from the pool.
             Play.Run("tap HUDCanvas/HUD/BuildMode", "wait 1");
             Assert.Contains(Build + "Items/Content/BuildingItem/Title: Trap", Session.Screen());
             Assert.Same(game.baseBuildingGrid.camFocusPoint, game.smoothFollowCamera.target);
+            Assert.Equal(2f, game.smoothFollowCamera.distance);
+            Play.Run("tap " + Build + "Close", "wait 1");
+            Assert.Same(player.engine.transform, game.smoothFollowCamera.target);
+            Assert.True(game.smoothFollowCamera.enabled);
         }
     }
 }

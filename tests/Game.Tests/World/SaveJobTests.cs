@@ -44,13 +44,13 @@ namespace Game.Tests
         public void QuitWritesTheGameAppAndAnalyticsFilesAndTheNextStartReadsThemBack()
         {
             var player = World();
-            Give("Wood", 3);
+            Give("Wood", 7);
             player.engine.transform.position = new Vector3(5f, 0f, 5f);
             player.health.Set(70f);
             player.hunger.Set(60f);
             player.thirst.Set(50f);
             App.Instance.UserSettings.isShadowsOn = true;
-            Play.Run("tap HUDCanvas/HUD/BuildMode", "wait 1", "tap HUDCanvas/HUD/BuildItems/Floor", "tap HUDCanvas/HUD/BuildItems/Build");
+            Play.Run("tap HUDCanvas/HUD/BuildMode", "wait 1", "tap HUDCanvas/BuildPopup(Clone)/Root/Items/Content/BuildingItem", "tap HUDCanvas/BuildPopup(Clone)/Root/Tooltip/Confirm/Apply");
             Assert.Equal(1, GameManager.Instance.buildingParent.childCount);
             CombatTests.QuestBird.DamageHandler.TakeDamage(20f);
             var pauseStamp = AuthenticationManager.Instance.UserData.pauseEnterStamp;

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace Garmerel.Native.Crossplatform
 {
-    // The installed build's version name (the engine's Application.version) and its numeric version
-    // code, a build setting that a build or a test may set.
+    /// <summary>
+    /// The installed build's version name (the engine's Application.version) and its numeric version
+    /// code.
+    /// </summary>
     public static class DeviceInfo
     {
         public static string BundleVersion
@@ -11,6 +13,6 @@ namespace Garmerel.Native.Crossplatform
             get { return Application.version; }
         }
 
-        public static int VersionCode { get; set; } = 1;
+        public static int VersionCode { get; } = 1;
     }
 }

@@ -3,8 +3,10 @@ using UnityEngine;
 
 namespace Garmerel.Utils.Optimizations
 {
-    // Pools of inactive copies per prefab. Spawn takes a copy (or makes one), places and activates it and calls
-    // OnPoolSpawn on its components; Recycle calls OnPoolRecycle, deactivates it and puts it back.
+    /// <summary>
+    /// Pools of inactive copies per prefab. Spawn takes a copy (or makes one), places and activates it and calls
+    /// OnPoolSpawn on its components; Recycle calls OnPoolRecycle, deactivates it and puts it back.
+    /// </summary>
     public static class ObjectPool
     {
         private static GameObject _root;

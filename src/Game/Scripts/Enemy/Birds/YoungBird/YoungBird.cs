@@ -3,8 +3,10 @@ using Game.Managers;
 
 namespace Game.Scripts.Enemy.Birds.YoungBird
 {
-    // The young bird (GameManager's youndBirdPoolItem): a bird enemy planning with the YoungBird actions,
-    // whose attack needs it closer (1.5) than the grown bird's.
+    /// <summary>
+    /// The young bird (GameManager's youndBirdPoolItem): a bird enemy planning with the YoungBird actions,
+    /// whose attack needs it closer (1.5) than the grown bird's.
+    /// </summary>
     public class YoungBird : global::Enemy, IDamageable
     {
         public override void InitializeAi()
