@@ -168,8 +168,9 @@ namespace Game.Tests
             player.engine.transform.position = drone.transform.position;
             Play.Run("frames 2", "wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.5");
             const string blueprint = "HUDCanvas/BlueprintPopup(Clone)/Root/";
-            Assert.Contains(blueprint + "Blueprint/Title: Rope", Session.Screen());
-            Assert.Contains(blueprint + "Blueprint/Description: Can be crafted in inventory", Session.Screen());
+            var screen = Session.Screen();
+            Assert.Contains(blueprint + "Blueprint/Title: Rope", screen);
+            Assert.Contains(blueprint + "Blueprint/Description: Can be crafted in inventory", screen);
             Play.Run("tap " + blueprint + "Accept", "wait 1", "tap HUDCanvas/ChestPopup(Clone)/Root/Back");
             Give("Wood", 3);
             OpenMenu("Craft");
