@@ -168,6 +168,7 @@ namespace Host
                 "interactionType", EInteractionType.Build);
             Spawn("World/Tree", new Vector3(0f, 0f, 8f));
             Spawn("World/Bush", new Vector3(0f, 0f, 16f));
+            Spawn("World/Rock", new Vector3(8f, 0f, 16f));
             var mock = Trigger("MockZone", world, new Vector3(-8f, 0f, 0f), typeof(MockZoneHandler), typeof(TriggerSensor))
                 .GetComponent<MockZoneHandler>();
             Wire(mock, "interactionType", EInteractionType.Hack, "questMessage", "Hack", "questParameter", "MockZone");

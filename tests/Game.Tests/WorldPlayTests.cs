@@ -90,6 +90,17 @@ namespace Game.Tests
             Play.Run("frames 2");
             Assert.Equal(3, Inventory.GetInventoryItemAmount(10));
             Assert.Null(GameObject.Find("Bush"));
+
+            // The Rock takes the Pick (id 35) and gives Stone (id 3).
+            Goto(player, "Rock");
+            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.3");
+            Assert.Contains("Need an Pick", Session.Screen());
+            Give("Pick");
+            for (var i = 0; i < 3; i++) Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction");
+            Play.Run("frames 2");
+            Assert.Equal(35, player.equipmentHandler.equipmentUiItem.itemID);
+            Assert.Equal(6, Inventory.GetInventoryItemAmount(3));
+            Assert.Null(GameObject.Find("Rock"));
         }
     }
 }
