@@ -63,8 +63,7 @@ namespace Game.Tests
         public void MiningNeedsTheToolWearsItAddsTheLootAndTheResourceGoes()
         {
             var player = World();
-            Goto(player, "Tree");
-            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.3");
+            Interact(player, "Tree");
             Assert.Contains("Need an Axe", Session.Screen());
             Assert.Equal(0, Inventory.GetInventoryItemAmount(1));
 
@@ -92,8 +91,7 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Bush"));
 
             // The Rock takes the Pick (id 35) and gives Stone (id 3).
-            Goto(player, "Rock");
-            Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.3");
+            Interact(player, "Rock");
             Assert.Contains("Need an Pick", Session.Screen());
             Give("Pick");
             for (var i = 0; i < 3; i++) Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction");
