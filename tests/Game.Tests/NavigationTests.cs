@@ -41,6 +41,12 @@ namespace Game.Tests
             Assert.True(first == null && third == null);
             Assert.Equal(0, nav.OpenedViewAmount);
             Assert.False(nav.Pop());
+
+            // Three deep, each pop shows the one below again.
+            var views = new[] { Init("AlertPopup"), Init("ConfirmPopup"), Init("ConfirmPopup") };
+            foreach (var view in views) nav.Push(view);
+            Assert.True(nav.Pop() && nav.Pop());
+            Assert.Equal(1f, Alpha(views[0]));
         }
 
         private static Panel MakePanel(string name)
@@ -106,9 +112,40 @@ namespace Game.Tests
             Assert.Empty(nav.Views);
             Assert.Equal(0f, Alpha(a));
             Assert.Equal(0f, Alpha(b));
-            Assert.Null(nav.CurrentView);
+            Assert.Same(root, nav.CurrentView);
             Assert.Single(done);
             Assert.False(nav.Pop());
+        }
+
+        [Fact]
+        public void PanelStackTakesANameAlikePanelAndTheTopAgainAndPopAllShowsTheHiddenRoot()
+        {
+            Play.Start("Loading");
+            var root = MakePanel("Root");
+            var nav = new UIPanelNavigationController { CoroutineEntryPoint = App.Instance };
+            root.SetNavigationController(nav);
+            var a = MakePanel("PanelA");
+            var p = MakePanel("Panel");
+            a.Hide(true);
+            p.Hide(true);
+
+            nav.Push(a, true, true);
+            Play.Run("wait 0.4");
+            Assert.Equal(0f, Alpha(root));
+            // "Panel" is a panel of its own beside "PanelA"; pushed again on top, it stays there.
+            nav.Push(p);
+            Play.Run("wait 0.4");
+            nav.Push(p);
+            Play.Run("wait 0.4");
+            Assert.Equal(new[] { a, p }, nav.Views);
+            Assert.Same(p, nav.CurrentView);
+            Assert.Equal(1f, Alpha(p));
+
+            nav.PopAll(false, true);
+            Play.Run("wait 1");
+            Assert.Empty(nav.Views);
+            Assert.Same(root, nav.CurrentView);
+            Assert.Equal(1f, Alpha(root));
         }
     }
 }

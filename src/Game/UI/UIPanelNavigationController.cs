@@ -35,6 +35,7 @@ namespace Game.UI
         private Panel _currentView;
 
         private uint _systemId;
+        private static uint _lastSystemId;
 
         #endregion
 
@@ -42,7 +43,7 @@ namespace Game.UI
 
         public UIPanelNavigationController()
         {
-            _systemId++;
+            _systemId = ++_lastSystemId;
         }
 
         #endregion
@@ -71,8 +72,7 @@ namespace Game.UI
 
         public void Push(Panel pushedView, bool show = true, bool hideRootView = false)
         {
-            // Matches by name containment, so a panel whose name is part of a stored panel's name
-            // counts as already pushed.
+            // Matches the same panel instance only.
             var index = IsViewInited(pushedView);
             if (index != null)
             {
@@ -84,15 +84,16 @@ namespace Game.UI
                     _views.FindIndex(
                         v => v == pushedView);
 
-                // The top is removed first so that the lower findIndex still points at the same
-                // entry.
-                _views.RemoveAt(_views.Count-1);
+                // The found entry is replaced before the top goes, so this also holds when the
+                // panel is already on top.
                 _views.RemoveAt(findIndex);
 
                 _views.Insert(findIndex, lastItem);
+                _views.RemoveAt(_views.Count-1);
                 _views.Insert(_views.Count, pushedView);
 
-                _currentView.Hide();
+                // A panel pushed again on top is not hidden, only shown.
+                if (_currentView != index) _currentView.Hide();
                 // Current becomes the stored instance, not the pushedView argument.
                 _currentView = index;
                 index.Show();
@@ -217,9 +218,9 @@ namespace Game.UI
 
                 if (_cleanChilds)
                 {
-                    // The chained call passes no hideRootView, so it is false for the remaining
-                    // steps.
-                    Pop(true, _isExternCall);
+                    // The chained call passes hideRootView on, so the root view shows once the
+                    // stack is empty.
+                    Pop(true, _isExternCall, _hideRootView);
                 }
             }
             else
@@ -247,7 +248,7 @@ namespace Game.UI
         {
             foreach (var p in _views)
             {
-                if(p.name.Contains(targetView.name))
+                if(p == targetView)
                     return p;
             }
             return null;

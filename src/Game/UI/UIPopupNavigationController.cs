@@ -11,6 +11,7 @@ namespace Game.UI
         private readonly List<UIView> _views = new List<UIView>();
         private UIView _currentView;
         private bool _showPreviousPopupAnimation;
+        private readonly HashSet<UIView> _hiddenViews = new HashSet<UIView>();
 
         /// <summary>
         /// Открытых V
@@ -23,12 +24,12 @@ namespace Game.UI
         {
             // Forgets the popups without hiding or destroying them.
             _views.Clear();
+            _hiddenViews.Clear();
         }
 
         public void Push(UIView pushedView, bool show = true, bool showPreviousAnimation = true)
         {
-            // Remembered for the next Pop: when true, the previous popup is hidden now and shown
-            // again on Pop.
+            // When true, the previous popup is hidden now and shown again when this one is popped.
             _showPreviousPopupAnimation = showPreviousAnimation;
 
             UIView prevView = null;
@@ -36,7 +37,10 @@ namespace Game.UI
                 prevView = _views[_views.Count-1];
 
             if(prevView != null && _showPreviousPopupAnimation)
+            {
                 prevView.Hide();
+                _hiddenViews.Add(prevView);
+            }
 
             _currentView = pushedView;
             _views.Add(pushedView);
@@ -69,10 +73,9 @@ namespace Game.UI
                     else
                     {
                         _currentView = view;
-                        if (_showPreviousPopupAnimation)
+                        // Only a popup that a push hid is shown again, once.
+                        if (_hiddenViews.Remove(view))
                             view.Show();
-                        // The previous popup is re-shown at most once per Push.
-                        _showPreviousPopupAnimation = false;
                     }
                 }else if (_currentView != null)
                 {
