@@ -15,6 +15,7 @@ using Image = UnityEngine.UI.Image;
         [SerializeField] private Text _description;
         [SerializeField] private Button _acceptBtn;
         [SerializeField] private Text _acceptLabel;
+        private UnityEngine.Events.UnityAction _acceptListener;
        
         public override void Load(params object[] options)
         {
@@ -25,13 +26,14 @@ using Image = UnityEngine.UI.Image;
             _acceptLabel.text = (string)options[2];
             var acceptAction = (Action) options[3];
 
-            // A listener is added on every Load and never removed, so a reused popup runs every
-            // earlier action on each click.
-            _acceptBtn.onClick.AddListener(() =>
+            // The previous Load's listener goes, so a reused popup runs only the latest action.
+            _acceptBtn.onClick.RemoveListener(_acceptListener);
+            _acceptListener = () =>
             {
                 Debug.Log("OnClick_AcceptBtn");
                 acceptAction?.Invoke();
         
-            });
+            };
+            _acceptBtn.onClick.AddListener(_acceptListener);
         }
     }

@@ -17,7 +17,9 @@ public class ConfirmPopup : Popup
 		_title.text = (string) options[0];
 		_description.text = (string) options[1];
 		Action<bool> callback = (Action<bool>) options[2];
-		// Handlers are added, not replaced, so each Load adds another pair on the same buttons.
+		// The previous Load's handlers go first, so a reused popup runs only the latest callback.
+		_confirmBtn.RemoveListeners();
+		_cancelBtn.RemoveListeners();
 		_confirmBtn.OnClick += () =>
 		{
 			Close();

@@ -40,8 +40,9 @@ public class DialoguePopup : Popup
         _title.text = (string)options[0];
         _description.text = (string)options[1];
         var callback = (Action<bool>)options[2];
-        // Handlers are added with += on each Load and never removed here, so repeated loads stack
-        // callbacks.
+        // The previous Load's handlers go first, so a reused popup runs only the latest callback.
+        _acceptBtn.RemoveListeners();
+        _cancelBtn.RemoveListeners();
         _acceptBtn.OnClick += () =>
         {
             Close();
@@ -57,7 +58,8 @@ public class DialoguePopup : Popup
         _cancelLabel.text = (string)options[4];
         _acceptLabel.text = (string)options[5];
         
-        // Listener is added on each Load but removed only in OnUnregister.
+        // Added once however often Load runs; removed in OnUnregister.
+        _backButton.onClick.RemoveListener(OnContinueClick);
         _backButton.onClick.AddListener(OnContinueClick);
         
         Prepare();

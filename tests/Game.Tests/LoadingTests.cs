@@ -22,5 +22,17 @@ namespace Game.Tests
             Play.Run("wait 1");
             Assert.Empty(Session.Screen());
         }
+
+        [Fact]
+        public void NoticeLoadedAgainRunsOnlyItsLastAction()
+        {
+            Play.Start("Loading");
+            var runs = new System.Collections.Generic.List<string>();
+            var popup = Object.FindObjectOfType<AlertPopup>();
+            popup.Load("A", "", "OK", new System.Action(() => runs.Add("A")));
+            popup.Load("B", "", "OK", new System.Action(() => runs.Add("B")));
+            Play.Run("tap IntroCanvas/AlertPopup(Clone)/Root/Accept");
+            Assert.Equal(new[] { "B" }, runs);
+        }
     }
 }

@@ -217,6 +217,8 @@ namespace Game.Tests
             Canvas();
             var answers = new List<bool>();
             var popup = (ConfirmPopup) UIManager.Instance.Init("ConfirmPopup", canvasName: "IntroCanvas");
+            // Loaded twice, it answers only the last caller and closes once, over the update notice.
+            popup.Load("Stay?", "", new Action<bool>(b => answers.Add(!b)), "No", "Yes");
             popup.Load("Leave?", "Progress is kept", new Action<bool>(answers.Add), "No", "Yes");
             UIManager.Instance.PopupNavigationController.Push(popup);
             Play.Run("wait 0.5");
@@ -228,6 +230,7 @@ namespace Game.Tests
             Assert.Equal(new[] { true }, answers);
             Assert.True(popup == null);
             Assert.DoesNotContain("Leave?", Session.Screen());
+            Assert.Equal(1, UIManager.Instance.PopupNavigationController.OpenedViewAmount);
         }
     }
 }

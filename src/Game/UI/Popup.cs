@@ -43,11 +43,13 @@ namespace Game.UI
 		}
 
 		/// <summary>
-		/// Subscribes once per Load; the handler removes itself when the pop animation ends.
+		/// Subscribes once however often Load runs; the handler removes itself when the pop
+		/// animation ends.
 		/// </summary>
 		public override void Load(params object[] options)
 		{
 			OnLoad(options);
+			OnPopAnimationComplete -= OnPopAnimComplete;
 			OnPopAnimationComplete += OnPopAnimComplete;
 		}
 

@@ -47,6 +47,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDialogueLoadedAgainStepsOnceAndAnswersOnlyTheLastCaller()
+        {
+            Goto(World(), "CrashSite");
+            Play.Run("wait 0.5");
+            var popup = Object.FindObjectOfType<DialoguePopup>();
+            var answers = new System.Collections.Generic.List<string>();
+            popup.Load("", "", new System.Action<bool>(b => answers.Add("old")), popup.dialogueData, "", "");
+            popup.Load("", "", new System.Action<bool>(b => answers.Add("new")), popup.dialogueData, "", "");
+            Assert.Contains(Popup + "Title: Survivor", Play.Run("tap " + Popup + "Continue", "screen"));
+            Play.Run("tap " + Popup + "Accept");
+            Assert.Equal(new[] { "new" }, answers);
+        }
+
+        [Fact]
         public void TheQuestDroneSaysFollowMeInABubbleOverItThatGoesAfterItsTime()
         {
             var player = World();
