@@ -163,8 +163,8 @@ public class JournalPanel : Panel
 
     void UpdateQuestStatusButtons()
     {
-        // Create quest buttons
-        for (int i = 0; i < _allQuests.Count; i++)
+        // Create quest buttons, as many as the pool holds
+        for (int i = 0; i < _allQuests.Count && i < _questStatusButtons.Length; i++)
         {
             string newNodeState = "new";
             // Defaults to new with the notification icon; other states than active and success
@@ -217,9 +217,9 @@ public class JournalPanel : Panel
 
     void UpdateObjectiveStatusContainers()
     {
-        // Create objectives list
+        // Create objectives list, as many as the pool holds
         List<QuestNode> nodes = _currentQuest.nodeList;
-        for (int i = 0; i < nodes.Count; i++)
+        for (int i = 0; i < nodes.Count && i < _objectiveStatusContainers.Length; i++)
         {
             QuestNode node = nodes[i];
             var state = QuestMachine.GetQuestNodeState(_currentQuest.id, node.id);

@@ -206,6 +206,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void JournalDrawsAsManyRowsAsItHoldsWhenThereAreMoreQuestsAndObjectives()
+        {
+            World();
+            var quest = PixelCrushers.QuestMachine.QuestMachine.quests["Quest1"];
+            for (var i = 0; i < 20; i++)
+            {
+                GameManager.Instance.startupQuestGiver.questList.Add(quest);
+                quest.nodeList.Add(quest.nodeList[2]);
+            }
+
+            var screen = OpenMenu("Journal");
+            Assert.Contains("Canvas/JournalPanel(Clone)/Root/Description/Text: Deal with the bird", screen);
+            Assert.Equal(21, screen.Split("QuestStatusButton/Title: After the crash").Length);
+        }
+
+        [Fact]
         public void OptionsKeepTheTogglesInTheUserSettingsApplyShadowsAndResumeCloses()
         {
             World();
