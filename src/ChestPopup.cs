@@ -258,10 +258,11 @@ using Random = System.Random;
 
               for (int i = 0; i < _blueprintAlertPopups.Count; i++)
               { 
-                     // Popups queued during Load are pushed in order. Only the first is pushed
-                     // without the third flag set.
+                     // Popups queued during Load are pushed in order, once. Only the first is
+                     // pushed without the third flag set.
                      Singleton<UIManager>.Instance.PopupNavigationController.Push(_blueprintAlertPopups[i], true, i != 0);
               }
+              _blueprintAlertPopups.Clear();
        }
 
        public override void OnUnregister()
@@ -291,11 +292,12 @@ using Random = System.Random;
        {
               Debug.Log("OnClick_TakeAllBtn");
 
-              // Every generated item goes to the inventory, then the container and loot list are
-              // emptied.
-              for (var i = 0; i < _lootContainer.generatedLoot.Count; i++)
+              // Every item still in the container goes to the inventory, then the container and
+              // loot list are emptied.
+              for (var i = 0; i < _lootContainer.UiContainer.containerSlots.Count; i++)
               {
-                     Singleton<GameUIManager>.Instance.UiInventory.PickupItem(_lootContainer.generatedLoot[i]);
+                     if (_lootContainer.UiContainer.containerSlots[i] != null)
+                            Singleton<GameUIManager>.Instance.UiInventory.PickupItem(_lootContainer.UiContainer.containerSlots[i]);
               }
               
               Singleton<GameUIManager>.Instance.UiInventory.UpdateInventoryInternal(_inventorySlots);

@@ -23,11 +23,15 @@ namespace Game.Tests
             Assert.InRange(chest.generatedLoot.Count, 3, 6);
             var rolled = chest.generatedLoot.Select(i => i.GetComponent<UI_Item>()).Where(i => i.itemID != 32).ToList();
             Assert.NotEmpty(rolled);
+            // A required Metal, and a blueprint whose every recipe is known already.
+            chest.RequiredLoot.Add(new RequiredLoot { itemId = 4 });
+            chest.generatedLoot.Add(Object.Instantiate(Resources.Load<GameObject>("Items/Blueprint")));
+            player.handCraftItems.AddRange(Inventory.AllItems.allItems.Select(i => i.GetComponent<UI_Item>()));
             using var heard = new Heard("TakeLoot");
 
             Interact(player, "Chest");
             var popup = Object.FindObjectOfType<ChestPopup>();
-            Assert.Equal(rolled.Count, popup.UiContainerItems.Count(s => s.Get() != null));
+            Assert.Equal(rolled.Count + 1, popup.UiContainerItems.Count(s => s.Get() != null));
             Assert.Equal(new[] { "TakeLoot Chest" }, heard.All);
 
             var first = popup.UiContainerItems.First(s => s.Get() != null);
@@ -41,6 +45,9 @@ namespace Game.Tests
             var total = rolled.Sum(i => i.itemAmount);
             Play.Run("tap HUDCanvas/ChestPopup(Clone)/Root/TakeAll", "wait 0.6");
             Assert.Equal(total, Inventory.GetInventoryItemAmount(1) + Inventory.GetInventoryItemAmount(3));
+            // The required Metal is taken too, and the blueprint does not become an item.
+            Assert.Equal(1, Inventory.GetInventoryItemAmount(4));
+            Assert.Equal(0, Inventory.GetInventoryItemAmount(32));
             Assert.Empty(chest.generatedLoot);
             Assert.True(popup == null);
         }
@@ -171,7 +178,10 @@ namespace Game.Tests
             var screen = Session.Screen();
             Assert.Contains(blueprint + "Blueprint/Title: Rope", screen);
             Assert.Contains(blueprint + "Blueprint/Description: Can be crafted in inventory", screen);
-            Play.Run("tap " + blueprint + "Accept", "wait 1", "tap HUDCanvas/ChestPopup(Clone)/Root/Back");
+            // Once accepted, the notice is not pushed again when options over the loot close.
+            Play.Run("tap " + blueprint + "Accept", "wait 1", "tap HUDCanvas/HUD/Options", "wait 0.5", "tap HUDCanvas/OptionsMenuPopup(Clone)/Root/Resume", "wait 1");
+            Assert.Equal(1, Game.UI.UIManager.Instance.PopupNavigationController.OpenedViewAmount);
+            Play.Run("tap HUDCanvas/ChestPopup(Clone)/Root/Back");
             Give("Wood", 3);
             OpenMenu("Craft");
             Assert.Equal("ico_notification", GameObject.Find(Menu + "Tabs/Craft/Notification").GetComponent<UnityEngine.UI.Image>().sprite.name);
