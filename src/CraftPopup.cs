@@ -62,7 +62,7 @@ public class CraftPopup : Game.UI.Popup, IUICraftable
     
     public override void Show(bool silent = false)
     {
-        base.Show();
+        base.Show(silent);
         
         foreach (var uiCraftItem in _uiCraftItems)
         {

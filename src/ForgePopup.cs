@@ -25,13 +25,12 @@ public class ForgePopup : Popup {
 	int _recipesCount;
 	
 	/// <summary>
-	/// Labels are set before Load, so the count label shows the value from before Load sets it to
-	/// 5.
+	/// Labels are set after Load, so the count label shows the 5 that Load sets.
 	/// </summary>
 	void Start()
 	{
-		PrepareContent();
 		Load();
+		PrepareContent();
 	}
 
 	public override void Load (params object[] options)

@@ -164,7 +164,7 @@ public class InventoryPanel : Panel
 
     public override void Show(bool silent = false)
     {
-        base.Show(false);
+        base.Show(silent);
 
         for (int i = 0; i < _uiInventoryItems.Length; i++)
         {
@@ -192,6 +192,11 @@ public class InventoryPanel : Panel
 
         _deleteItemBtn.onClick.RemoveListener(OnClick_DeleteItemBtn);
         _userItemBtn.onClick.RemoveListener(OnClick_UseItemBtn);
+
+        GameManager.Instance.player.hunger.OnChanged -= OnChanged_Hunder;
+        GameManager.Instance.player.thirst.OnChanged -= OnChanged_Thirst;
+
+        Destroy(_playerRenderTexture);
     }
 
     void OnClick_DeleteItemBtn()

@@ -28,10 +28,11 @@ namespace Garmerel.Log.Widget
 
         private void OnApplyClickBtn()
         {
-            // The panel closes before parsing, so it still closes when int.Parse throws on empty
-            // or non-numeric text, and nothing is saved.
+            // The panel closes before parsing; empty or non-numeric text saves nothing.
             ParentNode.DismissWidget();
-            PlayerPrefs.SetInt("HamsterAmount", int.Parse(_hamsterAmountInputField.text));
+            int amount;
+            if (int.TryParse(_hamsterAmountInputField.text, out amount))
+                PlayerPrefs.SetInt("HamsterAmount", amount);
         }
     }
 }

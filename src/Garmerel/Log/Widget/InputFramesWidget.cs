@@ -29,9 +29,11 @@ namespace Garmerel.Log.Widget
         private void OnApplyClickBtn()
         {
             // Dismissed before parsing: "12" saves 12 under FrameInputAmount, while empty or
-            // non-numeric text makes int.Parse throw after the panel has closed.
+            // non-numeric text saves nothing.
             ParentNode.DismissWidget();
-            PlayerPrefs.SetInt("FrameInputAmount", int.Parse(_inputFramesField.text));
+            int frames;
+            if (int.TryParse(_inputFramesField.text, out frames))
+                PlayerPrefs.SetInt("FrameInputAmount", frames);
 
         }
     }
