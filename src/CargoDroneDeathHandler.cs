@@ -14,7 +14,6 @@ public class CargoDroneDeathHandler : MonoBehaviour
 
     private void Start()
     {
-        GameManager.Instance.player.health.OnChanged += OnChanged_Health;
         _enemy.health.OnChanged += OnChanged_Health;
     }
 

@@ -32,6 +32,8 @@ namespace Game.Tests
             Assert.True(player.isDead.Get());
             Assert.True(player.engine.animator.GetBool("IsDead"));
             Assert.False(player.engine.GetComponent<PlayerInput>().enabled);
+            // The player's death is no enemy's: birds and drones live on.
+            Assert.DoesNotContain(Object.FindObjectsOfType<Enemy>(), e => e.isDead);
             var screen = Play.Run("wait 0.5", "screen");
             Assert.Contains("HUDCanvas/AlertPopup(Clone)/Root/Title: It isn't the end", screen);
             Assert.Contains(Repeat + "/Label: Repeat", screen);
