@@ -7,7 +7,8 @@ using UnityEngine.AI;
 using Game.Managers;
 
 /// <summary>
-/// Base for AI enemies. The health bar is bound on pool spawn and unbound on recycle.
+/// Base for AI enemies. The health bar is bound on pool spawn, and unbound and returned to the pool
+/// on recycle.
 /// </summary>
 public abstract class Enemy : GoapAgent
 {
@@ -85,6 +86,7 @@ public abstract class Enemy : GoapAgent
     {
         // Removing a handler that was never added leaves the event unchanged.
         health.OnChanged -= _canvasBar.OnChanged_Health;
+        _canvasBar.Recycle();
     }
 
     public abstract void InitializeAi();

@@ -38,6 +38,8 @@ public class QuestDrone : MonoBehaviour, IDamageable
     // target position
     private Vector3 _positionToMove = new Vector3();
 
+    private GameObject _healthBarRoot;
+
 
     public void TakeDamage(float damage)
     {
@@ -123,7 +125,7 @@ public class QuestDrone : MonoBehaviour, IDamageable
 
     public void OnPoolSpawn()
     {
-        GameObject healthBarRoot = ObjectPool.Spawn
+        _healthBarRoot = ObjectPool.Spawn
         (
             GameManager.Instance.gameSettings.enemyHealthbar.prefab,
             Vector3.zero,
@@ -132,10 +134,11 @@ public class QuestDrone : MonoBehaviour, IDamageable
 
         // Passing false keeps the bar's local layout under the stats canvas instead of its world
         // position.
-        healthBarRoot.transform.SetParent(GameUIManager.Instance.statsCanvasRect.transform, false);
+        _healthBarRoot.transform.SetParent(GameUIManager.Instance.statsCanvasRect.transform, false);
     }
 
     public void OnPoolRecycle()
     {
+        _healthBarRoot.Recycle();
     }
 }

@@ -17,6 +17,7 @@ namespace Game.Interaction
                 var health = GameManager.Instance.player.thirst.Get();
                 var value = Random.Range(0f, 90f);
                 var result = Mathf.Clamp(health + value, 0, 100);
+                GameManager.Instance.player.thirst.Set(result);
                 // Once inactive, this pickup raises no further triggers.
                 gameObject.SetActive(false);
             }

@@ -1,5 +1,6 @@
 using System.Linq;
 using Game.Managers;
+using Garmerel.Utils.Optimizations;
 using Host;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -91,6 +92,11 @@ namespace Game.Tests
             Assert.Null(Near<ParticleSystem>(bird.transform.position));
             Assert.True(bird.model.activeSelf);
             Assert.Equal(PixelCrushers.QuestMachine.QuestNodeState.True, PixelCrushers.QuestMachine.QuestMachine.quests["Quest1"].nodeList[0].state);
+
+            // A bird back in its pool takes its health bar with it.
+            var bars = QuestEventTests.Bars();
+            wanderer.gameObject.Recycle();
+            Assert.Equal(bars - 1, QuestEventTests.Bars());
         }
     }
 }

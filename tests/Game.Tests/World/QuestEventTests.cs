@@ -12,6 +12,9 @@ namespace Game.Tests
     {
         private static Transform MapTarget() => (Transform) Play.Get(GameUIManager.Instance.miniMapCanvasRenderer, "_targetTransform");
 
+        // The health bars showing under the stats canvas.
+        public static int Bars() => GameUIManager.Instance.statsCanvasRect.GetComponentsInChildren<UIEnemyCanvasBar>().Length;
+
         private static QuestNodeState Node(int index) => QuestMachine.quests["Quest1"].nodeList[index].state;
 
         [Fact]
@@ -20,6 +23,7 @@ namespace Game.Tests
             var player = World();
             var game = GameManager.Instance;
             var bird = CombatTests.QuestBird;
+            var bars = Bars();
             Assert.Equal(new Vector3(0f, 0f, 30f), bird.transform.position);
             Assert.Null(GameObject.Find("QuestBirdSpawn1"));
             Assert.Same(bird.transform, MapTarget());
@@ -40,6 +44,7 @@ namespace Game.Tests
                 Play.Run("wait 0.5");
             }
             Assert.False(drone.gameObject.activeSelf);
+            Assert.Equal(bars, Bars());
             Assert.Equal(QuestNodeState.True, Node(1));
             var loot = GameObject.Find("QuestLoot1");
             Assert.Same(game.lootContainersParent, loot.transform.parent);
@@ -74,10 +79,13 @@ namespace Game.Tests
             player.thirst.Set(10f);
             Goto(player, "Food");
             Goto(player, "Water");
-            Goto(player, "Fire");
             Assert.InRange(player.hunger.Get(), 10f, 60f);
             Assert.InRange(player.thirst.Get(), 10f, 80f);
             Assert.Equal(new[] { "Get Food", "Get Liquid" }, heard.All.GetRange(2, 2));
+            // Fire quenches too, by up to 90.
+            player.thirst.Set(10f);
+            Goto(player, "Fire");
+            Assert.InRange(player.thirst.Get(), 10.001f, 100f);
             Assert.Null(GameObject.Find("Food"));
             Assert.Null(GameObject.Find("Fire"));
 
