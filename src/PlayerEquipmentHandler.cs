@@ -201,7 +201,7 @@ public class PlayerEquipmentHandler : MonoBehaviour
 
 			// Clears any tool held before the new object is created, so a holder keeps at most one
 			// tool.
-			CleanToolHolder(false);
+			CleanTools();
 			var go = Instantiate(uiItem.objectsToEquip[0]);
 			// Zeroing the local rotation and position after parenting snaps the object to the
 			// holder's grip.
@@ -281,6 +281,7 @@ public class PlayerEquipmentHandler : MonoBehaviour
 					CleanToolHolder();
 					EquipmentType  = EEquipmentType.None;
 					equipmentUiItem = null;
+					equipmentId = 0;
 					break;
 				default:
 					ResetMeshEquipment(equipItem.equipmentCat);

@@ -156,6 +156,16 @@ namespace Game.Tests
             Play.Run("frames 1");
             Assert.Equal(1, Inventory.GetInventoryItemAmount(20));
             Assert.False(player.engine.transform.Find("Model/Helmet").gameObject.activeSelf);
+
+            // An axe taken off the hands no longer mines.
+            Give("Axe");
+            var axe = Inventory.Slots.First(s => s.Item != null && s.Item.itemID == 2);
+            EventSystem.Drag(axe.gameObject, GameObject.Find(panel + "Equipment/Hands"));
+            Play.Run("frames 1");
+            Assert.Equal(EMiningType.Axe, player.equipmentHandler.CheckMiningAvailableType());
+            EventSystem.Drag(GameObject.Find(panel + "Equipment/Hands"), axe.gameObject);
+            Play.Run("frames 1");
+            Assert.Equal(EMiningType.None, player.equipmentHandler.CheckMiningAvailableType());
         }
 
         [Fact]

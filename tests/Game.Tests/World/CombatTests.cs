@@ -45,6 +45,12 @@ namespace Game.Tests
             Assert.True(Animator(player).GetBool("Shoot"));
             Assert.Equal(0f, bird.health.Get());
             Assert.True(bird.isDead);
+
+            // Mining with the spear held hides it while the axe is out.
+            Give("Axe");
+            Interact(player, "Tree");
+            Assert.Equal(EMiningType.Axe, player.equipmentHandler.CheckMiningAvailableType());
+            Assert.False(((Transform) Play.Get(player.equipmentHandler, "_weaponHolder")).GetChild(0).gameObject.activeSelf);
         }
 
         private static SpriteRenderer Icon(Enemy enemy) => enemy.transform.Find("MinimapIcon").GetComponent<SpriteRenderer>();
