@@ -31,7 +31,7 @@ public class Loot
         });
         // The "fail" bucket was picked, then a coin flip still gives the full dropAmount half the
         // time.
-        if (Math.Abs(num2 - num) < 0.01f)
+        if (Math.Abs(num2) < 0.01f)
         {
             int num3 = UnityEngine.Random.Range(0, 2);
             if (num3 == 0)
@@ -48,7 +48,7 @@ public class Loot
     }
 
     /// <summary>
-    /// Returns the chosen weight itself, not its index.
+    /// Returns the index of the chosen weight.
     /// </summary>
     private float ChooseDifferentProbabilities(float[] probs)
     {
@@ -62,7 +62,7 @@ public class Loot
         {
             if (num2 < probs[i])
             {
-                return probs[i];
+                return i;
             }
             num2 -= probs[i];
         }

@@ -63,7 +63,8 @@ public class QuestInteractionHandler : MonoBehaviour, IMessageHandler
 
     public void OnMessage(MessageArgs messageArgs)
     {
-        // Another sender used our parameter; stop listening while keeping the parameter.
+        // Another sender used our parameter; stop listening and clear it, so no duplicate is sent.
         DetachEventListeners();
+        OnLootOpenedMessageParameter = string.Empty;
     }
 }

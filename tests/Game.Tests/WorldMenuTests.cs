@@ -46,6 +46,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChestWhoseTakeLootAnotherSentFirstSendsNone()
+        {
+            // Named apart from its parameter, so the TakeLoot does not hide it.
+            var player = World();
+            GameObject.Find("Chest").name = "Crate";
+            PixelCrushers.MessageSystem.SendMessage(null, "TakeLoot", "Chest");
+            using var heard = new Heard("TakeLoot");
+            Interact(player, "Crate");
+            Assert.NotNull(Object.FindObjectOfType<ChestPopup>());
+            Assert.Empty(heard.All);
+        }
+
+        [Fact]
         public void WorkbenchCraftsWhenTheResourcesAreThereAndWarnsWhenShort()
         {
             var player = World();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Game.Managers;
 using Host;
 using PixelCrushers;
@@ -99,6 +100,10 @@ namespace Game.Tests
             Assert.Equal(35, player.equipmentHandler.equipmentUiItem.itemID);
             Assert.Equal(6, Inventory.GetInventoryItemAmount(3));
             Assert.Null(GameObject.Find("Rock"));
+
+            // An even drop chance still gives the tool's share on a success: 4 at 0.5 gives 2.
+            var even = new Loot { dropAmount = 4, dropChance = 50 };
+            Assert.Contains(2, Enumerable.Range(0, 20).Select(_ => even.CalculateSpawnAmount(0.5f)));
         }
     }
 }
