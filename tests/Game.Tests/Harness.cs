@@ -16,7 +16,7 @@ namespace Game.Tests
     // scene file would hold for controls that have no view of their own.
     public static class Play
     {
-        // The save files sit beside the data folder, so each play gets a folder of its own to hold both.
+        // Each play gets a folder of its own for its data folder, where the save files go.
         private static string _folder;
 
         public static string DataDir => Path.Combine(_folder, "data");

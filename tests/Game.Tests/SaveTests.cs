@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The save files beside the data folder: nothing to read on a first start of the World.
+    // The save files in the data folder: nothing to read on a first start of the World.
     public class SaveTests
     {
         [Fact]

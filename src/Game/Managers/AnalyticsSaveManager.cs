@@ -14,9 +14,7 @@ namespace Game.Managers
         {
             base.OnAwake();
 
-            // The name is appended straight to persistentDataPath without a separator, so the file
-            // sits beside that folder, not inside it.
-            _filePath = Application.persistentDataPath + "_analyticsBeta.data";
+            _filePath = Path.Combine(Application.persistentDataPath, "_analyticsBeta.data");
         }
 
         public void Save()

@@ -14,9 +14,7 @@ namespace Game.Managers
         {
             base.OnAwake();
 
-            // As in the analytics file, there is no separator, so the file is named beside
-            // persistentDataPath rather than inside it.
-            _filePath = Application.persistentDataPath + "_app.data";
+            _filePath = Path.Combine(Application.persistentDataPath, "_app.data");
         }
         
         /// <summary>

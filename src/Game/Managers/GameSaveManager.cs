@@ -21,9 +21,7 @@ namespace Game.Managers
         protected override void OnAwake()
         {
             base.OnAwake();
-            // The file name is appended directly to the path without a separator, so the file
-            // lands beside the persistent data folder rather than inside it.
-            _filePath = Application.persistentDataPath + "_gameBeta1012.data";
+            _filePath = Path.Combine(Application.persistentDataPath, "_gameBeta1012.data");
         }
 
         /// <summary>

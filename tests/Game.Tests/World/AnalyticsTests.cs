@@ -65,7 +65,7 @@ namespace Game.Tests
 
                 // A short pause keeps the session; one over five minutes sends the saved one.
                 Play.Run("pause", "resume", "pause");
-                Assert.Contains(user.platformId, File.ReadAllText(Play.DataDir + "_analyticsBeta.data"));
+                Assert.Contains(user.platformId, File.ReadAllText(Path.Combine(Play.DataDir, "_analyticsBeta.data")));
                 user.pauseEnterStamp -= 6 * 60 * 1000;
                 Play.Run("resume");
                 var session = Events("sessions", user.platformId).Single();

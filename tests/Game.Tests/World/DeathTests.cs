@@ -18,7 +18,7 @@ namespace Game.Tests
     {
         private const string Repeat = "HUDCanvas/AlertPopup(Clone)/Root/Accept";
 
-        private static string SaveFile => Play.DataDir + "_gameBeta1012.data";
+        private static string SaveFile => Path.Combine(Play.DataDir, "_gameBeta1012.data");
 
         [Fact]
         public void AHitToZeroStopsTheInputShowsThePopupAndRepeatReloadsWithoutSaving()

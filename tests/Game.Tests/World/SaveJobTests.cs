@@ -55,7 +55,7 @@ namespace Game.Tests
             CombatTests.QuestBird.DamageHandler.TakeDamage(20f);
             var pauseStamp = AuthenticationManager.Instance.UserData.pauseEnterStamp;
             Play.Run("quit");
-            foreach (var file in new[] { "_gameBeta1012.data", "_app.data", "_analyticsBeta.data" }) Assert.True(File.Exists(Play.DataDir + file), file);
+            foreach (var file in new[] { "_gameBeta1012.data", "_app.data", "_analyticsBeta.data" }) Assert.True(File.Exists(Path.Combine(Play.DataDir, file)), file);
 
             player = World(keepData: true);
             Assert.Equal(new Vector3(5f, 0f, 5f), Pos(player));
