@@ -161,11 +161,12 @@ namespace Game.Managers
 
         /// <summary>
         /// Replaces all recorded state, even when data is null. A null input leaves the store
-        /// empty.
+        /// empty and no node started.
         /// </summary>
         public void Deserialize(Dictionary<string, object> data)
         {
             _activeQuestMetadataList = new Dictionary<string, List<QuestMetadata>>();
+            _lastStartedNode = string.Empty;
 
             if (data == null)
                 return;
@@ -191,9 +192,13 @@ namespace Game.Managers
 
         private void CommitMessages()
         {
-            // The OnMessage handler here also receives these replayed messages.
-            foreach (var nodeKey in  _activeQuestMetadataList.Keys) {
-                var questMetaList  = _activeQuestMetadataList[nodeKey];
+            // The OnMessage handler here also receives these replayed messages, so the loops run
+            // on copies of the dictionary and its lists.
+            Dictionary<string, List<QuestMetadata>> clone
+                = new Dictionary<string, List<QuestMetadata>>(_activeQuestMetadataList);
+
+            foreach (var nodeKey in  clone.Keys) {
+                var questMetaList  = new List<QuestMetadata>(clone[nodeKey]);
                 foreach (var questMeta in questMetaList)
                 {
                     // Sent with a null sender, using the stored message, parameter and node

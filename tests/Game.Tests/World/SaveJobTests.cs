@@ -28,6 +28,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "Quest State Changed Quest1", "SpawnDrone QuestDroneSpawn1", "ApplyBubble QuestDrone", "MoveDronePosition QuestDronePoint1" },
                 Kept("FollowDrone"));
             Play.Run("pause");
+            // Loaded again while FollowDrone is current: the replay neither throws nor files its messages twice.
+            GameManager.Instance.LoadQuestSaveData();
+            Assert.Equal(4, Kept("FollowDrone").Length);
 
             World(keepData: true);
             Assert.Equal(QuestNodeState.Active, QuestMachine.quests["Quest1"].nodeList[1].state);
