@@ -235,8 +235,8 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
         statsDetail["session_id"] = AuthenticationManager.Instance.UserData.sessionId;
         statsDetail["client_date"] = Extensions.JavaTimeStampToMysqlDate(Extensions.GetTimestampMs());
         statsDetail["client_stamp"] = Extensions.JavaTimeStampToMysqlDateTime(Extensions.GetTimestampMs());
-        // The duration here is the time since the pause stamp, not since the local session start.
-        statsDetail["duration"] = Extensions.GetTimestampMs() - AuthenticationManager.Instance.UserData.pauseEnterStamp;
+        // The duration is the time since the local session start, as at a pause or quit.
+        statsDetail["duration"] = Extensions.GetTimestampMs() - _localSessionStart;
         statsDetail["ip"] = AuthenticationManager.Instance.UserData.ip;
         statsDetail["country"] = AuthenticationManager.Instance.UserData.country;
         statsDetail["city"] = AuthenticationManager.Instance.UserData.city;

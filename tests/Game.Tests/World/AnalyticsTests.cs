@@ -56,12 +56,16 @@ namespace Game.Tests
                 World();
                 var user = AuthenticationManager.Instance.UserData;
                 user.platformId = Guid.NewGuid().ToString("N");
+                // As restored from a session saved an hour ago; the closed hour is no part of this one.
+                user.pauseEnterStamp -= 60 * 60 * 1000;
                 // Ten times the speed, so the minute passes in fewer frames.
                 UnityEngine.Time.timeScale = 10f;
                 Play.Run("wait 59");
                 Assert.Empty(Events("session_temp", user.platformId, 5));
                 Play.Run("wait 1.1");
-                Assert.Equal(0, Events("session_temp", user.platformId).Single().GetProperty("session_id").GetInt32());
+                var temp = Events("session_temp", user.platformId).Single();
+                Assert.Equal(0, temp.GetProperty("session_id").GetInt32());
+                Assert.True(temp.GetProperty("duration").GetInt64() < 60 * 60 * 1000);
 
                 // A short pause keeps the session; one over five minutes sends the saved one.
                 Play.Run("pause", "resume", "pause");
