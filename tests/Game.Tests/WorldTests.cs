@@ -132,11 +132,21 @@ namespace Game.Tests
             audio.PlayMusic("Nonchalant_Oceans");
             Assert.True(audio.mainMusicSource.isPlaying);
             Play.Set(audio, "_sfxClips", new List<AudioClip> { new AudioClip { name = "menu_click", length = 1f } });
+            var other = audio.gameObject.AddComponent<AudioSource>();
+            audio.PlaySfx("menu_click", true, other);
             audio.PlaySfx("menu_click");
             Assert.True(audio.sfxSource.isPlaying);
             Assert.Equal("menu_click", audio.sfxSource.clip.name);
             Assert.True(audio.StopSfx("menu_click"));
-            Assert.False(audio.sfxSource.isPlaying);
+            Assert.False(audio.sfxSource.isPlaying || other.isPlaying);
+
+            // An unknown track breaks no later call, and a track that has ended plays again.
+            audio.PlayMusic("Missing");
+            Assert.False(audio.StopMusic("Nonchalant_Oceans"));
+            audio.PlayMusic("Nonchalant_Oceans", isLooping: false);
+            Play.Run("wait 11");
+            audio.PlayMusic("Nonchalant_Oceans", isLooping: false);
+            Assert.True(audio.mainMusicSource.isPlaying);
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace Game.Managers
 
         public void PlayMusic(string audioId, bool isLooping = true, AudioSource audioSource = null, float volume = 0.8f)
         {
-            // A call with the clip that is already playing is ignored, so the track does not
+            // A call with the clip that is still playing is ignored, so the track does not
             // restart.
             if (IsMusicPlaying(audioId))
             {
@@ -40,12 +40,12 @@ namespace Game.Managers
 
             if (_musicPlaying.Count > 0)
             {
-                // Removing inside a forward loop skips the element after each removal. With two or
-                // more entries, only every other one is stopped.
+                // Each entry is stopped and removed; the index steps back after each removal.
                 for (int i = 0; i < _musicPlaying.Count; i++)
                 {
                     _musicPlaying[i].source.Stop();
                     _musicPlaying.RemoveAt(i);
+                    i--;
                 }
             }
 
@@ -76,12 +76,13 @@ namespace Game.Managers
             {
                 if (_musicPlaying[i].source != null)
                 {
-                    // Matching is by clip name, so every entry with that name is targeted, subject
-                    // to the skip caused by RemoveAt.
-                    if (_musicPlaying[i].clip.name == audioId)
+                    // Matching is by clip name, so every entry with that name is stopped; an entry
+                    // whose clip was not found matches none.
+                    if (_musicPlaying[i].clip != null && _musicPlaying[i].clip.name == audioId)
                     {
                         _musicPlaying[i].source.Stop();
                         _musicPlaying.RemoveAt(i);
+                        i--;
                         isStopEnabled = true;
                     }
                 }
@@ -102,6 +103,7 @@ namespace Game.Managers
                     if (_sfxPlaying[i].source == sfxSource)
                     {
                         _sfxPlaying.RemoveAt(i);
+                        i--;
                     }
                 }
             }
@@ -130,10 +132,11 @@ namespace Game.Managers
             {
                 if (_sfxPlaying[i].source != null)
                 {
-                    if (_sfxPlaying[i].clip.name == audioId)
+                    if (_sfxPlaying[i].clip != null && _sfxPlaying[i].clip.name == audioId)
                     {
                         _sfxPlaying[i].source.Stop();
                         _sfxPlaying.RemoveAt(i);
+                        i--;
                         isStopEnabled = true;
                     }
                 }
@@ -182,9 +185,9 @@ namespace Game.Managers
         {
             for (int i = 0; i < _musicPlaying.Count; i++)
             {
-                // This throws if a tracked entry has a null clip, which a failed FindClip in
-                // PlayMusic can leave behind.
-                if (_musicPlaying[i].clip.name == audioId)
+                // A failed FindClip in PlayMusic can leave an entry with a null clip; a
+                // non-looping track that has ended no longer counts.
+                if (_musicPlaying[i].clip != null && _musicPlaying[i].clip.name == audioId && _musicPlaying[i].source.isPlaying)
                 {
                     return true;
                 }
