@@ -67,8 +67,9 @@ public class SceneLoader : Singleton<SceneLoader>
             {
                 _currentLoadingScene = _pendingScenes[currentIndex];
                 var sceneAsync = SceneManager.LoadSceneAsync(_currentLoadingScene, LoadSceneMode.Additive);
-                // Activation is held back so all scenes can load before any of them appear.
-                sceneAsync.allowSceneActivation = false;
+                // Only the last scene's activation is held back until the cover is in: a later
+                // load queues behind a held one and would never progress.
+                sceneAsync.allowSceneActivation = currentIndex < _pendingScenes.Length - 1;
                 _sceneLoadinOperations[currentIndex] = sceneAsync;
                 // With activation held, progress stops at 0.9, which counts as loaded.
                 while (sceneAsync.progress < 0.9f)
@@ -84,7 +85,7 @@ public class SceneLoader : Singleton<SceneLoader>
 
             // Held just below 100 until activation and cleanup finish.
             _progress = 99.9f;
-            // The screen is covered before scenes activate so the switch is hidden.
+            // The screen is covered before the held scene activates so the switch is hidden.
             yield return FadeIn();
             if (_sceneLoadinOperations != null)
             {

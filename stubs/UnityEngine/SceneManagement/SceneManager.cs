@@ -48,13 +48,14 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        // Each frame an operation loads a further 45 % up to 90 %; then, once allowed and in order, it activates and is done.
+        // In order, each frame an operation loads a further 45 % up to 90 % once those before it are done (one held
+        // back stalls the queue); then, once allowed, it activates and is done.
         internal static void UpdateOperations()
         {
             bool blocked = false;
             foreach (AsyncOperation op in s_Operations.ToArray())
             {
-                if (op.progress < 0.9f) op.progress = Math.Min(0.9f, op.progress + 0.45f);
+                if (op.progress < 0.9f && !blocked) op.progress = Math.Min(0.9f, op.progress + 0.45f);
                 if (op.progress >= 0.9f && !blocked && op.allowSceneActivation)
                 {
                     s_Operations.Remove(op);

@@ -6,6 +6,7 @@ using Host;
 using PixelCrushers;
 using PixelCrushers.QuestMachine;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.WorldPlayTests;
@@ -82,7 +83,8 @@ namespace Game.Tests
             var cover = Play.Ui<Image>("Cover", null);
             cover.gameObject.tag = "Cover";
             Object.DontDestroyOnLoad(cover);
-            loader.Load("World");
+            SceneManager.RegisterScene("Extra", () => new GameObject("Extra"));
+            loader.Load("World", "Extra");
             var progress = new List<float>();
             var alpha = new List<float>();
             for (var i = 0; i < 120 && loader.Progress < 100f; i++)
@@ -99,6 +101,7 @@ namespace Game.Tests
             Play.Run("wait 1");
             Assert.True(cover.color.a <= 0f);
             Assert.NotNull(Object.FindObjectOfType<GameManager>());
+            Assert.NotNull(GameObject.Find("Extra"));
             Assert.Null(Object.FindObjectOfType<LoadUI>());
         }
     }
