@@ -504,8 +504,12 @@ namespace Game.Managers
                     spawnLootPosition.SetActive(false);
                     // values[0] is a Resources path to the loot prefab.
                     var prefabPath = (string)messageArgs.values[0];
-                    if (prefabPath == null) Debug.LogError($"GameManager -> OnMessage: SPAWN_LOOT loot prefab [{prefabPath}] not found!");
-                    var lootPrefab = (GameObject)Resources.Load(prefabPath);
+                    var lootPrefab = prefabPath == null ? null : (GameObject)Resources.Load(prefabPath);
+                    if (lootPrefab == null)
+                    {
+                        Debug.LogError($"GameManager -> OnMessage: SPAWN_LOOT loot prefab [{prefabPath}] not found!");
+                        return;
+                    }
                     var lootGo = Optimizations.ObjectPool.Spawn(
                         lootPrefab,
                         lootContainersParent,
