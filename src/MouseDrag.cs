@@ -104,9 +104,10 @@ public class MouseDrag : MonoBehaviour
     {
         if (isControlled)
         {
-            float rayLenght = 10f;
+            float rayLenght = 20f;
             Vector3 direction = new Vector3(0, -1, 0);
-            // Starts 10 above the piece and runs 10 down, e.g. at y 2.25 it spans 12.25 to 2.25.
+            // Starts 10 above the piece and runs 20 down, e.g. at y 2.25 it spans 12.25 to -7.75, so
+            // sockets on the ground below the piece are found.
             Vector3 origin = transform.position + new Vector3(0, 10, 0);
             Vector3 end = origin + direction * rayLenght;
             Debug.DrawLine(origin, end, Color.yellow);
@@ -121,7 +122,17 @@ public class MouseDrag : MonoBehaviour
                 {
                     CreateGhostMesh();
                 }
+                _ghostObject.SetActive(true);
                 _ghostObject.transform.position = GetGhostPosition(_raycastHit.collider.transform.position);
+            }
+            else
+            {
+                // Off every socket: a release connects nowhere and the marker is hidden.
+                _lastSocketCollider = null;
+                if (_ghostObject != null)
+                {
+                    _ghostObject.SetActive(false);
+                }
             }
         }
     }

@@ -31,5 +31,38 @@ namespace Game.Tests
             Play.Run("drag World/BuildingPiece Tree");
             Assert.Equal(socket.position, piece.transform.position);
         }
+
+        [Fact]
+        public void APieceReleasedOffAGroundSocketStaysFreeAndConnectsOverIt()
+        {
+            World();
+            var piece = GameObject.Find("BuildingPiece");
+            var socket = GameObject.Find("BuildingSocket").transform;
+            var over = socket.position;
+            socket.position = new Vector3(over.x, 0f, over.z);
+            // Pressed on the piece, moved along the points and released there.
+            void Drag(params Vector3[] points)
+            {
+                Input.mousePosition = Camera.main.WorldToScreenPoint(piece.transform.position);
+                Input.SetKey(KeyCode.Mouse0, true);
+                Play.Run("frames 1");
+                foreach (var point in points)
+                {
+                    Input.mousePosition = Camera.main.WorldToScreenPoint(point);
+                    Play.Run("frames 2");
+                }
+                Input.SetKey(KeyCode.Mouse0, false);
+                Play.Run("frames 1");
+            }
+
+            Play.Run("wait 2");
+            Drag(over, GameObject.Find("Tree").transform.position);
+            Assert.True(piece.GetComponent<MouseDrag>().isControlled);
+            Assert.NotEqual(socket.position, piece.transform.position);
+
+            Drag(over);
+            Assert.Equal(socket.position, piece.transform.position);
+            Assert.False(piece.GetComponent<MouseDrag>().isControlled);
+        }
     }
 }
