@@ -103,9 +103,9 @@ public class MiniMapCanvasRenderer : MonoBehaviour, IMessageHandler
                 rotationDegree *= -1;
             }
 
-            // Angle of the direction in degrees. The 90° offset turns the marker's up axis toward
-            // it.
-            var atan2 = Mathf.Atan2(direction.y, direction.x) * 180f / Mathf.PI;
+            // Angle of the direction on the ground (X/Z) in degrees. The 90° offset turns the
+            // marker's up axis toward it; Z is taken by its size, as the -90° tilt mirrors it.
+            var atan2 = Mathf.Atan2(System.Math.Abs(direction.z), direction.x) * 180f / Mathf.PI;
             _minimapTarget.rotation = Quaternion.Euler(rotationDegree,0, atan2 - 90.0f);
         }
     }
@@ -137,8 +137,11 @@ public class MiniMapCanvasRenderer : MonoBehaviour, IMessageHandler
             mapCamera.targetTexture = null;
         }
 
-        // The RenderTexture created in Start is destroyed here together with this component.
+        // The RenderTexture created in Start, and the bounds' mesh and material, are destroyed here
+        // together with this component.
         Destroy(_targetTexture);
+        Destroy(_boundMesh);
+        Destroy(_boundMaterial);
         
         MessageSystem.RemoveListener(this);
     }

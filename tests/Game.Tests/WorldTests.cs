@@ -161,6 +161,14 @@ namespace Game.Tests
             far.position = Pos(player) + new Vector3(3f, 0f, 0f);
             Play.Run("frames 1");
             Assert.Equal(far.position, map._minimapTarget.position);
+
+            // The marker's up axis points at the target on the ground, north or south of the player.
+            foreach (var offset in new[] { new Vector3(60f, 0f, 80f), new Vector3(-60f, 0f, -80f) })
+            {
+                far.position = Pos(player) + offset;
+                Play.Run("frames 1");
+                Assert.True(Vector3.Distance(offset.normalized, map._minimapTarget.rotation * Vector3.up) < 0.01f);
+            }
         }
     }
 }
