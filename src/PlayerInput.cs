@@ -56,8 +56,8 @@ public class PlayerInput : MonoBehaviour {
     }
 
     protected virtual void MoveCharacter() {
-        playerEngine.input.x = CnControls.CnInputManager.GetAxis("Horizontal");
-        playerEngine.input.y = CnControls.CnInputManager.GetAxis("Vertical");
+        playerEngine.input.x = CnControls.CnInputManager.GetAxis(horizontalInput);
+        playerEngine.input.y = CnControls.CnInputManager.GetAxis(verticallInput);
     }
     
     protected virtual void StrafeInput()
