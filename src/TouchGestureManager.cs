@@ -13,12 +13,12 @@ public class TouchGestureManager : Singleton<TouchGestureManager>
   }
   
   /// <summary>
-  /// A held button is checked first, then press, then release. Returns null when the left button is
-  /// idle.
+  /// A button held past its press frame is checked first, then press, then release. Returns null
+  /// when the left button is idle.
   /// </summary>
   private Touch? ConvertMouseToTouch()
   {
-      if (Input.GetMouseButton(0))
+      if (Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0))
       {
           return new Touch()
           {
