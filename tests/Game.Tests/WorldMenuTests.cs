@@ -53,6 +53,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChestWhoseTakeLootAnotherSentFirstSendsNone()
+        {
+            // Named apart from its parameter, so the TakeLoot does not hide it.
+            var player = World();
+            GameObject.Find("Chest").name = "Crate";
+            PixelCrushers.MessageSystem.SendMessage(null, "TakeLoot", "Chest");
+            using var heard = new Heard("TakeLoot");
+            Interact(player, "Crate");
+            Assert.NotNull(Object.FindObjectOfType<ChestPopup>());
+            Assert.Empty(heard.All);
+        }
+
+        [Fact]
         public void WorkbenchCraftsWhenTheResourcesAreThereAndWarnsWhenShort()
         {
             var player = World();
@@ -163,6 +176,16 @@ namespace Game.Tests
             Play.Run("frames 1");
             Assert.Equal(1, Inventory.GetInventoryItemAmount(20));
             Assert.False(player.engine.transform.Find("Model/Helmet").gameObject.activeSelf);
+
+            // An axe taken off the hands no longer mines.
+            Give("Axe");
+            var axe = Inventory.Slots.First(s => s.Item != null && s.Item.itemID == 2);
+            EventSystem.Drag(axe.gameObject, GameObject.Find(panel + "Equipment/Hands"));
+            Play.Run("frames 1");
+            Assert.Equal(EMiningType.Axe, player.equipmentHandler.CheckMiningAvailableType());
+            EventSystem.Drag(GameObject.Find(panel + "Equipment/Hands"), axe.gameObject);
+            Play.Run("frames 1");
+            Assert.Equal(EMiningType.None, player.equipmentHandler.CheckMiningAvailableType());
         }
 
         [Fact]

@@ -56,16 +56,20 @@ namespace Game.Tests
                 World();
                 var user = AuthenticationManager.Instance.UserData;
                 user.platformId = Guid.NewGuid().ToString("N");
+                // As restored from a session saved an hour ago; the closed hour is no part of this one.
+                user.pauseEnterStamp -= 60 * 60 * 1000;
                 // Ten times the speed, so the minute passes in fewer frames.
                 UnityEngine.Time.timeScale = 10f;
                 Play.Run("wait 59");
                 Assert.Empty(Events("session_temp", user.platformId, 5));
                 Play.Run("wait 1.1");
-                Assert.Equal(0, Events("session_temp", user.platformId).Single().GetProperty("session_id").GetInt32());
+                var temp = Events("session_temp", user.platformId).Single();
+                Assert.Equal(0, temp.GetProperty("session_id").GetInt32());
+                Assert.True(temp.GetProperty("duration").GetInt64() < 60 * 60 * 1000);
 
                 // A short pause keeps the session; one over five minutes sends the saved one.
                 Play.Run("pause", "resume", "pause");
-                Assert.Contains(user.platformId, File.ReadAllText(Play.DataDir + "_analyticsBeta.data"));
+                Assert.Contains(user.platformId, File.ReadAllText(Path.Combine(Play.DataDir, "_analyticsBeta.data")));
                 user.pauseEnterStamp -= 6 * 60 * 1000;
                 Play.Run("resume");
                 var session = Events("sessions", user.platformId).Single();

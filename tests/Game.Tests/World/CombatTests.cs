@@ -1,5 +1,6 @@
 using System.Linq;
 using Game.Managers;
+using Garmerel.Utils.Optimizations;
 using Host;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -44,6 +45,12 @@ namespace Game.Tests
             Assert.True(Animator(player).GetBool("Shoot"));
             Assert.Equal(0f, bird.health.Get());
             Assert.True(bird.isDead);
+
+            // Mining with the spear held hides it while the axe is out.
+            Give("Axe");
+            Interact(player, "Tree");
+            Assert.Equal(EMiningType.Axe, player.equipmentHandler.CheckMiningAvailableType());
+            Assert.False(((Transform) Play.Get(player.equipmentHandler, "_weaponHolder")).GetChild(0).gameObject.activeSelf);
         }
 
         private static SpriteRenderer Icon(Enemy enemy) => enemy.transform.Find("MinimapIcon").GetComponent<SpriteRenderer>();
@@ -91,6 +98,11 @@ namespace Game.Tests
             Assert.Null(Near<ParticleSystem>(bird.transform.position));
             Assert.True(bird.model.activeSelf);
             Assert.Equal(PixelCrushers.QuestMachine.QuestNodeState.True, PixelCrushers.QuestMachine.QuestMachine.quests["Quest1"].nodeList[0].state);
+
+            // A bird back in its pool takes its health bar with it.
+            var bars = QuestEventTests.Bars();
+            wanderer.gameObject.Recycle();
+            Assert.Equal(bars - 1, QuestEventTests.Bars());
         }
     }
 }

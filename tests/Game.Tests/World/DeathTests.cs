@@ -6,6 +6,7 @@ using Host;
 using PixelCrushers;
 using PixelCrushers.QuestMachine;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.WorldPlayTests;
@@ -18,7 +19,7 @@ namespace Game.Tests
     {
         private const string Repeat = "HUDCanvas/AlertPopup(Clone)/Root/Accept";
 
-        private static string SaveFile => Play.DataDir + "_gameBeta1012.data";
+        private static string SaveFile => Path.Combine(Play.DataDir, "_gameBeta1012.data");
 
         [Fact]
         public void AHitToZeroStopsTheInputShowsThePopupAndRepeatReloadsWithoutSaving()
@@ -32,6 +33,8 @@ namespace Game.Tests
             Assert.True(player.isDead.Get());
             Assert.True(player.engine.animator.GetBool("IsDead"));
             Assert.False(player.engine.GetComponent<PlayerInput>().enabled);
+            // The player's death is no enemy's: birds and drones live on.
+            Assert.DoesNotContain(Object.FindObjectsOfType<Enemy>(), e => e.isDead);
             var screen = Play.Run("wait 0.5", "screen");
             Assert.Contains("HUDCanvas/AlertPopup(Clone)/Root/Title: It isn't the end", screen);
             Assert.Contains(Repeat + "/Label: Repeat", screen);
@@ -82,7 +85,8 @@ namespace Game.Tests
             var cover = Play.Ui<Image>("Cover", null);
             cover.gameObject.tag = "Cover";
             Object.DontDestroyOnLoad(cover);
-            loader.Load("World");
+            SceneManager.RegisterScene("Extra", () => new GameObject("Extra"));
+            loader.Load("World", "Extra");
             var progress = new List<float>();
             var alpha = new List<float>();
             for (var i = 0; i < 120 && loader.Progress < 100f; i++)
@@ -99,6 +103,7 @@ namespace Game.Tests
             Play.Run("wait 1");
             Assert.True(cover.color.a <= 0f);
             Assert.NotNull(Object.FindObjectOfType<GameManager>());
+            Assert.NotNull(GameObject.Find("Extra"));
             Assert.Null(Object.FindObjectOfType<LoadUI>());
         }
     }

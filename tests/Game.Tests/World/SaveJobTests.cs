@@ -28,6 +28,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "Quest State Changed Quest1", "SpawnDrone QuestDroneSpawn1", "ApplyBubble QuestDrone", "MoveDronePosition QuestDronePoint1" },
                 Kept("FollowDrone"));
             Play.Run("pause");
+            // Loaded again while FollowDrone is current: the replay neither throws nor files its messages twice.
+            GameManager.Instance.LoadQuestSaveData();
+            Assert.Equal(4, Kept("FollowDrone").Length);
 
             World(keepData: true);
             Assert.Equal(QuestNodeState.Active, QuestMachine.quests["Quest1"].nodeList[1].state);
@@ -55,7 +58,7 @@ namespace Game.Tests
             CombatTests.QuestBird.DamageHandler.TakeDamage(20f);
             var pauseStamp = AuthenticationManager.Instance.UserData.pauseEnterStamp;
             Play.Run("quit");
-            foreach (var file in new[] { "_gameBeta1012.data", "_app.data", "_analyticsBeta.data" }) Assert.True(File.Exists(Play.DataDir + file), file);
+            foreach (var file in new[] { "_gameBeta1012.data", "_app.data", "_analyticsBeta.data" }) Assert.True(File.Exists(Path.Combine(Play.DataDir, file)), file);
 
             player = World(keepData: true);
             Assert.Equal(new Vector3(5f, 0f, 5f), Pos(player));
