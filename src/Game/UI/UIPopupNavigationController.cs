@@ -10,7 +10,6 @@ namespace Game.UI
     {
         private readonly List<UIView> _views = new List<UIView>();
         private UIView _currentView;
-        private bool _showPreviousPopupAnimation;
         private readonly HashSet<UIView> _hiddenViews = new HashSet<UIView>();
 
         /// <summary>
@@ -29,14 +28,12 @@ namespace Game.UI
 
         public void Push(UIView pushedView, bool show = true, bool showPreviousAnimation = true)
         {
-            // When true, the previous popup is hidden now and shown again when this one is popped.
-            _showPreviousPopupAnimation = showPreviousAnimation;
-
             UIView prevView = null;
             if(_views.Count > 0)
                 prevView = _views[_views.Count-1];
 
-            if(prevView != null && _showPreviousPopupAnimation)
+            // When true, the previous popup is hidden now and shown again when this one is popped.
+            if(prevView != null && showPreviousAnimation)
             {
                 prevView.Hide();
                 _hiddenViews.Add(prevView);
