@@ -1,7 +1,6 @@
 using EasyBuildSystem.Scripts.Buildings.Enums.Builder;
 using Game.Managers;
 using Game.UI;
-using Garmerel.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;
@@ -28,7 +27,7 @@ public class BuildPopup: Popup
               base.OnRegister();
               _closeBtn.onClick.AddListener(Close);
               _resourcesButton.onClick.AddListener(OnResourcesButtonClick);
-              var gameManager = Singleton<GameManager>.Instance;
+              var gameManager = GameManager.Instance;
 
               // The player camera's distance and height are captured once at register time, before
               // Show overrides them, so Close can restore them.
@@ -39,7 +38,7 @@ public class BuildPopup: Popup
        public override void Load(params object[] options)
        {
               base.Load();
-              _buildingItemsPanel.Register(Singleton<GameManager>.Instance.player.cullmanCraftItems);
+              _buildingItemsPanel.Register(GameManager.Instance.player.cullmanCraftItems);
               _buildingItemsPanel.SetRootController(this);
               _buildingItemsPanel.UpdateInfo();
        }
@@ -48,12 +47,12 @@ public class BuildPopup: Popup
        {
               base.Show(silent);
 
-              var gameManager = Singleton<GameManager>.Instance;
+              var gameManager = GameManager.Instance;
               gameManager.player.SetInputState(false);
 
               var baseBuildingGrid = gameManager.baseBuildingGrid;
               
-              Singleton<GameUIManager>.Instance.hudCanvasGroup.alpha = 0;
+              GameUIManager.Instance.hudCanvasGroup.alpha = 0;
               
               baseBuildingGrid.gameObject.SetActive(true);
 
@@ -77,11 +76,11 @@ public class BuildPopup: Popup
               
               // Building mode is set to None first, so no placement stays active once the camera
               // returns to the player.
-              Singleton<GameUIManager>.Instance.BuildConstructor.ChangeMode(BuildMode.None);
+              GameUIManager.Instance.BuildConstructor.ChangeMode(BuildMode.None);
               
-              var gameManager = Singleton<GameManager>.Instance;
+              var gameManager = GameManager.Instance;
               
-              Singleton<GameUIManager>.Instance.hudCanvasGroup.alpha = 1;
+              GameUIManager.Instance.hudCanvasGroup.alpha = 1;
               
               gameManager.baseBuildingGrid.gameObject.SetActive(false);
               

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Game.Managers;
 using Game.UI;
-using Garmerel.Utils;
 using Garmerel.Utils.Delegates.Shared;
 using Garmerel.Utils.Optimizations;
 using UnityEngine;
@@ -46,7 +45,7 @@ using Random = System.Random;
               
               // Slot counts come from player capacities at register time. A later capacity change
               // does not resize these arrays.
-              _uiContainerItems = new UI_ContainerSlot[Singleton<GameManager>.Instance.player.containerCapacity.Get()];
+              _uiContainerItems = new UI_ContainerSlot[GameManager.Instance.player.containerCapacity.Get()];
               
               // The pool holds one spare beyond the slots that are spawned.
               ObjectPool.CreatePool<UI_ContainerSlot>(_uiContainerItemPrefab, _uiContainerItems.Length + 1);
@@ -60,7 +59,7 @@ using Random = System.Random;
                      _uiContainerItems[i] = newItem;
               }
 
-              _uiContainerDestinationItems = new UIContainerDestinationItem[Singleton<GameManager>.Instance.player.inventoryCapacity.Get()];
+              _uiContainerDestinationItems = new UIContainerDestinationItem[GameManager.Instance.player.inventoryCapacity.Get()];
               ObjectPool.CreatePool<UIContainerDestinationItem>(_uiContainerDestinationItemPrefab, _uiContainerDestinationItems.Length + 1);
               
               for (var i = 0; i < _uiContainerDestinationItems.Length; i++)
@@ -68,13 +67,13 @@ using Random = System.Random;
                      var newItem = ObjectPool.Spawn(_uiContainerDestinationItemPrefab);
                      newItem.transform.SetParent(_inventoryContentRoot, false);
                      newItem.transform.localScale = Vector3.one;
-                     newItem.UISlot.Initialize(Singleton<GameUIManager>.Instance.UiInventory.uiPlayerEquipment);
+                     newItem.UISlot.Initialize(GameUIManager.Instance.UiInventory.uiPlayerEquipment);
                      _uiContainerDestinationItems[i] = newItem;
                      _inventorySlots.Add(_uiContainerDestinationItems[i].gameObject);
               }
 
               // Slot IDs are assigned after all destination slots exist under the root.
-              Singleton<GameUIManager>.Instance.UiInventory.AutoAdjustSlotsId(_inventoryContentRoot.gameObject);
+              GameUIManager.Instance.UiInventory.AutoAdjustSlotsId(_inventoryContentRoot.gameObject);
 
               _backBtn.onClick.AddListener(OnClick_BackBtn);
               _takeAllBtn.onClick.AddListener(OnClick_TakeAllBtn);
@@ -99,12 +98,12 @@ using Random = System.Random;
               
               for (int i = 0; i < _uiContainerItems.Length; i++)
               {
-                     _uiContainerItems[i].Initialize(_lootContainer.UiContainer.gameObject, Singleton<GameUIManager>.Instance.UiInventory.uiPlayerEquipment);
+                     _uiContainerItems[i].Initialize(_lootContainer.UiContainer.gameObject, GameUIManager.Instance.UiInventory.uiPlayerEquipment);
               }
               
               _lootContainer.UiContainer.Initialize(_containerContentRoot.gameObject);
               
-              Singleton<GameUIManager>.Instance.UiInventory.UpdateInventoryInternal(_inventorySlots);
+              GameUIManager.Instance.UiInventory.UpdateInventoryInternal(_inventorySlots);
 
               // Item ID 32 marks a blueprint, which unlocks a random item from the full list
               // instead of being placed in the container. An item that is already known, or that
@@ -115,9 +114,9 @@ using Random = System.Random;
                      
                      if (tmpItem.itemID == 32)
                      {
-                            var itemIndex = _blueprintRandom.Next(Singleton<GameUIManager>.Instance.UiInventory.AllItems.allItems.Length);
+                            var itemIndex = _blueprintRandom.Next(GameUIManager.Instance.UiInventory.AllItems.allItems.Length);
 
-                            var pickedItem = Singleton<GameUIManager>.Instance.UiInventory.AllItems.allItems[itemIndex]
+                            var pickedItem = GameUIManager.Instance.UiInventory.AllItems.allItems[itemIndex]
                                    .GetComponent<UI_Item>();
 
                             var isBlueprintExplored = IsBlueprintExplored(pickedItem);
@@ -132,10 +131,10 @@ using Random = System.Random;
                                    // matching craft list, so the explored check must come first.
                                    if (IsBlueprintType(pickedItem))
                                    {
-                                          var blueprintPopup = (BlueprintPopup)Singleton<UIManager>.Instance.Init(nameof(BlueprintPopup), canvasName: "HUDCanvas");
+                                          var blueprintPopup = (BlueprintPopup)UIManager.Instance.Init(nameof(BlueprintPopup), canvasName: "HUDCanvas");
                                           blueprintPopup.Load(pickedItem, "NEW BLUEPRINT", "Accept");
                                           _blueprintAlertPopups.Add(blueprintPopup);
-                                          Singleton<GameManager>.Instance.player.AddNewBlueprintID(pickedItem.itemID);
+                                          GameManager.Instance.player.AddNewBlueprintID(pickedItem.itemID);
                                    }
                             }
 
@@ -160,7 +159,7 @@ using Random = System.Random;
                      
                      Debug.Log("Required loot id : " + _lootContainer.RequiredLoot[requiredLootIndex].itemId);
                      
-                     var uiItem = Singleton<GameUIManager>.Instance.UiInventory.FindItem(_lootContainer.RequiredLoot[requiredLootIndex].itemId);
+                     var uiItem = GameUIManager.Instance.UiInventory.FindItem(_lootContainer.RequiredLoot[requiredLootIndex].itemId);
 
                      if (uiItem != null)
                      {
@@ -176,10 +175,10 @@ using Random = System.Random;
                                    {
                                           if (IsBlueprintType(uiItem))
                                           {
-                                                 var blueprintPopup = (BlueprintPopup)Singleton<UIManager>.Instance.Init(nameof(BlueprintPopup), canvasName: "HUDCanvas");
+                                                 var blueprintPopup = (BlueprintPopup)UIManager.Instance.Init(nameof(BlueprintPopup), canvasName: "HUDCanvas");
                                                  blueprintPopup.Load(uiItem, "NEW BLUEPRINT", "Accept");
                                                  _blueprintAlertPopups.Add(blueprintPopup);
-                                                 Singleton<GameManager>.Instance.player.AddNewBlueprintID(uiItem.itemID);
+                                                 GameManager.Instance.player.AddNewBlueprintID(uiItem.itemID);
                                           }
                                    }
 
@@ -210,7 +209,7 @@ using Random = System.Random;
        private bool IsBlueprintExplored(UI_Item uiItem)
        {
               
-              var player = Singleton<GameManager>.Instance.player;
+              var player = GameManager.Instance.player;
               
               return player.handCraftItems.Exists(craftItem => (craftItem.itemID == uiItem.itemID)) ||
                      player.workbenchCraftItems.Exists(craftItem => (craftItem.itemID == uiItem.itemID)) ||
@@ -231,13 +230,13 @@ using Random = System.Random;
                             validBlueprint = false;
                             break;
                      case EBlueprintType.Hand:
-                            Singleton<GameManager>.Instance.player.handCraftItems.Add(uiItem);
+                            GameManager.Instance.player.handCraftItems.Add(uiItem);
                             break;
                      case EBlueprintType.Workbench:
-                            Singleton<GameManager>.Instance.player.workbenchCraftItems.Add(uiItem);
+                            GameManager.Instance.player.workbenchCraftItems.Add(uiItem);
                             break;
                      case EBlueprintType.Cullman:
-                            Singleton<GameManager>.Instance.player.cullmanCraftItems.Add(uiItem);
+                            GameManager.Instance.player.cullmanCraftItems.Add(uiItem);
                             break;
                      default:
                             validBlueprint = false;
@@ -260,7 +259,7 @@ using Random = System.Random;
               { 
                      // Popups queued during Load are pushed in order, once. Only the first is
                      // pushed without the third flag set.
-                     Singleton<UIManager>.Instance.PopupNavigationController.Push(_blueprintAlertPopups[i], true, i != 0);
+                     UIManager.Instance.PopupNavigationController.Push(_blueprintAlertPopups[i], true, i != 0);
               }
               _blueprintAlertPopups.Clear();
        }
@@ -297,10 +296,10 @@ using Random = System.Random;
               for (var i = 0; i < _lootContainer.UiContainer.containerSlots.Count; i++)
               {
                      if (_lootContainer.UiContainer.containerSlots[i] != null)
-                            Singleton<GameUIManager>.Instance.UiInventory.PickupItem(_lootContainer.UiContainer.containerSlots[i]);
+                            GameUIManager.Instance.UiInventory.PickupItem(_lootContainer.UiContainer.containerSlots[i]);
               }
               
-              Singleton<GameUIManager>.Instance.UiInventory.UpdateInventoryInternal(_inventorySlots);
+              GameUIManager.Instance.UiInventory.UpdateInventoryInternal(_inventorySlots);
               _lootContainer.UiContainer.Reset();
               _lootContainer.generatedLoot.Clear();
               Close();
@@ -308,7 +307,7 @@ using Random = System.Random;
 
        private void OnChanged_ContainerUiSlot()
        {
-              Singleton<GameUIManager>.Instance.UiInventory.UpdateInventoryInternal(_inventorySlots);
+              GameUIManager.Instance.UiInventory.UpdateInventoryInternal(_inventorySlots);
        }
 
     }

@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -45,19 +44,19 @@ public class CollectableZoneHandler : MonoBehaviour
 
 	public void UpdateInteractionType()
 	{
-		Singleton<GameManager>.Instance.player.interactionType.Set(interactionType);
+		GameManager.Instance.player.interactionType.Set(interactionType);
 		// Interaction handlers receive the container as the first parameter, which may be null
 		// when none is attached.
-		Singleton<GameManager>.Instance.player.interactionParams = new object[1] { lootContainer };
+		GameManager.Instance.player.interactionParams = new object[1] { lootContainer };
 		// Lifts the marker slightly above the zone's origin.
 		Vector3 targetPos = new Vector3(0f, 0.1f, 0f);
-		Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(base.transform.position + targetPos, _renderRadius);
+		GameManager.Instance.player.targetRenderer.ShowRenderer(transform.position + targetPos, _renderRadius);
 	}
 
 	public void ResetInteractionType()
 	{
 		// Exiting any zone resets the shared player state, even if another zone set it.
-		Singleton<GameManager>.Instance.player.interactionType.Set(EInteractionType.None);
-		Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+		GameManager.Instance.player.interactionType.Set(EInteractionType.None);
+		GameManager.Instance.player.targetRenderer.HideRenderer();
 	}
 }

@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using Garmerel.Utils.Optimizations;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,7 +40,7 @@ public class CraftPopup : Game.UI.Popup, IUICraftable
         base.OnRegister();
         // One slot per unit of craft capacity, sized once at registration; a later capacity change
         // does not resize it.
-        _uiCraftItems = new UICraftItem[Singleton<GameManager>.Instance.player.craftCapacity.Get()];
+        _uiCraftItems = new UICraftItem[GameManager.Instance.player.craftCapacity.Get()];
         // The pool holds one spare beyond the slots spawned below.
         ObjectPool.CreatePool(_uiCraftItemPrefab, _uiCraftItems.Length + 1);
         for (var i = 0; i < _uiCraftItems.Length; i++)
@@ -49,12 +48,12 @@ public class CraftPopup : Game.UI.Popup, IUICraftable
             var uiItem = ObjectPool.Spawn(_uiCraftItemPrefab);
             uiItem.transform.SetParent(_craftContentRoot, false);
             uiItem.transform.localScale = Vector3.one;
-            uiItem.UISlot.Initialize(Singleton<GameUIManager>.Instance.UiInventory.uiPlayerEquipment);
+            uiItem.UISlot.Initialize(GameUIManager.Instance.UiInventory.uiPlayerEquipment);
             _uiCraftItems[i] = uiItem;
         }
         
         // Slot ids are reassigned only after every item is parented under the content root.
-        Singleton<GameUIManager>.Instance.UiInventory.AutoAdjustSlotsId(_craftContentRoot.gameObject);
+        GameUIManager.Instance.UiInventory.AutoAdjustSlotsId(_craftContentRoot.gameObject);
         
         _backBtn.onClick.AddListener(Close);
         _craftItemBtn.onClick.AddListener(OnClick_CraftItemBtn);
@@ -71,9 +70,9 @@ public class CraftPopup : Game.UI.Popup, IUICraftable
         
         // Indexes slots by the player's workbench list, so that list must not be longer than the
         // craft capacity.
-        for (var i = 0; i < Singleton<GameManager>.Instance.player.workbenchCraftItems.Count; i++)
+        for (var i = 0; i < GameManager.Instance.player.workbenchCraftItems.Count; i++)
         {
-            _uiCraftItems[i].SetInfo(Singleton<GameManager>.Instance.player.workbenchCraftItems[i]);
+            _uiCraftItems[i].SetInfo(GameManager.Instance.player.workbenchCraftItems[i]);
         }
 
         _itemTitle.text = string.Empty;
@@ -117,12 +116,12 @@ public class CraftPopup : Game.UI.Popup, IUICraftable
         
         // Requires an item to have been toggled first; _currentToggledUIItem is null until
         // SetCurrentToggledItem runs.
-        Singleton<GameUIManager>.Instance.UiInventory.PrepareCraftItem(_currentToggledUIItem.UIItem);
-        Singleton<GameUIManager>.Instance.ShowAlertPopup("Craft", "You crafted => " + _currentToggledUIItem.UIItem.name, "OK", null);
+        GameUIManager.Instance.UiInventory.PrepareCraftItem(_currentToggledUIItem.UIItem);
+        GameUIManager.Instance.ShowAlertPopup("Craft", "You crafted => " + _currentToggledUIItem.UIItem.name, "OK", null);
 
         // Re-checks availability after crafting, since the resources just spent may no longer
         // cover another craft.
-        UpdateCraftState(Singleton<GameUIManager>.Instance.UiInventory.IsCraftAvailable(_currentToggledUIItem.UIItem));
+        UpdateCraftState(GameUIManager.Instance.UiInventory.IsCraftAvailable(_currentToggledUIItem.UIItem));
         _currentToggledUIItem.SetRequiredResourcesInfo();
     }
     

@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -39,16 +38,16 @@ public class CullmanZoneHandler : MonoBehaviour
 
     public void UpdateInteractionType()
     {
-        Singleton<GameManager>.Instance.player.interactionType.Set(EInteractionType.Build);
+        GameManager.Instance.player.interactionType.Set(EInteractionType.Build);
         // Lifts the marker slightly above the zone's origin.
         Vector3 targetPos = new Vector3(0f, 0.1f, 0f);
-        Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(base.transform.position + targetPos, _renderRadius);
+        GameManager.Instance.player.targetRenderer.ShowRenderer(transform.position + targetPos, _renderRadius);
     }
 
     public void ResetInteractionType()
     {
         // Clears the shared player state without checking which zone set it.
-        Singleton<GameManager>.Instance.player.interactionType.Set(EInteractionType.None);
-        Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+        GameManager.Instance.player.interactionType.Set(EInteractionType.None);
+        GameManager.Instance.player.targetRenderer.HideRenderer();
     }
 }

@@ -1,6 +1,5 @@
 using Game.Data;
 using Game.Managers;
-using Garmerel.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -32,7 +31,7 @@ public class DialogueListener : MonoBehaviour
     {
         if (other.CompareTag(tagMask) && _dialogueData != null && !_dialogueTriggered)
         {
-            Singleton<DialogueManager>.Instance.ShowDialogue(this);
+            DialogueManager.Instance.ShowDialogue(this);
             _dialogueTriggered = true;
         }
     }

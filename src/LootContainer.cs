@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using Garmerel.Utils.Optimizations;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,7 +60,7 @@ public class LootContainer : MonoBehaviour
             {
                 // Items are taken from the pool under the inventory parent, so the caller must
                 // recycle or transfer them.
-                GameObject item = ObjectPool.Spawn(loot.inventoryItem.gameObject, Singleton<GameManager>.Instance.inventoryParent, false);
+                GameObject item = ObjectPool.Spawn(loot.inventoryItem.gameObject, GameManager.Instance.inventoryParent, false);
                 // Appends rather than replaces, so calling again adds another batch.
                 generatedLoot.Add(item);
             }

@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -42,16 +41,16 @@ public class ManufactureZoneHandler : MonoBehaviour
 
 	public void UpdateInteractionType()
 	{
-		Singleton<GameManager>.Instance.player.interactionType.Set(interactionType);
+		GameManager.Instance.player.interactionType.Set(interactionType);
 		// Lifts the marker slightly above the zone's origin.
 		Vector3 targetPos = new Vector3(0f, 0.1f, 0f);
-		Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(base.transform.position + targetPos, _renderRadius);
+		GameManager.Instance.player.targetRenderer.ShowRenderer(transform.position + targetPos, _renderRadius);
 	}
 
 	public void ResetInteractionType()
 	{
 		// Clears the shared player state on exit whichever zone set it.
-		Singleton<GameManager>.Instance.player.interactionType.Set(EInteractionType.None);
-		Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+		GameManager.Instance.player.interactionType.Set(EInteractionType.None);
+		GameManager.Instance.player.targetRenderer.HideRenderer();
 	}
 }

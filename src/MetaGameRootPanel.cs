@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Game.Managers;
 using Game.UI;
-using Garmerel.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -30,7 +29,7 @@ public class MetaGameRootPanel : Panel
         // The navigation controller runs its coroutines on the App singleton, so this panel need
         // not be active to host them.
         var navigationController = new UIPanelNavigationController
-            {tabBar = _metaGameMenuTabBar, CoroutineEntryPoint = Garmerel.Utils.Singleton<App>.Instance};
+            {tabBar = _metaGameMenuTabBar, CoroutineEntryPoint = App.Instance};
         
         SetNavigationController(navigationController);
 
@@ -75,7 +74,7 @@ public class MetaGameRootPanel : Panel
     {
         base.Show(silent);
 
-        var gameManager = Singleton<GameManager>.Instance;
+        var gameManager = GameManager.Instance;
         // Gameplay input stays off while the menu is shown. Hide turns it back on, so the two must
         // stay paired.
         gameManager.player.SetInputState(false);
@@ -95,7 +94,7 @@ public class MetaGameRootPanel : Panel
     {
         base.Hide(silent);
 
-        var gameManager = Singleton<GameManager>.Instance;
+        var gameManager = GameManager.Instance;
         gameManager.player.SetInputState(true);
     }
 
@@ -150,14 +149,14 @@ public class MetaGameRootPanel : Panel
     {
         Debug.Log("OnClick_InventoryBtn");
         Load("Inventory");
-        OnTabClick(this, Singleton<GameMetaUIManager>.Instance.InventoryPanel);
+        OnTabClick(this, GameMetaUIManager.Instance.InventoryPanel);
     }
 
     private void OnClick_CraftBtn(int tabTag)
     {
         Debug.Log("OnClick_CraftBtn");
         Load("Craft");
-        OnTabClick(this, Singleton<GameMetaUIManager>.Instance.CraftPanel);
+        OnTabClick(this, GameMetaUIManager.Instance.CraftPanel);
     }
 
     private void OnClick_JournalBtn(int tabTag)
@@ -165,7 +164,7 @@ public class MetaGameRootPanel : Panel
         Debug.Log("OnClick_JournalBtn");
         Load("Journal");
 
-        OnTabClick(this, Singleton<GameMetaUIManager>.Instance.JournalPanel);
+        OnTabClick(this, GameMetaUIManager.Instance.JournalPanel);
         
     }
 

@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,15 +50,15 @@ public class MineableResource : MonoBehaviour, IMineable, IDamageable
         // A failed drop chance shows the Fail message and adds nothing.
         if (num2 == 0)
         {
-            Singleton<GameUIManager>.Instance.ShowInteractionMessage("Fail", transform.position, interactionMessageOffset, 0.7f, 0.5f);
+            GameUIManager.Instance.ShowInteractionMessage("Fail", transform.position, interactionMessageOffset, 0.7f, 0.5f);
             return;
         }
         for (int i = 0; i < num2; i++)
         {
             // Creates a fresh instance per unit and does not use the pool.
-            Singleton<GameUIManager>.Instance.UiInventory.PickupItem(Instantiate(loot.inventoryItem.gameObject), true);
+            GameUIManager.Instance.UiInventory.PickupItem(Instantiate(loot.inventoryItem.gameObject), true);
         }
-        Singleton<GameUIManager>.Instance.ShowInteractionMessage(string.Format("+{0} {1}", num2, loot.uniqueName), transform.position, interactionMessageOffset, 0.7f, 0.5f);
+        GameUIManager.Instance.ShowInteractionMessage(string.Format("+{0} {1}", num2, loot.uniqueName), transform.position, interactionMessageOffset, 0.7f, 0.5f);
     }
 
     public void TakeDamage(float damage)
@@ -72,7 +71,7 @@ public class MineableResource : MonoBehaviour, IMineable, IDamageable
             // Hides the resource now; destruction waits for the coroutine.
             gameObject.SetActive(false);
             // Runs on GameManager because a coroutine on an inactive object would not run.
-            Singleton<GameManager>.Instance.StartCoroutine(OnMiningEnd());
+            GameManager.Instance.StartCoroutine(OnMiningEnd());
         }
     }
 
@@ -81,8 +80,8 @@ public class MineableResource : MonoBehaviour, IMineable, IDamageable
         // Waits until the end of the frame so the player's mining state is cleared after this hit
         // finishes.
         yield return new WaitForEndOfFrame();
-        Singleton<GameManager>.Instance.player.miningType.Set(EMiningType.None);
-        Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+        GameManager.Instance.player.miningType.Set(EMiningType.None);
+        GameManager.Instance.player.targetRenderer.HideRenderer();
         Destroy(gameObject);
         yield break;
     }

@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -45,16 +44,16 @@ public class MiningZoneHandler : MonoBehaviour
 
     public void UpdateMiningType()
     {
-        Singleton<GameManager>.Instance.player.mineableTarget = _mineableResource;
-        Singleton<GameManager>.Instance.player.miningType.Set(miningType);
+        GameManager.Instance.player.mineableTarget = _mineableResource;
+        GameManager.Instance.player.miningType.Set(miningType);
         // Lifts the marker higher than the interaction zones do.
         Vector3 targetPos = new Vector3(0f, 0.2f, 0f);
-        Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(transform.position + targetPos, _renderRadius);
+        GameManager.Instance.player.targetRenderer.ShowRenderer(transform.position + targetPos, _renderRadius);
     }
 
     public void ResetMiningType()
     {
-        Singleton<GameManager>.Instance.player.ResetMiningTarget();
-        Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+        GameManager.Instance.player.ResetMiningTarget();
+        GameManager.Instance.player.targetRenderer.HideRenderer();
     }
 }

@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using PixelCrushers;
 using UnityEngine;
 
@@ -32,10 +31,10 @@ public class MockZoneHandler : MonoBehaviour
 	public void UpdateInteractionType()
 	{
 		// Called from outside; trigger events here only show and hide the marker.
-		Singleton<GameUIManager>.Instance.ShowInteractionMessage("INTERACT", base.gameObject.transform.position, Vector3.zero, 2f, 0.5f);
-		Singleton<GameManager>.Instance.player.interactionType.Set(interactionType);
+		GameUIManager.Instance.ShowInteractionMessage("INTERACT", transform.position, Vector3.zero, 2f, 0.5f);
+		GameManager.Instance.player.interactionType.Set(interactionType);
 		// Replaces any earlier action; the closure keeps this handler alive while it is stored.
-		Singleton<GameManager>.Instance.player.interactionAction = () =>
+		GameManager.Instance.player.interactionAction = () =>
 		{
 			// Sends no extra values with the message.
 			MessageSystem.SendMessage(this, questMessage, questParameter, new object[0]);
@@ -45,16 +44,16 @@ public class MockZoneHandler : MonoBehaviour
 	public void ResetInteractionType()
 	{
 		// Leaves interactionAction set, so it stays stored after the reset.
-		Singleton<GameManager>.Instance.player.interactionType.Set(EInteractionType.None);
+		GameManager.Instance.player.interactionType.Set(EInteractionType.None);
 	}
 
 	public void OnTriggerEnter(Collider other)
 	{
 		if (other.CompareTag(tagMask))
 		{
-			Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(base.transform.position, _renderRadius);
+			GameManager.Instance.player.targetRenderer.ShowRenderer(transform.position, _renderRadius);
 			// Green persists until HideRenderer resets the color to white.
-			Singleton<GameManager>.Instance.player.targetRenderer.SetColor(Color.green);
+			GameManager.Instance.player.targetRenderer.SetColor(Color.green);
 		}
 	}
 
@@ -62,7 +61,7 @@ public class MockZoneHandler : MonoBehaviour
 	{
 		if (other.CompareTag(tagMask))
 		{
-			Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+			GameManager.Instance.player.targetRenderer.HideRenderer();
 		}
 	}
 }

@@ -11,7 +11,7 @@ public class PlayerDeathHandler : MonoBehaviour
 
     void Start()
     {
-        Garmerel.Utils.Singleton<GameManager>.Instance.player.health.OnChanged += OnChanged_Health;
+        GameManager.Instance.player.health.OnChanged += OnChanged_Health;
     }
 
     void OnChanged_Health(float val)
@@ -27,18 +27,18 @@ public class PlayerDeathHandler : MonoBehaviour
         Debug.Log("On player death");
 
         // Unsubscribe first so further health changes cannot run the death sequence again.
-        Garmerel.Utils.Singleton<GameManager>.Instance.player.health.OnChanged -= OnChanged_Health;
+        GameManager.Instance.player.health.OnChanged -= OnChanged_Health;
 
-        Garmerel.Utils.Singleton<GameManager>.Instance.player.isDead.Set(true);
-        Garmerel.Utils.Singleton<GameManager>.Instance.player.SetInputState(false);
+        GameManager.Instance.player.isDead.Set(true);
+        GameManager.Instance.player.SetInputState(false);
 
-        Garmerel.Utils.Singleton<GameManager>.Instance.player.engine.animator.SetBool("IsDead", true);
+        GameManager.Instance.player.engine.animator.SetBool("IsDead", true);
 
-        var popup = (AlertPopup)Garmerel.Utils.Singleton<UIManager>.Instance.Init("AlertPopup", 0, "HUDCanvas");
+        var popup = (AlertPopup)UIManager.Instance.Init("AlertPopup", 0, "HUDCanvas");
 
         popup.Load("It isn't the end", "World is rebuilding, please click 'repeat' and wait 10-40 seconds for restart", "Repeat", new System.Action(RestartGame));
 
-        Garmerel.Utils.Singleton<UIManager>.Instance.PopupNavigationController.Push(popup, true, true);
+        UIManager.Instance.PopupNavigationController.Push(popup, true, true);
     }
 
     void RestartGame()
@@ -48,9 +48,9 @@ public class PlayerDeathHandler : MonoBehaviour
         GameManager.IsReplicatorReached = QuestMachine.GetQuestState("Quest1") == QuestState.Success;
 
         if (GameManager.IsReplicatorReached)
-            Garmerel.Utils.Singleton<GameSaveManager>.Instance.ForceSave();
+            GameSaveManager.Instance.ForceSave();
 
-        Garmerel.Utils.Singleton<SceneLoader>.Instance.Load("Loading");
+        SceneLoader.Instance.Load("Loading");
 
     }
 }

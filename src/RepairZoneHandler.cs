@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -25,9 +24,9 @@ public class RepairZoneHandler : MonoBehaviour
     {
         if (other.CompareTag(tagMask))
         {
-            Singleton<GameManager>.Instance.player.targetRenderer.ShowRenderer(base.transform.position, _renderRadius);
+            GameManager.Instance.player.targetRenderer.ShowRenderer(transform.position, _renderRadius);
             // Shows the message on every entry.
-            Singleton<GameUIManager>.Instance.ShowInteractionMessage("Repair function coming soon", base.transform.position, Vector3.zero, 0.7f, 0.5f);
+            GameUIManager.Instance.ShowInteractionMessage("Repair function coming soon", transform.position, Vector3.zero, 0.7f, 0.5f);
         }
     }
 
@@ -35,7 +34,7 @@ public class RepairZoneHandler : MonoBehaviour
     {
         if (other.CompareTag(tagMask))
         {
-            Singleton<GameManager>.Instance.player.targetRenderer.HideRenderer();
+            GameManager.Instance.player.targetRenderer.HideRenderer();
         }
     }
 }

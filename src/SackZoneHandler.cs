@@ -1,5 +1,4 @@
 using Game.Managers;
-using Garmerel.Utils;
 using Garmerel.Utils.Optimizations;
 using UnityEngine;
 
@@ -12,9 +11,9 @@ public class SackZoneHandler : MonoBehaviour
 
     public void OnZoneEnter()
     {
-        Singleton<GameUIManager>.Instance.UiInventory.PickupItem(nestedItem, true);
+        GameUIManager.Instance.UiInventory.PickupItem(nestedItem, true);
         // Recycle after pickup, so the item is handed over before this object is deactivated.
-        ObjectPool.Recycle(base.gameObject);
+        ObjectPool.Recycle(gameObject);
     }
 
     public void OnZoneExit()

@@ -16,8 +16,8 @@ public class TargetRenderer : MonoBehaviour
 		{
 			radius = minRadius;
 		}
-		base.transform.position = targetPos;
-		base.transform.localScale = new Vector3(radius, radius, radius);
+		transform.position = targetPos;
+		transform.localScale = new Vector3(radius, radius, radius);
 		meshRenderer.enabled = true;
 	}
 

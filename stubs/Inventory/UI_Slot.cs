@@ -2,7 +2,6 @@
 // view of the inventory slot with its id; equipment slots hold their item; container slots show
 // their container's item. The dragged item is delivered by the engine's drag and drop handlers.
 using Game.Managers;
-using Garmerel.Utils;
 using Garmerel.Utils.Optimizations;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -89,7 +88,7 @@ public class UI_Slot : MonoBehaviour, IDragHandler, IEndDragHandler, IDropHandle
     {
         var item = Get();
         if (item == null) return;
-        var game = Singleton<GameManager>.Instance;
+        var game = GameManager.Instance;
         var player = equipment.inventory.player.transform;
         var sack = ObjectPool.Spawn(game.gameSettings.sackPoolItem.prefab, game.lootContainersParent,
             player.position + player.forward * 2f);

@@ -1,6 +1,5 @@
 using System.Globalization;
 using Game.Managers;
-using Garmerel.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,8 +22,8 @@ namespace Garmerel.Log.Widget
         {
             _applyBtn.onClick.AddListener(OnApplyClickBtn);
             // Invariant culture keeps a dot as the decimal separator, so 0.5 shows as "0.5".
-            _volumeLabel.text = Singleton<AudioManager>.Instance.mainMusicSource.volume.ToString(CultureInfo.InvariantCulture);
-            _volumeSlider.value = Singleton<AudioManager>.Instance.mainMusicSource.volume;
+            _volumeLabel.text = AudioManager.Instance.mainMusicSource.volume.ToString(CultureInfo.InvariantCulture);
+            _volumeSlider.value = AudioManager.Instance.mainMusicSource.volume;
         }
         
         public override void Draw()
@@ -46,7 +45,7 @@ namespace Garmerel.Log.Widget
         private void OnApplyClickBtn()
         {
             ParentNode.DismissWidget();
-            Singleton<AudioManager>.Instance.mainMusicSource.volume = _volumeSlider.value;
+            AudioManager.Instance.mainMusicSource.volume = _volumeSlider.value;
         }
     }
 }
