@@ -73,8 +73,8 @@ namespace Game.UI
         public void Push(Panel pushedView, bool show = true, bool hideRootView = false)
         {
             // Matches the same panel instance only.
-            var index = IsViewInited(pushedView);
-            if (index != null)
+            var storedView = FindView(pushedView);
+            if (storedView != null)
             {
                 // An already pushed panel trades places with the top one. Example: pushing A onto
                 // [A,B,C] gives [C,B,A].
@@ -93,10 +93,10 @@ namespace Game.UI
                 _views.Insert(_views.Count, pushedView);
 
                 // A panel pushed again on top is not hidden, only shown.
-                if (_currentView != index) _currentView.Hide();
+                if (_currentView != storedView) _currentView.Hide();
                 // Current becomes the stored instance, not the pushedView argument.
-                _currentView = index;
-                index.Show();
+                _currentView = storedView;
+                storedView.Show();
                 return;
             }
 
@@ -244,7 +244,7 @@ namespace Game.UI
             }
         }
 
-        private Panel IsViewInited(Panel targetView)
+        private Panel FindView(Panel targetView)
         {
             foreach (var p in _views)
             {
