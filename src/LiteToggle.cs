@@ -17,8 +17,7 @@ public class LiteToggle : UIToggle
 	{
 		get
 		{
-			Sequence seq = DOTween.Sequence();
-			return seq;
+			return DOTween.Sequence();
 		}
 	}
 
@@ -26,8 +25,7 @@ public class LiteToggle : UIToggle
 	{
 		get
 		{
-			Sequence seq = DOTween.Sequence();
-			return seq;
+			return DOTween.Sequence();
 		}
 	}
 }

@@ -74,10 +74,9 @@ public class MetaGameRootPanel : Panel
     {
         base.Show(silent);
 
-        var gameManager = GameManager.Instance;
         // Gameplay input stays off while the menu is shown. Hide turns it back on, so the two must
         // stay paired.
-        gameManager.player.SetInputState(false);
+        GameManager.Instance.player.SetInputState(false);
     }
 
     public void UpdateCraftNotification(Sprite target)
@@ -94,8 +93,7 @@ public class MetaGameRootPanel : Panel
     {
         base.Hide(silent);
 
-        var gameManager = GameManager.Instance;
-        gameManager.player.SetInputState(true);
+        GameManager.Instance.player.SetInputState(true);
     }
 
     private void OnClick_BackBtn()

@@ -45,8 +45,7 @@ namespace Game.UI
 			string pattern = @"[^\p{L}\p{N}]+";
 			Regex r = new Regex(pattern);
 			//this will remove any character that are not alphanumeric
-			string replace = r.Replace(val, string.Empty);
-			return replace;
+			return r.Replace(val, string.Empty);
 		}
 	}
 }

@@ -52,8 +52,7 @@ namespace Game.UI
 			}
 			// siblingOffset counts from the last position, where SetParent placed the new view.
 			go.transform.SetSiblingIndex(go.transform.GetSiblingIndex() + siblingOffset);
-			UIView ui = go.GetComponent<UIView>();
-			return ui;
+			return go.GetComponent<UIView>();
 		}
 		#endregion
 		#region Private methods
