@@ -87,13 +87,13 @@ using Random = System.Random;
               
               _lootContainer = (LootContainer) options[0];
               
-              var bailQuestHandler = _lootContainer.QuestHandler;
+              var questHandler = _lootContainer.QuestHandler;
 
               // The handler is cached per container. It can be null, and that is checked before
               // use.
-              if (_lootContainerQuestHandler != bailQuestHandler)
+              if (_lootContainerQuestHandler != questHandler)
               {
-                     _lootContainerQuestHandler = bailQuestHandler;
+                     _lootContainerQuestHandler = questHandler;
               }
               
               for (int i = 0; i < _uiContainerItems.Length; i++)
@@ -110,9 +110,9 @@ using Random = System.Random;
               // has blueprint type None, gives nothing.
               for (int i = 0; i < _lootContainer.generatedLoot.Count; i++)
               {
-                     var tmpItem = _lootContainer.generatedLoot[i].GetComponent<UI_Item>();
+                     var lootItem = _lootContainer.generatedLoot[i].GetComponent<UI_Item>();
                      
-                     if (tmpItem.itemID == 32)
+                     if (lootItem.itemID == 32)
                      {
                             var itemIndex = _blueprintRandom.Next(GameUIManager.Instance.UiInventory.AllItems.allItems.Length);
 
