@@ -87,9 +87,8 @@ public class BlueprintPopup : Popup
                 _arrow.gameObject.SetActive(true);
                 _blueprintItemDescription.text += " on workbench";
                 _craftMachineTitle.text = "Workbench";
-                // The sprite is looked up by a numeric ID taken as it stands from the settings
-                // asset. 4 is used for the workbench.
-                _craftMachinePreview.sprite = _craftMachineSettings.GetImageByBlueprintTypeID(4);
+                // The sprite is looked up by the blueprint type's number in the settings asset.
+                _craftMachinePreview.sprite = _craftMachineSettings.GetImageByBlueprintTypeID((int)EBlueprintType.Workbench);
                 break;
             }
 
@@ -99,8 +98,7 @@ public class BlueprintPopup : Popup
                 _arrow.gameObject.SetActive(true);
                 _blueprintItemDescription.text += " with cullman";
                 _craftMachineTitle.text = "Cullman";
-                // 6 is used for the cullman in the same lookup.
-                _craftMachinePreview.sprite = _craftMachineSettings.GetImageByBlueprintTypeID(6);
+                _craftMachinePreview.sprite = _craftMachineSettings.GetImageByBlueprintTypeID((int)EBlueprintType.Cullman);
                 break;
             }
         }
