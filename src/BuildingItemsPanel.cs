@@ -13,10 +13,10 @@ public class BuildingItemsPanel : MonoBehaviour
     {
         for (int i = 0; i < 6; i++)
         {
-            GameObject buttonCategoryPrefab = Instantiate(_panelItemPrefab);
-            buttonCategoryPrefab.transform.SetParent(_panelContent.transform);
+            GameObject buttonCategory = Instantiate(_panelItemPrefab);
+            buttonCategory.transform.SetParent(_panelContent.transform);
             // SetParent keeps the world scale by default, so the local scale is reset to one.
-            buttonCategoryPrefab.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            buttonCategory.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         }
     }
 }

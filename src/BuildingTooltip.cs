@@ -25,10 +25,10 @@ public class BuildingTooltip : MonoBehaviour
         // Each call adds five resource entries to the content.
         for (int i = 0; i < 5; i++)
         {
-            GameObject itemPrefab = Instantiate(_resourceItemPrefab);
-            itemPrefab.transform.parent = _resourceItemsContent.transform;
+            GameObject resourceItem = Instantiate(_resourceItemPrefab);
+            resourceItem.transform.parent = _resourceItemsContent.transform;
             // Reparenting keeps the world scale, so the local scale is reset to one.
-            itemPrefab.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            resourceItem.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         }
     }
 

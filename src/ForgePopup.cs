@@ -48,13 +48,13 @@ public class ForgePopup : Popup {
 	{
 		for(int i = 0; i < _recipesCount; i++)
 		{
-			var go = (GameObject)Instantiate(_recipeItemsPanelPrefab);
-			RecipeItemsPanel rip;
+			var go = Instantiate(_recipeItemsPanelPrefab);
+			RecipeItemsPanel recipeItemsPanel;
 			// Setting parent directly keeps world position; scale is reset on the next line.
 			go.transform.parent = _slideContent.transform;
 			go.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-			rip = go.GetComponent<RecipeItemsPanel>();
-			rip.PrepareContent();
+			recipeItemsPanel = go.GetComponent<RecipeItemsPanel>();
+			recipeItemsPanel.PrepareContent();
 		}
 	}
 

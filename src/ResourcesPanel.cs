@@ -11,10 +11,10 @@ public class ResourcesPanel : MonoBehaviour
         // Each call adds six more entries without removing the earlier ones.
         for (int i = 0; i < 6; i++)
         {
-            GameObject buttonCategoryPrefab = Instantiate(_resourcesItemPrefab);
-            buttonCategoryPrefab.transform.SetParent(_panelContent.transform);
+            GameObject resourcesItem = Instantiate(_resourcesItemPrefab);
+            resourcesItem.transform.SetParent(_panelContent.transform);
             // SetParent keeps the world scale by default, so the local scale is reset to one.
-            buttonCategoryPrefab.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            resourcesItem.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         }
     }
 }
