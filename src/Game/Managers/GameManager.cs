@@ -223,15 +223,15 @@ namespace Game.Managers
 
             for (var i = 0; i < parent.childCount; i++)
             {
-                var birdSpawnPoint = parent.GetChild(i);
-                GameObject birdGo = Optimizations.ObjectPool.Spawn(
+                var spawnPoint = parent.GetChild(i);
+                GameObject unitGo = Optimizations.ObjectPool.Spawn(
                     spawnUnitPrefab,
                     pawnsParent,
-                    birdSpawnPoint.position);
-                Enemy smallBird = birdGo.GetComponent<Enemy>();
-                if (smallBird != null)
+                    spawnPoint.position);
+                Enemy unit = unitGo.GetComponent<Enemy>();
+                if (unit != null)
                 {
-                    smallBird.LoadMinimapIcons(_aliveEnemyIcon, _deadEnemyIcon);
+                    unit.LoadMinimapIcons(_aliveEnemyIcon, _deadEnemyIcon);
                 }
             }
         }
