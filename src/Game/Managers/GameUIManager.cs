@@ -270,8 +270,8 @@ namespace Game.Managers {
         }
 
 
-        private void OnChanged_MiningType(EMiningType val) {
-            switch (val) {
+        private void OnChanged_MiningType(EMiningType miningType) {
+            switch (miningType) {
                 case EMiningType.None:
                     ResetInteractionIcon();
                     break;
@@ -290,8 +290,8 @@ namespace Game.Managers {
             }
         }
 
-        private void OnChanged_InteractionType(EInteractionType val) {
-            switch (val) {
+        private void OnChanged_InteractionType(EInteractionType interactionType) {
+            switch (interactionType) {
                 case EInteractionType.None:
                     ResetInteractionIcon();
                     break;
@@ -318,10 +318,10 @@ namespace Game.Managers {
         }
 
 
-        private void OnChanged_QuestNode(List<string> questID) {
+        private void OnChanged_QuestNode(List<string> questIDs) {
             // An empty list clears the notification; any entry shows it. This shares the inventory
             // image with blueprints, so the last event to fire wins.
-            var tmpSprite = questID.Count > 0 ? notificationIcon : emptySprite;
+            var tmpSprite = questIDs.Count > 0 ? notificationIcon : emptySprite;
 
             _inventoryNotificationImage.sprite = tmpSprite;
 
@@ -402,7 +402,7 @@ namespace Game.Managers {
             // Three bands keyed on the fraction of NEEDS_MAX_VALUE: at or below 0 is critical,
             // above 0.25 hides the icon, anything between is low. With a max of 100, 25 is low, 26
             // hides, 0 is critical.
-            if (progress <= 0f) {
+            if (progress <= NEEDS_MIN_PERCENT_VALUE) {
                 // Each branch acts only when the band changes, so repeated values in one band do
                 // not reset the icon or its colour.
                 if (state != NEEDS_STATE_CRITICAL) {
@@ -428,9 +428,9 @@ namespace Game.Managers {
         private void ShowHealthChangeEffect(float currentValue) {
             // Compares against the value before this change; only a drop restarts the damage
             // flash, so healing and equal values show nothing.
-            var tmpPlayerLastHealth = currentValue - GameManager.Instance.player.health.GetLastValue();
+            var tmpHealthChange = currentValue - GameManager.Instance.player.health.GetLastValue();
 
-            if (tmpPlayerLastHealth < 0f) {
+            if (tmpHealthChange < 0f) {
                 // A running flash is stopped first so two coroutines never fade the same overlay;
                 // the new one resets alpha to full.
                 if (_damageOverlayCoroutine != null) {
@@ -548,13 +548,13 @@ namespace Game.Managers {
 
 
         private void OnPlaced_Part(BasePart part, BaseSocket socket) {
-            var tmpComp = socket.GetComponent<NotifyQuestStep>();
+            var tmpQuestStep = socket.GetComponent<NotifyQuestStep>();
 
             // Only sockets carrying a NotifyQuestStep send a quest message; all others are
             // ignored.
-            if (tmpComp == null) return;
+            if (tmpQuestStep == null) return;
 
-            MessageSystem.SendMessage(this, tmpComp.message, tmpComp.parameter);
+            MessageSystem.SendMessage(this, tmpQuestStep.message, tmpQuestStep.parameter);
         }
 
 
