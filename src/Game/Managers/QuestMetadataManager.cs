@@ -57,7 +57,7 @@ namespace Game.Managers
                 case "Quest State Changed":
                     // The values are expected to be [StringField nodeName, QuestNodeState state].
                     // Any other shape is ignored.
-                    var data = (object[])messageArgs.values;
+                    var data = messageArgs.values;
                     
                     if (data == null || data.Length != 2)
                         return;
@@ -150,9 +150,9 @@ namespace Game.Managers
             foreach (var nodeKey in  clone.Keys) {
                 List<QuestMetadata> messages  = clone[nodeKey];
                 List<Dictionary<string, object>> metadataList = new List<Dictionary<string, object>>();
-                foreach (var messageArgs in messages)
+                foreach (var questMeta in messages)
                 {
-                    metadataList.Add(messageArgs.Serialize());
+                    metadataList.Add(questMeta.Serialize());
                 }
                 data[nodeKey] = metadataList;
             }
