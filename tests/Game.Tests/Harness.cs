@@ -77,7 +77,7 @@ namespace Game.Tests
 
         public static GameObject Open(string view, Transform parent = null)
         {
-            var go = (GameObject) Object.Instantiate(Resources.Load<GameObject>(view));
+            var go = Object.Instantiate(Resources.Load<GameObject>(view));
             if (parent != null) go.transform.SetParent(parent, false);
             return go;
         }

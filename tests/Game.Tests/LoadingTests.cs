@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     public class LoadingTests
     {
-        // Job 1: the start shows the update notice, and its button opens the store.
+        // The start shows the update notice, and its button opens the store.
         [Fact]
         public void StartShowsOutdatedNoticeAndGetNewVersionOpensStore()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The popup and panel stacks every menu of the jobs goes through.
+    // The popup and panel stacks every menu goes through.
     public class NavigationTests
     {
         private static float Alpha(UIView view) => view.GetComponent<CanvasGroup>().alpha;

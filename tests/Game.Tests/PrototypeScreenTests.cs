@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 26 and 27: the debug HUD widgets and the prototype screens, on the start's canvas.
+    // The debug HUD widgets and the prototype screens, on the start's canvas.
     public class PrototypeScreenTests
     {
         // A widget under its node, with the controls its fields name, set up as on showing.

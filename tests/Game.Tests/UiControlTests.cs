@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    // Job 25: the UI controls, driven by taps and drags as the player would.
+    // The UI controls, driven by taps and drags as the player would.
     public class UiControlTests
     {
         private static readonly Sprite On = new Sprite { name = "on" }, Off = new Sprite { name = "off" };

@@ -9,7 +9,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Jobs 7-8 and 10-14: the loot, craft and menu screens of the World scene.
+    // The loot, craft and menu screens of the World scene.
     public class WorldMenuTests
     {
         [Fact]

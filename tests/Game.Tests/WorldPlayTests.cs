@@ -9,12 +9,12 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Jobs 5-6: zones and mining in the World scene.
+    // Zones and mining in the World scene.
     public class WorldPlayTests
     {
         public static UI_Inventory Inventory => GameUIManager.Instance.UiInventory;
 
-        public static void Give(string item, int times = 1)
+        internal static void Give(string item, int times = 1)
         {
             for (var i = 0; i < times; i++) Inventory.PickupItem(Object.Instantiate(Resources.Load<GameObject>("Items/" + item)));
         }

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 2-4, 23 and 24 in the World scene, played through the host.
+    // The World scene, played through the host: the start, the HUD, moves, music and the minimap.
     public class WorldTests
     {
         public static PlayerContainer World(bool keepData = false)
@@ -24,14 +24,14 @@ namespace Game.Tests
         public static Vector3 Pos(PlayerContainer player) => player.engine.transform.position;
 
         // Puts the player at a named object and lets the triggers run.
-        public static void Goto(PlayerContainer player, string name, Vector3 offset = default)
+        internal static void Goto(PlayerContainer player, string name, Vector3 offset = default)
         {
             player.engine.transform.position = GameObject.Find(name).transform.position + offset;
             Play.Run("frames 2");
         }
 
         // Goes to a zone and taps the interaction button, past its click rate, and lets the popup open.
-        public static void Interact(PlayerContainer player, string zone)
+        internal static void Interact(PlayerContainer player, string zone)
         {
             Goto(player, zone);
             Play.Run("wait 0.6", "tap HUDCanvas/HUD/Interaction", "wait 0.5");

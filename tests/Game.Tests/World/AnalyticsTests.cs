@@ -10,7 +10,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Job 22: the analytics events as they reach the backend stand-in's stat.logger.
+    // The analytics events as they reach the backend stand-in's stat.logger.
     public class AnalyticsTests
     {
         private string _log;

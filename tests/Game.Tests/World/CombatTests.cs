@@ -10,7 +10,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Jobs 15-16: the attack button, and the birds' and drones' goal-driven AI.
+    // The attack button, and the birds' and drones' goal-driven AI.
     public class CombatTests
     {
         public static Enemy QuestBird => Object.FindObjectsOfType<Enemy>().First(e => e.OnDeathQuestParameter == "QuestBirdSpawn1");

@@ -14,7 +14,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Job 17: the player's death, the Repeat popup and the reload through SceneLoader.
+    // The player's death, the Repeat popup and the reload through SceneLoader.
     public class DeathTests
     {
         private const string Repeat = "HUDCanvas/AlertPopup(Clone)/Root/Accept";

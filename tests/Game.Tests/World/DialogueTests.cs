@@ -6,7 +6,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Job 20: the quest's dialogue at a DialogueListener, and the quest drone's bubble.
+    // The quest's dialogue at a DialogueListener, and the quest drone's bubble.
     public class DialogueTests
     {
         private const string Popup = "HUDCanvas/DialoguePopup(Clone)/Root/";

@@ -8,14 +8,14 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Job 9, building, and job 7's blueprint branch: popups opened by the interaction button.
+    // A chest's blueprint and building: popups opened by the interaction button.
     public class InteractionTests
     {
         const string Chest = "HUDCanvas/ChestPopup(Clone)/Root/";
         const string Blueprint = "HUDCanvas/BlueprintPopup(Clone)/Root/";
         const string Build = "HUDCanvas/BuildPopup(Clone)/Root/";
 
-        // Job 7's blueprint branch: a blueprint in a chest unlocks its recipe once, with a notice.
+        // A blueprint in a chest unlocks its recipe once, with a notice.
         [Fact]
         public void ChestBlueprintUnlocksItsRecipeWithANoticeAndAKnownOneGivesNothing()
         {

@@ -4,7 +4,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Job 28: a building piece dragged with the mouse onto a socket.
+    // A building piece dragged with the mouse onto a socket.
     public class MouseDragTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Job 18: the quest events of the World scene, from the startup quest to the spaceship.
+    // The quest events of the World scene, from the startup quest to the spaceship.
     public class QuestEventTests
     {
         private static Transform MapTarget() => (Transform) Play.Get(GameUIManager.Instance.miniMapCanvasRenderer, "_targetTransform");

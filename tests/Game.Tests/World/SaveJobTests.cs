@@ -12,7 +12,7 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Jobs 19 and 21: the quest metadata and the save files, written and read back on the next start.
+    // The quest metadata and the save files, written and read back on the next start.
     public class SaveJobTests
     {
         private static string[] Kept(string node) =>
