@@ -13,7 +13,7 @@ using static Game.Tests.WorldTests;
 namespace Game.Tests
 {
     // The quest metadata and the save files, written and read back on the next start.
-    public class SaveJobTests
+    public class SaveAndReloadTests
     {
         private static string[] Kept(string node) =>
             ((List<Dictionary<string, object>>) QuestMetadataManager.Instance.Serialize()[node]).Select(m => m["message"] + " " + m["parameter"]).ToArray();
