@@ -33,8 +33,8 @@ namespace fastJSON
                 // not treated as structure.
                 if (ch == '\"')
                 {
-                    bool escaped = true;
-                    while (escaped)
+                    bool inString = true;
+                    while (inString)
                     {
                         output.Append(ch);
                         // An unterminated string runs past the end and throws, so the input must
@@ -49,7 +49,7 @@ namespace fastJSON
                         }
                         else if (ch == '\"')
                         {
-                            escaped = false;
+                            inString = false;
                         }
                     }
                 }
