@@ -190,13 +190,13 @@ namespace UnityEngine
             if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
             if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0f);
             if (t == typeof(Color)) return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1f);
-            Type e2 = Cloner.ElementType(t);
-            if (e2 == null) throw new InvalidOperationException("Resources: can't read an array as " + t.Name);
+            Type elementType = Cloner.ElementType(t);
+            if (elementType == null) throw new InvalidOperationException("Resources: can't read an array as " + t.Name);
             var items = new List<object>();
-            foreach (JsonElement e in v.EnumerateArray()) items.Add(Convert(e, e2, root));
+            foreach (JsonElement e in v.EnumerateArray()) items.Add(Convert(e, elementType, root));
             if (t.IsArray)
             {
-                Array a = Array.CreateInstance(e2, items.Count);
+                Array a = Array.CreateInstance(elementType, items.Count);
                 for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
                 return a;
             }
