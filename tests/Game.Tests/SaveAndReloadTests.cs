@@ -12,8 +12,8 @@ using static Game.Tests.WorldTests;
 
 namespace Game.Tests
 {
-    // Jobs 19 and 21: the quest metadata and the save files, written and read back on the next start.
-    public class SaveJobTests
+    // The quest metadata and the save files, written and read back on the next start.
+    public class SaveAndReloadTests
     {
         private static string[] Kept(string node) =>
             ((List<Dictionary<string, object>>) QuestMetadataManager.Instance.Serialize()[node]).Select(m => m["message"] + " " + m["parameter"]).ToArray();
