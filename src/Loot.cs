@@ -23,18 +23,18 @@ public class Loot
     public int CalculateSpawnAmount(float toolEfficiency)
     {
         // Weights for fail and success; e.g. dropChance 30 gives weights 70 and 30.
-        float num = 100f - dropChance;
-        float num2 = ChooseDifferentProbabilities(new float[]
+        float failWeight = 100f - dropChance;
+        float chosenIndex = ChooseDifferentProbabilities(new float[]
         {
-            num,
+            failWeight,
             dropChance
         });
         // The "fail" bucket was picked, then a coin flip still gives the full dropAmount half the
         // time.
-        if (Math.Abs(num2) < 0.01f)
+        if (Math.Abs(chosenIndex) < 0.01f)
         {
-            int num3 = UnityEngine.Random.Range(0, 2);
-            if (num3 == 0)
+            int coinFlip = UnityEngine.Random.Range(0, 2);
+            if (coinFlip == 0)
             {
                 return 0;
             }
@@ -52,19 +52,19 @@ public class Loot
     /// </summary>
     private float ChooseDifferentProbabilities(float[] probs)
     {
-        float num = 0f;
+        float total = 0f;
         foreach (var prob in probs)
         {
-            num += prob;
+            total += prob;
         }
-        float num2 = UnityEngine.Random.value * num;
+        float point = UnityEngine.Random.value * total;
         for (var i = 0; i < probs.Length; ++i)
         {
-            if (num2 < probs[i])
+            if (point < probs[i])
             {
                 return i;
             }
-            num2 -= probs[i];
+            point -= probs[i];
         }
         // Reached only when every weight is zero; returns 1.
         return probs.Length - 1;

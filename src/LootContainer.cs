@@ -52,11 +52,11 @@ public class LootContainer : MonoBehaviour
         // Each pass picks one entry by spawnProbability, then rolls how many copies drop.
         for (int i = 0; i < _passAmount; i++)
         {
-            int num = Probability.CalculateRandomChoice(GetLootProbabilities());
-            Loot loot = _lootItems[num];
+            int lootIndex = Probability.CalculateRandomChoice(GetLootProbabilities());
+            Loot loot = _lootItems[lootIndex];
             // Containers use efficiency 1, so a successful drop gives exactly dropAmount.
-            int num2 = loot.CalculateSpawnAmount(1f);
-            for (int j = 0; j < num2; j++)
+            int spawnAmount = loot.CalculateSpawnAmount(1f);
+            for (int j = 0; j < spawnAmount; j++)
             {
                 // Items are taken from the pool under the inventory parent, so the caller must
                 // recycle or transfer them.

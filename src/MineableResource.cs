@@ -43,22 +43,22 @@ public class MineableResource : MonoBehaviour, IMineable, IDamageable
             return;
         }
         // Picks one loot entry per hit, weighted by spawnProbability.
-        int num = Probability.CalculateRandomChoice(GetLootProbabilities());
-        Loot loot = _lootItems[num];
-        int num2 = loot.CalculateSpawnAmount(efficiency);
-        Debug.Log(string.Format("Generated loot [{0}] amount [{1}]", loot.uniqueName, num2));
+        int lootIndex = Probability.CalculateRandomChoice(GetLootProbabilities());
+        Loot loot = _lootItems[lootIndex];
+        int spawnAmount = loot.CalculateSpawnAmount(efficiency);
+        Debug.Log(string.Format("Generated loot [{0}] amount [{1}]", loot.uniqueName, spawnAmount));
         // A failed drop chance shows the Fail message and adds nothing.
-        if (num2 == 0)
+        if (spawnAmount == 0)
         {
             GameUIManager.Instance.ShowInteractionMessage("Fail", transform.position, interactionMessageOffset, 0.7f, 0.5f);
             return;
         }
-        for (int i = 0; i < num2; i++)
+        for (int i = 0; i < spawnAmount; i++)
         {
             // Creates a fresh instance per unit and does not use the pool.
             GameUIManager.Instance.UiInventory.PickupItem(Instantiate(loot.inventoryItem.gameObject), true);
         }
-        GameUIManager.Instance.ShowInteractionMessage(string.Format("+{0} {1}", num2, loot.uniqueName), transform.position, interactionMessageOffset, 0.7f, 0.5f);
+        GameUIManager.Instance.ShowInteractionMessage(string.Format("+{0} {1}", spawnAmount, loot.uniqueName), transform.position, interactionMessageOffset, 0.7f, 0.5f);
     }
 
     public void TakeDamage(float damage)
