@@ -22,11 +22,11 @@ public class Probability
         // ~1, so the result is index 1.
         var randomPoint = UnityEngine.Random.Range(0f, cumulativeProbabilities[probabilities.Count - 1]);
         
-        int droneIndex = Array.BinarySearch(cumulativeProbabilities, randomPoint);
+        int index = Array.BinarySearch(cumulativeProbabilities, randomPoint);
         
-        if (droneIndex < 0)
-            droneIndex = ~droneIndex;
+        if (index < 0)
+            index = ~index;
         
-        return droneIndex;
+        return index;
     }
 }
