@@ -18,11 +18,11 @@ public class CollectableZoneHandler : MonoBehaviour
 	private void Awake()
 	{
 		lootContainer = GetComponent<LootContainer>();
-		Renderer component = GetComponent<Renderer>();
-		if (component != null)
+		Renderer zoneRenderer = GetComponent<Renderer>();
+		if (zoneRenderer != null)
 		{
 			// Marker size follows the renderer's bounds; without a renderer it stays 1.
-			_renderRadius = component.bounds.extents.magnitude;
+			_renderRadius = zoneRenderer.bounds.extents.magnitude;
 		}
 	}
 

@@ -12,11 +12,11 @@ public class CullmanZoneHandler : MonoBehaviour
 
     private void Awake()
     {
-        Renderer component = GetComponent<Renderer>();
-        if (component != null)
+        Renderer zoneRenderer = GetComponent<Renderer>();
+        if (zoneRenderer != null)
         {
             // Half-diagonal of the renderer bounds, e.g. extents (1,1,1) give about 1.73.
-            _renderRadius = component.bounds.extents.magnitude;
+            _renderRadius = zoneRenderer.bounds.extents.magnitude;
         }
     }
 

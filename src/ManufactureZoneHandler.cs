@@ -15,11 +15,11 @@ public class ManufactureZoneHandler : MonoBehaviour
 
 	private void Awake()
 	{
-		Renderer component = GetComponent<Renderer>();
-		if (component != null)
+		Renderer zoneRenderer = GetComponent<Renderer>();
+		if (zoneRenderer != null)
 		{
 			// Falls back to radius 1 when no renderer is present.
-			_renderRadius = component.bounds.extents.magnitude;
+			_renderRadius = zoneRenderer.bounds.extents.magnitude;
 		}
 	}
 

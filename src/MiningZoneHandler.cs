@@ -19,10 +19,10 @@ public class MiningZoneHandler : MonoBehaviour
     {
         // May be null when no MineableResource is on the same object.
         _mineableResource = GetComponent<MineableResource>();
-        Renderer component = GetComponent<Renderer>();
-        if (component != null)
+        Renderer zoneRenderer = GetComponent<Renderer>();
+        if (zoneRenderer != null)
         {
-            _renderRadius = component.bounds.extents.magnitude;
+            _renderRadius = zoneRenderer.bounds.extents.magnitude;
         }
     }
 

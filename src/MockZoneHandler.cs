@@ -19,12 +19,12 @@ public class MockZoneHandler : MonoBehaviour
 
 	private void Awake()
 	{
-		BoxCollider component = GetComponent<BoxCollider>();
-		if (component != null)
+		BoxCollider boxCollider = GetComponent<BoxCollider>();
+		if (boxCollider != null)
 		{
 			// Uses the full box size, not half-extents, so the marker is twice as large as a
 			// bounds-based radius.
-			_renderRadius = component.size.magnitude;
+			_renderRadius = boxCollider.size.magnitude;
 		}
 	}
 

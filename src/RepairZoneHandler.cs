@@ -12,11 +12,11 @@ public class RepairZoneHandler : MonoBehaviour
 
     private void Awake()
     {
-        Renderer component = GetComponent<Renderer>();
-        if (component != null)
+        Renderer zoneRenderer = GetComponent<Renderer>();
+        if (zoneRenderer != null)
         {
             // Radius comes from the renderer's half-diagonal, otherwise 1.
-            _renderRadius = component.bounds.extents.magnitude;
+            _renderRadius = zoneRenderer.bounds.extents.magnitude;
         }
     }
 
