@@ -15,10 +15,10 @@ namespace Game.Interaction
         {
             if (other.CompareTag("Player"))
             {
-                var health = GameManager.Instance.player.hunger.Get();
+                var hunger = GameManager.Instance.player.hunger.Get();
                 var value = Random.Range(0f, 50f);
                 // For example, hunger 80 plus a roll of 35 gives 115, which is stored as 100.
-                var result = Mathf.Clamp(health + value, 0, 100);
+                var result = Mathf.Clamp(hunger + value, 0, 100);
                 GameManager.Instance.player.hunger.Set(result);
                 gameObject.SetActive(false);
                 MessageSystem.SendMessage(this, "Get", "Food", 1);

@@ -14,9 +14,9 @@ namespace Game.Interaction
         {
             if (other.CompareTag("Player"))
             {
-                var health = GameManager.Instance.player.thirst.Get();
+                var thirst = GameManager.Instance.player.thirst.Get();
                 var value = Random.Range(0f, 90f);
-                var result = Mathf.Clamp(health + value, 0, 100);
+                var result = Mathf.Clamp(thirst + value, 0, 100);
                 GameManager.Instance.player.thirst.Set(result);
                 // Once inactive, this pickup raises no further triggers.
                 gameObject.SetActive(false);

@@ -15,10 +15,10 @@ namespace Game.Interaction
         {
             if (other.CompareTag("Player"))
             {
-                var health = GameManager.Instance.player.thirst.Get();
+                var thirst = GameManager.Instance.player.thirst.Get();
                 var value = Random.Range(0f, 70f);
                 // For example, thirst 60 plus a roll of 55 gives 115, which is stored as 100.
-                var result = Mathf.Clamp(health + value, 0, 100);
+                var result = Mathf.Clamp(thirst + value, 0, 100);
                 GameManager.Instance.player.thirst.Set(result);
                 gameObject.SetActive(false);
                 MessageSystem.SendMessage(this, "Get", "Liquid", 1);
