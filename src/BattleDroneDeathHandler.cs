@@ -48,7 +48,7 @@ public class BattleDroneDeathHandler : MonoBehaviour
 
         // The model is hidden and the explosion appears where it stood.
         _enemy.model.gameObject.SetActive(false);
-        GameObject el = ObjectPool.Spawn
+        ObjectPool.Spawn
         (
             GameManager.Instance.gameSettings.droneExplosionVfx.prefab,
             GameManager.Instance.lootContainersParent,

@@ -48,7 +48,7 @@ public class CargoDroneDeathHandler : MonoBehaviour
 
         // The model is hidden and an explosion spawns at the same spot.
         _enemy.model.gameObject.SetActive(false);
-        GameObject el = ObjectPool.Spawn
+        ObjectPool.Spawn
         (
             GameManager.Instance.gameSettings.droneExplosionVfx.prefab,
             GameManager.Instance.lootContainersParent,
