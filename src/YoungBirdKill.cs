@@ -32,7 +32,7 @@ public class YoungBirdKill : GoapAction
     {
         // A fresh instance keeps the original's GUID, so the clone is traced back to the action it
         // was copied from.
-        return new YoungBirdKill(agent, 1f).SetClone(this.originalObjectGUID) as GoapAction;
+        return new YoungBirdKill(agent, 1f).SetClone(this.originalObjectGUID);
     }
 
     public override void Perform()    
