@@ -98,13 +98,13 @@ public abstract class Enemy : GoapAgent
     /// </summary>
     private Vector3 RandomPosition(Transform fromTransform, Vector2 range)
     {
-        var sign = new Vector2(UnityEngine.Random.Range(range.x, range.y),
+        var offset = new Vector2(UnityEngine.Random.Range(range.x, range.y),
             UnityEngine.Random.Range(range.x, range.y));
 
         var destination =
-            new Vector3(fromTransform.position.x + sign.x,
+            new Vector3(fromTransform.position.x + offset.x,
                 0,
-                fromTransform.position.z + sign.y);
+                fromTransform.position.z + offset.y);
 
         return destination;
     }

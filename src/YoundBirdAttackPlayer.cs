@@ -40,11 +40,11 @@ public class YoundBirdAttackPlayer : GoapAction
 
     public override void Perform()
     {
-        var targetPos = target.transform.position - agent.transform.position;
+        var dirToPlayer = target.transform.position - agent.transform.position;
         // Turns toward the player by up to 10 radians per second. A maxMagnitudeDelta of 0 keeps
         // the forward length.
-        var tempForward = Vector3.RotateTowards(agent.transform.forward, targetPos, Time.deltaTime * 10, 0);
-        agent.transform.rotation = Quaternion.LookRotation(tempForward);
+        var newDir = Vector3.RotateTowards(agent.transform.forward, dirToPlayer, Time.deltaTime * 10, 0);
+        agent.transform.rotation = Quaternion.LookRotation(newDir);
 
         _attackElapsedTime += Time.deltaTime;
         // With nextAttackTime 2, a hit lands every 2 seconds. With damage 15, health 10 becomes -5
