@@ -78,22 +78,22 @@ public class MiniMapCanvasRenderer : MonoBehaviour, IMessageHandler
             if (_targetTransform == null)
                 return;
 
-            var diff = (_targetTransform.position - _playerTransform.transform.position);
+            var diff = (_targetTransform.position - _playerTransform.position);
             var distance = diff.magnitude;
             var direction = diff / distance;
 
-            var realDistance = Vector3.Distance(_targetTransform.transform.position, _playerTransform.transform.position);
+            var realDistance = Vector3.Distance(_targetTransform.position, _playerTransform.position);
 
             // The marker is clamped to 80% of the radar radius. With radius 10, a target farther
             // than 8 units is drawn 8 units from the player, in its direction.
             var fallbackPos = direction * radarRadius * 0.8f;
             if (realDistance <= fallbackPos.magnitude)
             {
-                _minimapTarget.position = _targetTransform.transform.position;
+                _minimapTarget.position = _targetTransform.position;
             }
             else
             {
-                _minimapTarget.position = _playerTransform.transform.position + fallbackPos;
+                _minimapTarget.position = _playerTransform.position + fallbackPos;
             }
 
             // A ±90° tilt on X depends on which side along Z the target lies.
@@ -255,10 +255,10 @@ public class MiniMapCanvasRenderer : MonoBehaviour, IMessageHandler
     {
         // The message parameter is a scene object name. Unknown names leave the current target
         // unchanged.
-        var data = GameObject.Find(messageArgs.parameter);
-        if (data != null)
+        var targetObject = GameObject.Find(messageArgs.parameter);
+        if (targetObject != null)
         {
-            SetTargetTransform(data.transform);
+            SetTargetTransform(targetObject.transform);
         }
     }
 }
