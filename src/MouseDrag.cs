@@ -90,11 +90,11 @@ public class MouseDrag : MonoBehaviour
         if (_lastSocketCollider != null)
         {
             Debug.Log("Try connect : " + _lastSocketCollider.name);
-            BuildingSocket _buildingSocket = _lastSocketCollider.GetComponent<BuildingSocket>();
+            BuildingSocket buildingSocket = _lastSocketCollider.GetComponent<BuildingSocket>();
             // Assigned before TryConnect so the socket takes this piece's collider as its last
             // trigger.
-            _buildingSocket.lastTriggeredObject = _collider;
-            _buildingSocket.TryConnect();
+            buildingSocket.lastTriggeredObject = _collider;
+            buildingSocket.TryConnect();
             // Cleared so a later release without a new hit does not reconnect here.
             _lastSocketCollider = null;
         }
