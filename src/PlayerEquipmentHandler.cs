@@ -207,7 +207,7 @@ public class PlayerEquipmentHandler : MonoBehaviour
 			// holder's grip.
 			go.transform.parent        = holder;
 			go.transform.localRotation = Quaternion.identity;
-			go.transform.transform.localPosition  = Vector3.zero;
+			go.transform.localPosition = Vector3.zero;
 
 			var weapon = go.GetComponent<Weapon>();
 

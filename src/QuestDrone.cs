@@ -75,7 +75,7 @@ public class QuestDrone : MonoBehaviour, IDamageable
         }
         else
         {
-            _playerTransform = playerObj.gameObject.transform;
+            _playerTransform = playerObj.transform;
             _playerPositionReady = true;
         }
 
