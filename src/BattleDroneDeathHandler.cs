@@ -17,11 +17,11 @@ public class BattleDroneDeathHandler : MonoBehaviour
         _enemy.health.OnChanged += OnChanged_Health;
     }
 
-    private void OnChanged_Health(float val)
+    private void OnChanged_Health(float health)
     {
         // Values within 0.001 of zero, or negative, count as death. A leftover of 0.0004 still
         // triggers it.
-        if (System.Math.Abs(val) < 0.001f || val < 0)
+        if (System.Math.Abs(health) < 0.001f || health < 0)
         {
             OnDeath();
         }

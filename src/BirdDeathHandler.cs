@@ -17,10 +17,10 @@ public class BirdDeathHandler : MonoBehaviour
         _enemy.health.OnChanged += OnChanged_Health;
     }
 
-    private void OnChanged_Health(float val)
+    private void OnChanged_Health(float health)
     {
         // Within 0.001 of zero, or negative, counts as death, so float leftovers still trigger it.
-        if (System.Math.Abs(val) < 0.001f || val < 0)
+        if (System.Math.Abs(health) < 0.001f || health < 0)
         {
             OnDeath();
         }

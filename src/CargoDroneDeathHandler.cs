@@ -17,11 +17,11 @@ public class CargoDroneDeathHandler : MonoBehaviour
         _enemy.health.OnChanged += OnChanged_Health;
     }
 
-    private void OnChanged_Health(float val)
+    private void OnChanged_Health(float health)
     {
         // Within 0.001 of zero, or negative, counts as death. A value of 0.0004 therefore still
         // triggers it.
-        if (System.Math.Abs(val) < 0.001f || val < 0)
+        if (System.Math.Abs(health) < 0.001f || health < 0)
         {
             OnDeath();
         }

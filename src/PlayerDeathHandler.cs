@@ -14,11 +14,11 @@ public class PlayerDeathHandler : MonoBehaviour
         GameManager.Instance.player.health.OnChanged += OnChanged_Health;
     }
 
-    void OnChanged_Health(float val)
+    void OnChanged_Health(float health)
     {
         // Health within 0.001 of zero counts as zero, so float rounding such as 0.0004 still
         // kills; any negative value does too.
-        if (System.Math.Abs(val) < .001f || val < 0)
+        if (System.Math.Abs(health) < .001f || health < 0)
             OnDeath();
     }
 
